@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+using ArabicSupport;
+using BigHeadNinja.UI;
+using BigHeadNinja.Profanity;
+using I2.Loc;
+
+/// <summary>
+/// Has no members; attaching it adds no behaviour.
+/// </summary>
+public class OUW_UIChat : MonoBehaviour {}

@@ -1,0 +1,76 @@
+using UnityEngine;
+
+/// <summary>
+/// Gamepad input for the local craft. It removes itself when there is no local craft or no joystick
+/// is connected.
+/// </summary>
+public class PlayerJoystick : MonoBehaviour 
+{
+
+	VehShip _player;
+
+	void Awake()
+	{
+		string[] names = Input.GetJoystickNames ();
+	}
+
+	// Use this for initialization
+	void Start () 
+	{
+		_player = GetComponent<VehShip>();
+		if(_player == null || _player._isGlobalPlayer == false || Input.GetJoystickNames().Length == 0)
+		{
+			Destroy(this);
+		}
+	}
+
+	// Update is called once per frame
+	void Update () 
+	{
+		float vert = Input.GetAxis ("Vertical");
+		float horiz = Input.GetAxis ("Horizontal");
+		float speed = Input.GetAxis("Speed");
+
+		_player._controlOrientY = vert;
+		_player._controlOrientX = horiz;
+
+		_player._controlFirePrimary = Input.GetAxis ("Fire1") >= 1;
+		_player._controlFireSecodary = Input.GetAxis ("Fire2") >= 1;
+
+		// (int) truncates speed. 1 gives 0, values in (-1,1) give 1, and -1 gives 2.
+		_player._controlMoveForward = (int)(1 - (int)speed);
+		_player.Vehicle_Control_Forsage ((int)Mathf.Clamp (speed<0?0:speed, 0f, 1f));
+
+		// Fires on every frame the axis is held, so holding it flips the special state again each
+		// frame.
+		if (Input.GetAxis("Fire3") > 0)
+		{
+			_player.Vehicle_ToogleSpecial_MP(!_player.GetSpecialStatus());
+		}
+
+	}
+
+	void DebugLogJoystickButtonPresses()
+	{
+		int joystick = 1;
+		int button = 0;
+		// KeyCode.Joystick1Button0 is 350. Sixty codes cover three joysticks of 20 buttons each.
+		int initKey = 350;
+
+		for(int i = 0; i < 60; i++)
+		{
+			if(Input.GetKeyDown((initKey + i).ToString()))
+			{
+				Debug.Log("Pressed! Joystick " + joystick + " Button " 
+					+ button + " @ " + Time.time);
+			}
+
+			button++;
+			if(button == 20)
+			{
+				button = 0;
+				joystick += 1;
+			}
+		}
+	}
+}

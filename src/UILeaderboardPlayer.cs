@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// One leaderboard row; its place comes from a shared static counter.
+/// </summary>
+public class UILeaderboardPlayer : MonoBehaviour
+{
+	public Text Name;
+
+	public Text Place;
+
+	public Text Frags;
+
+	public Text Fleet;
+
+	public Text Level;
+
+	public MeshRenderer RankIco;
+
+	public string uid;
+
+	public GameObject Me;
+
+	public static int cnt;
+
+	private void Start()
+	{
+		// Places depend on Start order across rows and the counter is never reset here, so a
+		// rebuilt board keeps counting upward.
+		cnt++;
+		Place.text = cnt.ToString();
+		base.gameObject.name = cnt.ToString();
+	}
+
+	private void Update()
+	{
+	}
+
+	public void OpenVK()
+	{
+		string text = "http://vk.com/id" + uid;
+		if (Application.isEditor || Application.platform == RuntimePlatform.WindowsPlayer)
+		{
+			Application.OpenURL(text);
+		}
+		else
+		{
+			Application.ExternalCall("window.open", text);
+		}
+	}
+
+	/// <summary>
+	/// Appends the suffix, so calling it twice adds it twice.
+	/// </summary>
+	public void HighlightTOP()
+	{
+		Name.color = new Color(1f, 1f, 0f);
+		Name.text += " [VIP]";
+	}
+}
