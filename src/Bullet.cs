@@ -1115,9 +1115,8 @@ public class WeapoonPilonProjectile
 			{
 				if (PilonController.Weapon != null)
 				{
-					// The pilon counter is incremented on every assignment, whether launching or
-					// reloading.
-					PilonController.Weapon.ProjectilesOnPilons += 1;
+					// A launch takes one projectile off the pilon; a reload puts one back.
+					PilonController.Weapon.ProjectilesOnPilons += isLaunched ? -1 : 1;
 				}
 			}
 			if (Mesh != null)

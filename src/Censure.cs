@@ -138,11 +138,11 @@ public class Censure
             // like a binary counter until it wraps.
             bool[] spaces = new bool[key.Count - 1];
             int i = 0;
-            while (!AddOne(ref spaces))
+            do
             {
                 i++;
-                // With n words there are 2^(n-1)-1 patterns tried; from 9 words (255) on, those
-                // past 200 are skipped.
+                // With n words there are 2^(n-1) patterns tried, the first with every piece joined;
+                // from 9 words (256) on, those past 200 are skipped.
                 if (i > 200) break;
 
                 var sb = new StringBuilder();
@@ -168,6 +168,7 @@ public class Censure
                 if (wordLast.Length > 2)
                     token.Add(wordLast);
             }
+            while (!AddOne(ref spaces));
         }
 
         // Tokens from all patterns are collected and checked in one call.

@@ -2,7 +2,6 @@ using UnityEngine;
 using UnityEngine.UI;
 
 using ModernWarplanes.Definitions;
-using ModernWarplanes.Definitions.Extensions;
 
 /// <summary>
 /// Drives the speed, armor and firepower bars for the plane shown in the hangar. Each stat keeps a

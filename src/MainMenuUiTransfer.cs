@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using CaltaTix.Legion.UI;
 using UnityEngine;
 
 public class MainMenuUiTransfer : MonoBehaviour

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using ArabicSupport;
-using BigHeadNinja.UI;
-using BigHeadNinja.Profanity;
 using I2.Loc;
 
 /// <summary>

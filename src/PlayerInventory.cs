@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
-using SceneManagement;
 using UnityEngine;
 
 /// <summary>
@@ -76,9 +75,10 @@ public class PlayerInventory : MonoBehaviour
     }
 
     void SaveItem(InventoryItem item) {
-        // The count is written under the id key, while loading reads the count key, so the two
-        // differ.
-        PlayerPrefsExtended.SetInt(INVENTORY_ITEM + item._id, item.GetItemCount());
+        // The id key marks the item as saved; the count goes under the count key, where loading
+        // reads it.
+        PlayerPrefsExtended.SetInt(INVENTORY_ITEM + item._id, 1);
+        PlayerPrefsExtended.SetInt(INVENTORY_ITEM_COUNT + item._id, item.GetItemCount());
         PlayerPrefsExtended.SetInt(INVENTORY_ITEM_LEVEL + item._id, item.level);
     }
 

@@ -110,7 +110,7 @@ public static class SaveConverter
 
             if (restoreExps > exps)
             {
-                currencyBehaviour.AddCurrency(CurrencyType.EXPIRIENCE, restoreExps - curExps);
+                currencyBehaviour.AddCurrency(CurrencyType.EXPIRIENCE, restoreExps - exps);
             }
         }
 

@@ -101,7 +101,7 @@ public class UILeaderboard : MonoBehaviour
 		LeadersList.Add(gameObject);
 		// The local-player marker is only matched in PHP database mode, against the loaded profile
 		// uid.
-		if (GlobalSettings.DatabaseMode == GlobalSettings.DatabaseMode_ServerType.PHP && uid == Kostyl.profile_from_json.uid.ToString())
+		if (GlobalSettings.DatabaseMode == DatabaseMode.PHP && uid == Kostyl.profile_from_json.uid.ToString())
 		{
 			component.Me.SetActive(true);
 			return true;

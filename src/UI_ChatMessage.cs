@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Easyflow;
 
 /// <summary>
 /// Setters write straight to the Text labels, which must be assigned; only Time can be read back.

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Linq;
 using System.Collections.Generic;
 using I2.Loc;
-using Easyflow;
 
 [System.Serializable]
 public class DialogueHero

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using AdColonyAds;
-using UnityEngine.Advertisements;
 
 public class UnityAdsPartnership : MonoBehaviour {
 	[Header("Game ID's")]

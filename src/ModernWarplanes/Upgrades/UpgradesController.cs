@@ -5,7 +5,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 using I2.Loc;
 using ModernWarplanes.Definitions;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 namespace ModernWarplanes.Upgrades
 {

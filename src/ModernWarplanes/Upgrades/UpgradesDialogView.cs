@@ -133,7 +133,7 @@ namespace ModernWarplanes.Upgrades
                 AddParameter(UpgradesController.AllUpgrades.damage, curInfo.showingDmg, nextInfo?.showingDmg, min.cannonDmg, max.cannonDmg, 2);
 
                 int mul = 100;
-                AddParameter(UpgradesController.AllUpgrades.cannonOverheat, curInfo.overheat * mul, nextInfo?.overheat * mul, min.cannonOverheat * mul, max.cannonOverheat * mul, 2, true);
+                AddParameter(UpgradesController.AllUpgrades.overheat, curInfo.overheat * mul, nextInfo?.overheat * mul, min.cannonOverheat * mul, max.cannonOverheat * mul, 2, true);
             }
             else if (data.productItem._itemClass == ItemClass.SECONDARYWEAPON)
             {

@@ -1,0 +1,100 @@
+// The start program: does the engine's part. Registers the scenes, loads Preloader, runs the frame
+// loop and reads commands from standard input, one a line, until `quit` or the end of input.
+// Settings: --prefs DIR (PLAYERPREFS_DIR), --chat-server HOST (CHAT_SERVER); --serve-chat [PORT]
+// runs only the chat server stand-in.
+using System;
+using System.Globalization;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+static class Program
+{
+    const float Frame = 0.02f;
+
+    static int Main(string[] args)
+    {
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--prefs") Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", args[i + 1]);
+            if (args[i] == "--chat-server") Environment.SetEnvironmentVariable("CHAT_SERVER", args[i + 1]);
+        }
+        if (args.Contains("--serve-chat"))
+        {
+            int at = Array.IndexOf(args, "--serve-chat");
+            int port = at + 1 < args.Length ? int.Parse(args[at + 1]) : 8001;
+            using var relay = new ChatServer.ChatRelay(port);
+            Console.WriteLine("Chat server on 127.0.0.1:" + relay.Port + "; end of input stops it");
+            while (Console.ReadLine() != null) { }
+            return 0;
+        }
+
+        Scenes.Register();
+        Engine.LoadNow("Preloader");
+        string line;
+        while ((line = Console.ReadLine()) != null && !Application.quitRequested)
+        {
+            var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) continue;
+            Console.WriteLine("> " + line.Trim());
+            try
+            {
+                if (words[0] == "quit") break;
+                Run(words);
+            }
+            catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
+        }
+        Application.Quit();
+        return 0;
+    }
+
+    static float Number(string s) => float.Parse(s, CultureInfo.InvariantCulture);
+
+    static void Run(string[] w)
+    {
+        switch (w[0])
+        {
+            case "frames": for (int i = 0, n = int.Parse(w[1]); i < n; i++) Engine.Step(Frame); break;
+            case "wait": Engine.Run(Number(w[1]), Number(w[1]) > 60 ? 1f : Frame); break;
+            case "axis": Axis(w[1], Number(w[2])); break;
+            case "key": Input.SetKey(Enum.Parse<KeyCode>(w[1], true), w[2] == "down"); break;
+            case "type": Find(w[1]).GetComponentInChildren<InputField>().text = w.Length > 2 ? w[2] : ""; break;
+            case "send": Send(w); break;
+            case "show":
+                foreach (var t in UnityEngine.Object.FindObjectsOfType<Text>().Where(t => !string.IsNullOrEmpty(t.text)))
+                    Console.WriteLine(t.gameObject.name + ": " + t.text);
+                break;
+            default: Console.WriteLine("unknown command: " + w[0]); break;
+        }
+    }
+
+    /// <summary>A mouse axis moves the pointer from the screen's centre; other axes are plain.</summary>
+    static void Axis(string name, float value)
+    {
+        var p = Input.mousePosition;
+        if (name == "MouseX") Input.mousePosition = new Vector3(Screen.width / 2f * (1 + value), p.y);
+        else if (name == "MouseY") Input.mousePosition = new Vector3(p.x, Screen.height / 2f * (1 + value));
+        else Input.SetAxis(name, value);
+    }
+
+    static GameObject Find(string name) =>
+        UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name) ?? throw new Exception("no object " + name);
+
+    /// <summary>What a UI event does: calls a component's public method by name, with its argument.</summary>
+    static void Send(string[] w)
+    {
+        var parts = w[2].Split(' ', 2);
+        var go = Find(w[1]);
+        if (parts.Length == 1) { go.SendMessage(parts[0]); return; }
+        foreach (var c in go.GetComponents<MonoBehaviour>())
+        {
+            var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[0] && x.GetParameters().Length == 1);
+            if (m == null) continue;
+            var type = m.GetParameters()[0].ParameterType;
+            object arg = type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type, CultureInfo.InvariantCulture);
+            m.Invoke(c, new[] { arg });
+            return;
+        }
+        throw new Exception("no method " + parts[0] + " on " + w[1]);
+    }
+}

@@ -1,0 +1,216 @@
+// The scenes the game loads by name, built from their root objects and the game's real
+// components, as a scene file would. Art is a blank placeholder.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using ModernWarplanes.Definitions;
+using ModernWarplanes.Upgrades;
+using PushNotifications;
+using DraviBex.ChatClient;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Scenes
+{
+    public const string Battle = "Battle_Arctic";
+
+    public static void Register()
+    {
+        Engine.RegisterScene("Preloader", Preloader);
+        Engine.RegisterScene("MainMenu", MainMenu);
+        Engine.RegisterScene("Loduot", MainMenu);
+        Engine.RegisterScene(Battle, BattleLevel);
+        Engine.RegisterScene("Arctic_enviroment", () => Add<SceneBehaviour>("Environment"));
+        Engine.RegisterScene("cheater", () => Text(new GameObject("CheaterScreen"), "You are a cheater"));
+    }
+
+    // ---- helpers ----
+    public static T Add<T>(string name) where T : Component => Add<T>(new GameObject(name));
+    public static T Add<T>(GameObject go) where T : Component { var c = go.GetComponent<T>() ?? go.AddComponent<T>(); Fill(c); return c; }
+    public static GameObject Child(GameObject parent, string name) { var go = new GameObject(name); go.transform.SetParent(parent.transform, false); return go; }
+    static Text Text(GameObject go, string text) { var t = go.AddComponent<Text>(); t.text = text; return t; }
+
+    static readonly Type[] placeholders = { typeof(Text), typeof(Image), typeof(Slider), typeof(Scrollbar), typeof(InputField), typeof(Button),
+        typeof(Toggle), typeof(RawImage), typeof(Animator), typeof(GameObject), typeof(Transform), typeof(RectTransform) };
+
+    /// <summary>A serialized UI field the scene leaves empty gets a placeholder child of its type.</summary>
+    public static void Fill(Component c)
+    {
+        for (var t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
+            foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (!placeholders.Contains(f.FieldType) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                if (f.GetValue(c) is UnityEngine.Object o && o) continue;
+                var go = f.FieldType == typeof(RectTransform) ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
+                go.transform.SetParent(c.transform, false);
+                object value = f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform
+                    : f.FieldType == typeof(RectTransform) ? go.transform : go.AddComponent(f.FieldType);
+                f.SetValue(c, value);
+            }
+    }
+
+    // ---- Preloader ----
+    static void Preloader()
+    {
+        Add<BB_Preloader>("BB_Preloader");
+        var prefabs = new List<GameObject>();
+        GameObject Prefab(string name, params Type[] types)
+        {
+            var go = new GameObject(name);
+            foreach (var t in types) go.AddComponent(t);
+            prefabs.Add(Engine.Prefab(go));
+            return go;
+        }
+        Prefab("GooglePlayLogin", typeof(GooglePlayLogin));
+        Prefab("Analytics", typeof(AnalyticsBehaviour), typeof(AnalyticsHelpers));
+        Prefab("LegionStateMachine", typeof(LegionStateMachine));
+        Prefab("PushNotifications", typeof(PushNotificationsTracker), typeof(PushNotificationsDispatcher));
+        Add<PreloaderInitializer>("PreloaderInitializer").Prefabs = prefabs;
+    }
+
+    // ---- MainMenu (also the hangar, Loduot) ----
+    static void MainMenu()
+    {
+        Add<GameStartup>("GameStartup");
+        Add<ServerTiming>("ServerTiming");
+        var loadout = BB_LodoutData.instance != null ? BB_LodoutData.instance : Loadout();
+        Add<CurrencyBehaviour>("CurrencyBehaviour");
+        Add<BB_PlayerInfo>("BB_PlayerInfo");
+        Add<PlayerName>("PlayerName");
+        var lastEquip = Add<BB_LastEquipBehaviour>("BB_LastEquipBehaviour");
+        lastEquip._lastEquip = new[] { ItemType.SHIP, ItemType.PRIMARYGUN, ItemType.SECONDARYGUN, ItemType.COLOR }.Select(t => new LastEquipItem { Type = t }).ToList();
+        if (UpgradesController.instance == null)
+        {
+            var upgrades = new GameObject("UpgradesController");
+            Add<UpgradesDialogController>(upgrades);
+            Add<UpgradesCompareDialogController>(upgrades);
+            Add<UpgradesController>(upgrades);
+        }
+        var preview = Craft("PreviewCraft", loadout.ship, false);
+        Add<BB_Customizer>("BB_Customizer").Vehicle = preview;
+
+        var ui = new GameObject("MainMenuUi");
+        var state = Add<MainMenuUiState>(ui);
+        var playerPanel = Add<MainMenuUiPlayerPanelBehaviour>(Child(ui, "PlayerPanel"));
+        var premium = Add<MainMenuUiPremiumMenuBehaviour>(Child(ui, "PremiumMenu"));
+        var tabs = Add<TabPanel>(premium.gameObject);
+        tabs._tabs = new List<GameObject> { Child(premium.gameObject, "GoldPacks"), Child(premium.gameObject, "SilverPacks"), Child(premium.gameObject, "Subscriptions") };
+        state._panels = new List<MainMenuUiState.StatePanel>
+        {
+            new MainMenuUiState.StatePanel { State = MainMenuUiState.UserInterfaceState.MainMenu, Panel = playerPanel.gameObject },
+            new MainMenuUiState.StatePanel { State = MainMenuUiState.UserInterfaceState.PremiumMenu, Panel = premium.gameObject },
+        };
+        Add<MainMenuUiBehaviour>(ui)._panels = new List<MainMenuUiPanel> { new MainMenuUiPanel { Id = "PremiumMenu", Panel = premium } };
+        Add<MainMenuUiMainPanelBehaviour>(Child(ui, "MainPanel"));
+        Add<MainMenuUiTransfer>(ui);
+        Add<MainMenuUiMessageBox>(Child(ui, "MessageBox"))._box.SetActive(false);
+        Add<MainMenuUIGetGoldFromAdsPanel>(ui);
+        var levels = Add<LevelSystem>("LevelSystem");
+        var level = Add<Level>(Child(levels.gameObject, Battle));
+        level._levelName = Battle;
+        level._gameModes = new[] { GameTypeMode.FREE_FOR_ALL, GameTypeMode.TEAM_DM };
+        levels.LevelList = new List<Level> { level };
+
+        var chat = new GameObject("Chat");
+        Add<ChatClientUnity>(chat);
+        var window = Add<MainMenuUIChatWindow>(chat);
+        var message = Add<MainMenuUiChatMessage>(Child(chat, "MessageReference"));
+        message.gameObject.SetActive(false);
+        window._messageReference = message;
+        Add<AntiCheat>("AntiCheat");
+    }
+
+    /// <summary>The shop items of the definitions data, and the loadout that lives across scenes.</summary>
+    static BB_LodoutData Loadout()
+    {
+        var root = new GameObject("LodoutData");
+        var loadout = Add<BB_LodoutData>(root);
+        var data = DefinitionsContainer.instance.data;
+        void Item(string id, ItemClass itemClass)
+        {
+            if (loadout.GetItemById(id) != null) return;
+            var go = Child(root, id);
+            var item = go.AddComponent<BB_Item>();
+            item.itemId = id; item._name = id; item._itemClass = itemClass;
+            go.AddComponent<CurrencyOffer>().Cost = new CurrencyCost { Type = CurrencyType.SOFT, Cost = 100 };
+            loadout.Items.Add(go);
+        }
+        foreach (var p in data.planesData) Item(p.id, ItemClass.PLANE);
+        foreach (var c in data.cannonsData) Item(c.id, ItemClass.PRIMARYWEAPON);
+        foreach (var m in data.misslesData) Item(m.id, ItemClass.SECONDARYWEAPON);
+        foreach (var c in data.camouflageData) Item(c.id, ItemClass.COLOR);
+        var inventory = Add<BlackBirdPlayerInventory>(root);
+        inventory._alwaysHaveItems = new List<CodeStage.AntiCheat.ObscuredTypes.ObscuredString>
+            { data.planesData[0].id, data.cannonsData[0].id, data.misslesData[0].id, data.camouflageData[0].id };
+        loadout.inventory = inventory;
+        loadout.ship = loadout.Items[0];
+        return loadout;
+    }
+
+    // ---- battle ----
+    static GameObject bulletPrefab;
+
+    /// <summary>A craft: its body, gun and health, as the craft prefab holds them.</summary>
+    public static VehShip Craft(string name, GameObject planeItem, bool inBattle)
+    {
+        var go = new GameObject(name);
+        go.AddComponent<SphereCollider>().radius = 5f;
+        go.AddComponent<FireableObjects>();
+        go.AddComponent<AircraftAlertDetector>();
+        go.AddComponent<VehicelTargetibles>();
+        go.AddComponent<PhotonView>();
+        var vehicle = go.AddComponent<VehShip>();
+        var body = Child(go, "Ship");
+        body.AddComponent<BB_Item>().itemId = planeItem != null ? planeItem.GetComponent<BB_Item>().itemId : "";
+        var ship = body.AddComponent<Ship>();
+        ship.Vehicle = vehicle;
+        ship.ShipRoot = body;
+        vehicle._ship = ship;
+        if (!inBattle) return vehicle;
+        var gun = Child(go, "Gun");
+        var primary = BB_LodoutData.instance.primaryWeapon;
+        gun.AddComponent<BB_Item>().itemId = primary != null ? primary.GetComponent<BB_Item>().itemId : "";
+        var weapon = gun.AddComponent<VehWeapon>();
+        weapon.Vehicle = vehicle;
+        weapon._bullet = bulletPrefab;
+        vehicle.PrimaryWeapons = new[] { weapon };
+        return vehicle;
+    }
+
+    static void BattleLevel()
+    {
+        var bullet = new GameObject("Bullet");
+        var weapBullet = bullet.AddComponent<WeapBullet>();
+        weapBullet._bulletSpeed = 200f;
+        weapBullet._timeToLive = 3f;
+        weapBullet._bulletDistanceDetonate = true;
+        bulletPrefab = Engine.Prefab(bullet);
+
+        Add<GameMode>("GameMode");
+        Add<CurrencyBehaviour>("CurrencyBehaviour");
+        Add<InputHandler>("InputHandler");
+        Add<LeaveBattleBehaviour>("LeaveBattle");
+        Add<SceneLoader>("SceneLoader");
+        var camera = Add<Camera>("MainCamera");
+        camera.tag = "MainCamera";
+
+        var player = Craft("PlayerCraft", BB_LodoutData.instance.ship, true);
+        player._isGlobalPlayer = true;
+        var pilot = player.gameObject.AddComponent<Player>();
+        pilot.IsGlobalPlayer = true;
+        pilot.Vehicle = player;
+        player.Pilot = pilot;
+
+        var enemy = Craft("EnemyCraft", BB_LodoutData.instance.ship, true);
+        enemy._isAI = true;
+        enemy.transform.position = new Vector3(0, 0, 150);
+        enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
+        enemy.gameObject.AddComponent<BoatAritifitialInteligence>();
+        enemy.gameObject.AddComponent<Player>().Vehicle = enemy;
+
+        var hud = new GameObject("Hud");
+        var killMessage = Add<UIKillMessage>("KillMessage");
+        Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(killMessage.gameObject);
+    }
+}

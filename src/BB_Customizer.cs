@@ -1,0 +1,162 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The hangar's preview of the loadout: equips items into BB_LodoutData and tells the screens.
+/// </summary>
+public class BB_Customizer : MonoBehaviour
+{
+    public static BB_Customizer instance;
+
+    public VehShip Vehicle;
+
+    public Action<string> onPlaneChanged;
+    public Action<string> onPrimaryChanged;
+    public Action<string> onSecondaryChanged;
+    public Action<string> onMaterialChanged;
+
+    private string _lastItemDbx;
+
+    void Awake()
+    {
+        instance = this;
+    }
+
+    void Start()
+    {
+        ChangeToBestEquipment();
+    }
+
+    private static BB_LodoutData Loadout
+    {
+        get { return BB_LodoutData.instance; }
+    }
+
+    private static bool Owned(GameObject item)
+    {
+        var bbItem = item != null ? item.GetComponent<BB_Item>() : null;
+        return bbItem != null && Loadout.inventory.HaveItem(bbItem.itemId);
+    }
+
+    /// <summary>
+    /// Puts the item into its slot and raises that slot's event.
+    /// </summary>
+    public void Equip(string itemId)
+    {
+        var item = Loadout.GetItemById(itemId);
+        var bbItem = item != null ? item.GetComponent<BB_Item>() : null;
+        if (bbItem == null)
+        {
+            Debug.LogWarning("No item with id " + itemId);
+            return;
+        }
+        switch (bbItem._itemClass)
+        {
+            case ItemClass.PLANE:
+            case ItemClass.SHIP:
+                Loadout.ship = item;
+                if (onPlaneChanged != null) onPlaneChanged(itemId);
+                break;
+            case ItemClass.PRIMARYWEAPON:
+                Loadout.primaryWeapon = item;
+                if (onPrimaryChanged != null) onPrimaryChanged(itemId);
+                break;
+            case ItemClass.SECONDARYWEAPON:
+                Loadout.secondaryWeapon = item;
+                if (onSecondaryChanged != null) onSecondaryChanged(itemId);
+                break;
+            case ItemClass.COLOR:
+                Loadout.shipMaterial = item;
+                if (onMaterialChanged != null) onMaterialChanged(itemId);
+                break;
+        }
+    }
+
+    /// <summary>
+    /// Each slot keeps its item while the player owns it, else takes the owned item of its class
+    /// with the highest level, or the saved last equipment.
+    /// </summary>
+    public void ChangeToBestEquipment()
+    {
+        if (Loadout == null)
+            return;
+        var lastEquip = FindObjectOfType<BB_LastEquipBehaviour>();
+        EquipBest(Loadout.ship, ItemClass.PLANE, lastEquip, ItemType.SHIP);
+        EquipBest(Loadout.primaryWeapon, ItemClass.PRIMARYWEAPON, lastEquip, ItemType.PRIMARYGUN);
+        EquipBest(Loadout.secondaryWeapon, ItemClass.SECONDARYWEAPON, lastEquip, ItemType.SECONDARYGUN);
+        EquipBest(Loadout.shipMaterial, ItemClass.COLOR, lastEquip, ItemType.COLOR);
+    }
+
+    private void EquipBest(GameObject current, ItemClass itemClass, BB_LastEquipBehaviour lastEquip, ItemType slot)
+    {
+        string id = null;
+        if (lastEquip != null)
+        {
+            var saved = lastEquip.GetLastEquip().Find(x => x.Type == slot);
+            if (saved != null && Owned(Loadout.GetItemById(saved._value)))
+                id = saved._value;
+        }
+        if (id == null && Owned(current))
+            id = current.GetComponent<BB_Item>().itemId;
+        if (id == null)
+        {
+            var best = Loadout.Items
+                .Select(x => x != null ? x.GetComponent<BB_Item>() : null)
+                .Where(x => x != null && x._itemClass == itemClass && Loadout.inventory.HaveItem(x.itemId))
+                .OrderByDescending(x => (int)Loadout.inventory.GetPlayerItem(x.itemId).level)
+                .FirstOrDefault();
+            if (best == null)
+                return;
+            id = best.itemId;
+        }
+        Equip(id);
+    }
+
+    /// <summary>
+    /// True when the equipped plane and both weapons are owned.
+    /// </summary>
+    public bool CheckPlayerInventory()
+    {
+        return Loadout != null && Owned(Loadout.ship) && Owned(Loadout.primaryWeapon) && Owned(Loadout.secondaryWeapon);
+    }
+
+    public void SaveLastEquip()
+    {
+        var lastEquip = FindObjectOfType<BB_LastEquipBehaviour>();
+        if (lastEquip != null)
+            lastEquip.SaveAll();
+    }
+
+    public void SetLastItemDbx(string itemId)
+    {
+        _lastItemDbx = itemId;
+    }
+
+    /// <summary>
+    /// Buys the item, or its next level when owned, spending both prices; refused when either is short.
+    /// </summary>
+    public void ItemBuy(string itemId, int priceMoney, int priceGold, int count)
+    {
+        var currency = FindObjectOfType<CurrencyBehaviour>();
+        if (currency == null || !currency.HaveMoneyForCost(CurrencyType.SOFT, priceMoney) || !currency.HaveMoneyForCost(CurrencyType.HARD, priceGold))
+        {
+            Debug.LogWarning("Not enough money for " + itemId);
+            return;
+        }
+        currency.SpendCurrency(CurrencyType.SOFT, priceMoney, itemId, "Item");
+        currency.SpendCurrency(CurrencyType.HARD, priceGold, itemId, "Item");
+        var owned = Loadout.inventory.GetPlayerItem(itemId);
+        if (owned != null)
+        {
+            owned.SetLevel(owned.level + 1);
+            Loadout.inventory.SaveAllPlayerItems();
+        }
+        else
+        {
+            Loadout.inventory.AddPlayerItem(itemId, count, 1);
+        }
+        PlayerPrefs.Save();
+        _lastItemDbx = itemId;
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Camouflage
+{
+    public Texture Texture;
+}

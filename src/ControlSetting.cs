@@ -1,0 +1,4 @@
+public static class ControlSetting
+{
+    public static bool InverseControls;
+}

@@ -1,0 +1,5 @@
+public enum DatabaseMode
+{
+    OFFLINE,
+    PHP
+}

@@ -1,0 +1,8 @@
+public enum ItemClass
+{
+    PLANE,
+    PRIMARYWEAPON,
+    SECONDARYWEAPON,
+    COLOR,
+    SHIP
+}

@@ -1,0 +1,8 @@
+public enum ItemType
+{
+    SHIP,
+    PRIMARYGUN,
+    SECONDARYGUN,
+    ABILITY,
+    COLOR
+}

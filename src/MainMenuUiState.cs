@@ -1,0 +1,60 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Which hangar panel is shown; PlayGame leaves the hangar for a battle level of the game mode.
+/// </summary>
+public class MainMenuUiState : MonoBehaviour
+{
+    public enum UserInterfaceState
+    {
+        Loading,
+        MainMenu,
+        PlayGame,
+        PremiumMenu
+    }
+
+    [System.Serializable]
+    public class StatePanel
+    {
+        public UserInterfaceState State;
+        public GameObject Panel;
+    }
+
+    public List<StatePanel> _panels = new List<StatePanel>();
+
+    public GameTypeMode _gameMode = GameTypeMode.FREE_FOR_ALL;
+
+    public UserInterfaceState CurrentState { get; private set; }
+
+    void Start()
+    {
+        ChangeState(UserInterfaceState.MainMenu, true);
+    }
+
+    public void ChangeState(UserInterfaceState state, bool is_viwable)
+    {
+        CurrentState = state;
+        AnalyticsHelpers.ChangeMenu(state, Time.time);
+        foreach (var panel in _panels)
+        {
+            if (panel.Panel != null)
+                panel.Panel.SetActive(is_viwable && panel.State == state);
+        }
+        if (state == UserInterfaceState.PlayGame)
+            PlayGame();
+    }
+
+    private void PlayGame()
+    {
+        var levels = FindObjectOfType<LevelSystem>();
+        if (levels == null)
+        {
+            Debug.LogError("No LevelSystem to pick a battle level");
+            return;
+        }
+        var level = levels.GetRandomLevelByCategoy(_gameMode);
+        AnalyticsHelpers.CurrentGameMode = _gameMode;
+        UnityEngine.SceneManagement.SceneManager.LoadScene(level._levelName);
+    }
+}

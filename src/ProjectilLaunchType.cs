@@ -1,0 +1,5 @@
+public enum ProjectilLaunchType
+{
+    DEFAULT,
+    DROPDOWN
+}

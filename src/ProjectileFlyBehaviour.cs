@@ -1,0 +1,5 @@
+public enum ProjectileFlyBehaviour
+{
+    DEFAULT,
+    VERTICALLY
+}

@@ -1,0 +1,5 @@
+public enum ShipGunBehaviour
+{
+    KEEP_WEAPON,
+    HIDE_WEAPON
+}

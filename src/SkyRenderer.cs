@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SkyRenderer : MonoBehaviour
+{
+    public Material SkyboxMaterial;
+    public Mesh SkyboxMesh;
+}

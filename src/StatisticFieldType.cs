@@ -1,0 +1,5 @@
+public enum StatisticFieldType
+{
+    STANDART,
+    KD
+}

@@ -1,0 +1,10 @@
+public enum TournamentBuildTypeEnum
+{
+    NORMAL,
+    TOURNAMENT
+}
+
+public static class TournamentBuildType
+{
+    public static TournamentBuildTypeEnum Type = TournamentBuildTypeEnum.NORMAL;
+}

@@ -1,0 +1,55 @@
+// Stand-in for the older version's profile backend (a game's server): keeps nicks, money, gold
+// and the premium account of each device on this machine, in a file in the folder the setting
+// PROFILE_BACKEND_DIR names (default: the PlayerPrefs folder).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+
+namespace ProfileBackend
+{
+    public class ProfileBackendServer
+    {
+        [Serializable]
+        public class Profile { public string uid; public string nick = ""; public int money; public int gold; public long premiumFinish; }
+        [Serializable]
+        class Store { public List<Profile> profiles = new List<Profile>(); }
+
+        readonly string file;
+        ProfileBackendServer(string folder) { file = Path.Combine(folder, "profiles.json"); }
+
+        public static ProfileBackendServer Connect() =>
+            new ProfileBackendServer(Environment.GetEnvironmentVariable("PROFILE_BACKEND_DIR") ?? PlayerPrefs.Folder);
+
+        Store Load() => File.Exists(file) ? JsonUtility.FromJson<Store>(File.ReadAllText(file)) : new Store();
+        void Save(Store s) { Directory.CreateDirectory(Path.GetDirectoryName(file)); File.WriteAllText(file, JsonUtility.ToJson(s)); }
+        Profile Find(Store s, string uid)
+        {
+            var p = s.profiles.FirstOrDefault(x => x.uid == uid);
+            if (p == null) s.profiles.Add(p = new Profile { uid = uid });
+            return p;
+        }
+        void Change(string uid, Action<Profile> change) { var s = Load(); change(Find(s, uid)); Save(s); }
+
+        public Profile GetProfile(string uid) => Find(Load(), uid);
+        public bool NickTaken(string nick, string uid) => Load().profiles.Any(p => p.uid != uid && string.Equals(p.nick, nick, StringComparison.OrdinalIgnoreCase));
+        public void SetNick(string uid, string nick) => Change(uid, p => p.nick = nick ?? "");
+        public void SetMoney(string uid, int money, int gold) => Change(uid, p => { p.money = money; p.gold = gold; });
+
+        public bool BuyPremium(string uid, int price, long finishTicks)
+        {
+            bool ok = false;
+            Change(uid, p => { if (p.gold >= price) { p.gold -= price; p.premiumFinish = finishTicks; ok = true; } });
+            return ok;
+        }
+
+        /// <summary>Adds to to the money and from to the gold; refused when the gold would go below 0.</summary>
+        public bool Convert(string uid, int to, int from)
+        {
+            bool ok = false;
+            Change(uid, p => { if (p.gold + from >= 0) { p.gold += from; p.money += to; ok = true; } });
+            return ok;
+        }
+    }
+}

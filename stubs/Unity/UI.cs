@@ -1,0 +1,47 @@
+// Stand-in for UnityEngine.UI: widgets that keep what the code sets; the start program's `show`
+// prints every active Text.
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : UIBehaviour
+    {
+        public virtual Color color { get; set; } = Color.white;
+        public RectTransform rectTransform => transform as RectTransform;
+    }
+    public class MaskableGraphic : Graphic { }
+    public class Text : MaskableGraphic
+    {
+        public virtual string text { get; set; } = "";
+        public int fontSize { get; set; } = 14;
+    }
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite { get; set; }
+        public float fillAmount { get; set; } = 1;
+    }
+    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
+    public class Selectable : UIBehaviour { public bool interactable { get; set; } = true; }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
+    }
+    public class InputField : Selectable
+    {
+        public string text { get; set; } = "";
+        public class SubmitEvent : UnityEvent<string> { }
+        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
+    }
+    public class Slider : Selectable
+    {
+        float _value;
+        public float minValue { get; set; }
+        public float maxValue { get; set; } = 1;
+        public virtual float value { get => _value; set => _value = Mathf.Clamp(value, minValue, maxValue); }
+    }
+    public class Scrollbar : Selectable { public float value { get; set; } }
+    public class Toggle : Selectable { public bool isOn { get; set; } }
+    public class ScrollRect : UIBehaviour { public float verticalNormalizedPosition { get; set; } }
+}

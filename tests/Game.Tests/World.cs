@@ -1,0 +1,38 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh world for each test: an empty engine, the scenes of the start program, prefs in a new folder.</summary>
+public abstract class World : IDisposable
+{
+    protected readonly string Folder = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+    protected World()
+    {
+        Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", Folder);
+        Environment.SetEnvironmentVariable("CHAT_SERVER", "127.0.0.1");
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        Scenes.Register();
+    }
+
+    /// <summary>Quits and starts the program again on the same saves.</summary>
+    protected void Restart()
+    {
+        PlayerPrefs.Save();
+        Engine.Reset();
+        PlayerPrefs.Reload();
+        Scenes.Register();
+    }
+
+    protected void Load(string scene) { Engine.LoadNow(scene); Engine.Step(); }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        if (Directory.Exists(Folder)) Directory.Delete(Folder, true);
+    }
+}
