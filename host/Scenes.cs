@@ -170,7 +170,8 @@ public static class Scenes
         if (!inBattle) return vehicle;
         var gun = Child(go, "Gun");
         var primary = BB_LodoutData.instance.primaryWeapon;
-        gun.AddComponent<BB_Item>().itemId = primary != null ? primary.GetComponent<BB_Item>().itemId : "";
+        var gunItem = gun.AddComponent<BB_Item>();
+        gunItem.itemId = gunItem._name = primary != null ? primary.GetComponent<BB_Item>().itemId : "";
         var weapon = gun.AddComponent<VehWeapon>();
         weapon.Vehicle = vehicle;
         weapon._bullet = bulletPrefab;

@@ -13,7 +13,10 @@ public class FireableObjects : MonoBehaviour
 
     public float _healthMax = 350f;
     public float _health = -1f;
-    public bool _canHit = true;
+    /// <summary>
+    /// Set on objects that a direct hit only steers guided missiles to; they take half the area damage.
+    /// </summary>
+    public bool _canHit;
 
     void Start()
     {
@@ -34,7 +37,7 @@ public class FireableObjects : MonoBehaviour
         return clamp ? Mathf.Clamp01(proc) : proc;
     }
 
-    public bool GetCanHit() { return _canHit && GetHealth() > 0f; }
+    public bool GetCanHit() { return _canHit; }
 
     public void Repair(int hp)
     {
@@ -43,7 +46,7 @@ public class FireableObjects : MonoBehaviour
 
     public void AddDamage(DamageOptions options)
     {
-        if (!GetCanHit()) return;
+        if (GetHealth() <= 0f) return;
         _health = Mathf.Max(GetHealth() - options.dmg, 0f);
     }
 }

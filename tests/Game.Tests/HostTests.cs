@@ -19,7 +19,7 @@ public class HostTests : World
     }
 
     [Fact]
-    public void PlayGameFliesAndLeavingReturnsToTheHangar()
+    public void PlayGameFliesShootsTheOtherCraftAndLeavesToTheHangar()
     {
         Load("Preloader");
         Engine.Run(0.2f);
@@ -31,6 +31,10 @@ public class HostTests : World
         Input.SetAxis("Vertical", 1f);
         Engine.Run(1f);
         Assert.True(craft.transform.position.z - start.z > 20f);
+        var enemy = GameObject.Find("EnemyCraft").GetComponent<FireableObjects>();
+        Input.SetKey(KeyCode.Mouse0, true);
+        Engine.Run(2f);
+        Assert.InRange(enemy.GetHealth(), 1f, enemy.GetHealthMax() - 10f);
         Object.FindObjectOfType<LeaveBattleBehaviour>().LeaveGame();
         Engine.Run(0.1f);
         Assert.Equal("Loduot", Engine.ActiveScene);
