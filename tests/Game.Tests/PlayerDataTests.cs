@@ -89,3 +89,18 @@ public class PlayerDataTests : World
         Assert.Equal(new System.DateTime(2026, 1, 8).Ticks, PlayerPrefsExtended.GetLong("PremiumFinishTime"));
     }
 }
+
+public class PremiumShopDataTests : World
+{
+    [Fact]
+    public void ShopDataLoadsAndTheFirstPaymentBonusEndsOnceMarked()
+    {
+        var shop = PremiumShopData.instance;
+        Assert.Equal(600, shop.GetRewardByName("gold_big").Count);
+        Assert.Equal("beginner_pack", shop.GetPackageByName("beginner_pack").Name);
+        Assert.Null(shop.GetRewardByName("no_such_pack"));
+        Assert.True(PremiumShopData.HasPaymentBonus);
+        PremiumShopData.MarkPaymentReward();
+        Assert.False(PremiumShopData.HasPaymentBonus);
+    }
+}
