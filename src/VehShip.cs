@@ -57,7 +57,6 @@ public class VehShip : MonoBehaviour
     private bool _isDead;
     private bool _specialActive;
     private bool _chatBlocked;
-    private int _abilityUsed;
 
     public float LastHitDamage { get; private set; }
     public GameObject LastHitTarget { get; private set; }
@@ -144,7 +143,7 @@ public class VehShip : MonoBehaviour
 
     public bool Vehicle_GetDeathStatus() { return _isDead; }
 
-    public int GetShipAbilityCnt() { return (_ship != null ? _ship._shipAbilityUseCnt : 0) - _abilityUsed; }
+    public int GetShipAbilityCnt() { return _ship != null ? _ship._shipAbilityUseCnt : 0; }
 
     public bool GetSpecialStatus() { return _specialActive; }
 
@@ -164,8 +163,6 @@ public class VehShip : MonoBehaviour
     }
 
     public void SetChatBlock(bool state) { _chatBlocked = state; }
-
-    public bool IsChatBlocked { get { return _chatBlocked; } }
 
     public void HitHighlight(GameObject target, float damage)
     {
