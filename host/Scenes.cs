@@ -21,7 +21,7 @@ public static class Scenes
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("Loduot", MainMenu);
         Engine.RegisterScene(Battle, BattleLevel);
-        Engine.RegisterScene("Arctic_enviroment", () => Add<SceneBehaviour>("Environment"));
+        Engine.RegisterScene("Arctic_enviroment", () => new GameObject("Environment"));
         Engine.RegisterScene("cheater", () => Text(new GameObject("CheaterScreen"), "You are a cheater"));
     }
 
@@ -32,21 +32,38 @@ public static class Scenes
     static Text Text(GameObject go, string text) { var t = go.AddComponent<Text>(); t.text = text; return t; }
 
     static readonly Type[] placeholders = { typeof(Text), typeof(Image), typeof(Slider), typeof(Scrollbar), typeof(InputField), typeof(Button),
-        typeof(Toggle), typeof(RawImage), typeof(Animator), typeof(GameObject), typeof(Transform), typeof(RectTransform) };
+        typeof(Toggle), typeof(RawImage), typeof(ScrollRect), typeof(Animator), typeof(GameObject), typeof(Transform), typeof(RectTransform),
+        typeof(Blur), typeof(UiSlider), typeof(BonusSlider), typeof(ButtonWithCurrency), typeof(UpgradesStateHeader), typeof(UiKillEffect) };
 
-    /// <summary>A serialized UI field the scene leaves empty gets a placeholder child of its type.</summary>
-    public static void Fill(Component c)
+    /// <summary>
+    /// A serialized UI field the scene leaves empty gets a placeholder child of its type (widgets,
+    /// and the game's own small UI parts, filled the same way); a nested serializable group of them too.
+    /// </summary>
+    public static void Fill(Component c) => Fill(c, c.GetType(), c.gameObject);
+
+    static void Fill(object target, Type type, GameObject owner)
     {
-        for (var t = c.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
+        for (var t = type; t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
             foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
-                if (!placeholders.Contains(f.FieldType) || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
-                if (f.GetValue(c) is UnityEngine.Object o && o) continue;
+                if (f.IsInitOnly || f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
+                var value = f.GetValue(target);
+                if (f.FieldType.IsClass && f.FieldType.IsNested && f.FieldType.GetCustomAttribute<SerializableAttribute>() != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && f.FieldType.DeclaringType.IsSubclassOf(typeof(MonoBehaviour)))
+                {
+                    value ??= Activator.CreateInstance(f.FieldType);
+                    Fill(value, f.FieldType, Child(owner, f.Name));
+                    f.SetValue(target, value);
+                    continue;
+                }
+                if (!placeholders.Contains(f.FieldType) || (value is UnityEngine.Object o && o)) continue;
                 var go = f.FieldType == typeof(RectTransform) ? new GameObject(f.Name, typeof(RectTransform)) : new GameObject(f.Name);
-                go.transform.SetParent(c.transform, false);
-                object value = f.FieldType == typeof(GameObject) ? go : f.FieldType == typeof(Transform) ? go.transform
-                    : f.FieldType == typeof(RectTransform) ? go.transform : go.AddComponent(f.FieldType);
-                f.SetValue(c, value);
+                go.transform.SetParent(owner.transform, false);
+                if (f.FieldType == typeof(GameObject)) { f.SetValue(target, go); continue; }
+                if (typeof(Transform).IsAssignableFrom(f.FieldType)) { f.SetValue(target, go.transform); continue; }
+                var part = go.AddComponent(f.FieldType);
+                if (part.GetType().Namespace != "UnityEngine.UI") Fill(part);
+                f.SetValue(target, part);
             }
     }
 
@@ -80,13 +97,7 @@ public static class Scenes
         Add<PlayerName>("PlayerName");
         var lastEquip = Add<BB_LastEquipBehaviour>("BB_LastEquipBehaviour");
         lastEquip._lastEquip = new[] { ItemType.SHIP, ItemType.PRIMARYGUN, ItemType.SECONDARYGUN, ItemType.COLOR }.Select(t => new LastEquipItem { Type = t }).ToList();
-        if (UpgradesController.instance == null)
-        {
-            var upgrades = new GameObject("UpgradesController");
-            Add<UpgradesDialogController>(upgrades);
-            Add<UpgradesCompareDialogController>(upgrades);
-            Add<UpgradesController>(upgrades);
-        }
+        if (UpgradesController.instance == null) Upgrades();
         var preview = Craft("PreviewCraft", loadout.ship, false);
         Add<BB_Customizer>("BB_Customizer").Vehicle = preview;
 
@@ -102,7 +113,15 @@ public static class Scenes
             new MainMenuUiState.StatePanel { State = MainMenuUiState.UserInterfaceState.PremiumMenu, Panel = premium.gameObject },
         };
         Add<MainMenuUiBehaviour>(ui)._panels = new List<MainMenuUiPanel> { new MainMenuUiPanel { Id = "PremiumMenu", Panel = premium } };
-        Add<MainMenuUiMainPanelBehaviour>(Child(ui, "MainPanel"));
+        var mainPanel = Add<MainMenuUiMainPanelBehaviour>(Child(ui, "MainPanel"));
+        var profile = Add<UIProfile>(Child(ui, "PlayerStatistics"));
+        mainPanel._statisticsPanel = profile.gameObject;
+        profile.gameObject.SetActive(false);
+        Add<PhpVersionTest>("PhpVersionTest");
+        Add<BB_RequestOperator>("RequestOperator")._overlay.SetActive(false);
+        Add<BuyUpgradeMenuButton>(Child(ui, "BuyUpgradeButton"));
+        Add<UpgradesTimer>(Child(ui, "UpgradesTimer"));
+        Hangar(ui, loadout, preview);
         Add<MainMenuUiTransfer>(ui);
         Add<MainMenuUiMessageBox>(Child(ui, "MessageBox"))._box.SetActive(false);
         Add<MainMenuUIGetGoldFromAdsPanel>(ui);
@@ -119,6 +138,42 @@ public static class Scenes
         message.gameObject.SetActive(false);
         window._messageReference = message;
         Add<AntiCheat>("AntiCheat");
+    }
+
+    /// <summary>The upgrade controller and its dialogs, which live across scenes.</summary>
+    static void Upgrades()
+    {
+        var upgrades = new GameObject("UpgradesController");
+        var dialogs = Add<UpgradesDialogController>(upgrades);
+        var view = Add<UpgradesDialogView>(new GameObject("UpgradesDialog"));
+        var adsButton = (Button)typeof(UpgradesDialogView).GetField("_forceByAdsBtn", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(view);
+        Child(adsButton.gameObject, "Icon");
+        Child(adsButton.gameObject, "Label").AddComponent<Text>();
+        Set(dialogs, "_dialogPrefab", Engine.Prefab(view));
+        Set(dialogs, "_finishedPopupPrefab", Engine.Prefab(Add<UpgradeFinishedDialog>(new GameObject("UpgradeFinishedDialog"))));
+        Set(Add<UpgradesCompareDialogController>(upgrades), "_dialogPrefab", Engine.Prefab(Add<UpgradesCompareDialogView>(new GameObject("UpgradesCompareDialog"))));
+        Add<UpgradesController>(upgrades);
+    }
+
+    static void Set(object target, string field, object value) =>
+        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
+
+    /// <summary>The hangar's screens: the item list, the craft's characteristics and customization.</summary>
+    static void Hangar(GameObject ui, BB_LodoutData loadout, VehShip preview)
+    {
+        var selectorObject = Child(ui, "ItemSelector");
+        var scroll = Add<MainMenuUiScrollViewBehaviour>(selectorObject);
+        foreach (var item in loadout.Items)
+        {
+            var entry = Add<MainMenuUiScrollViewItem>(Child(scroll._ContentTransform.gameObject, item.name));
+            scroll._scrollViewItems.Add(entry);
+        }
+        Add<MainMenuUiAircraftSliderMenu>(selectorObject);
+        Add<MainMenuUiItemSelector>(selectorObject);
+        Add<MainMenuUiAircraftCharacteristics>(Child(ui, "Characteristics"));
+        Add<MainMenuUiAircraftCurrentCustomization>(Child(ui, "CurrentCustomization")).Vehicle = preview;
+        Add<MainMenuUiAircraftHidder>(Child(ui, "AircraftHidder"));
+        Add<MainMenuUIAircraftCamoCustomization>(Child(ui, "CamoCustomization"));
     }
 
     /// <summary>The shop items of the definitions data, and the loadout that lives across scenes.</summary>
@@ -149,7 +204,7 @@ public static class Scenes
     }
 
     // ---- battle ----
-    static GameObject bulletPrefab;
+    static GameObject bulletPrefab, missilePrefab;
 
     /// <summary>A craft: its body, gun and health, as the craft prefab holds them.</summary>
     public static VehShip Craft(string name, GameObject planeItem, bool inBattle)
@@ -167,6 +222,16 @@ public static class Scenes
         ship.Vehicle = vehicle;
         ship.ShipRoot = body;
         vehicle._ship = ship;
+        go.AddComponent<AircraftFuelBehaviour>();
+        ship.Chassing = Add<ShipChassing>(Child(body, "Chassis"));
+        ship.MainGun = Add<ShipMainGun>(Child(body, "MainGun"));
+        ship.MainGun.FirePoints = new List<Transform> { Child(body, "FirePointLeft").transform, Child(body, "FirePointRight").transform };
+        ship.MainGun.FirePoints[0].localPosition = new Vector3(-1, 0, 2);
+        ship.MainGun.FirePoints[1].localPosition = new Vector3(1, 0, 2);
+        ship.SpecialWeapon = Add<ShipSpecialWeapon>(Child(body, "SpecialWeapon"));
+        ship.SpecialWeapon.SpecialWeaponFireParts = new List<GameObject> { Child(body, "MissileMeshLeft"), Child(body, "MissileMeshRight") };
+        body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME));
+        body.AddComponent<ShipCamo>();
         if (!inBattle) return vehicle;
         var gun = Child(go, "Gun");
         var primary = BB_LodoutData.instance.primaryWeapon;
@@ -176,6 +241,18 @@ public static class Scenes
         weapon.Vehicle = vehicle;
         weapon._bullet = bulletPrefab;
         vehicle.PrimaryWeapons = new[] { weapon };
+        var launcher = Child(go, "Launcher");
+        var secondary = BB_LodoutData.instance.secondaryWeapon;
+        var launcherItem = launcher.AddComponent<BB_Item>();
+        launcherItem.itemId = launcherItem._name = secondary != null ? secondary.GetComponent<BB_Item>().itemId : "";
+        var missiles = launcher.AddComponent<VehWeapon>();
+        missiles.Vehicle = vehicle;
+        missiles._bullet = missilePrefab;
+        missiles._guidance = true;
+        missiles._fireRate = 1f;
+        missiles._pilons = new[] { 0, 1 }.Select(i => new WeapoonPilonProjectile { Mesh = Child(launcher, "Missile" + i).transform }).ToArray();
+        vehicle.SecondaryWeapons = new[] { missiles };
+        go.AddComponent<Cons_Repair>();
         return vehicle;
     }
 
@@ -187,12 +264,19 @@ public static class Scenes
         weapBullet._timeToLive = 3f;
         weapBullet._bulletDistanceDetonate = true;
         bulletPrefab = Engine.Prefab(bullet);
+        var missile = new GameObject("Missile");
+        var weapMissile = missile.AddComponent<WeapBullet>();
+        weapMissile._bulletSpeed = 120f;
+        weapMissile._timeToLive = 6f;
+        weapMissile._bulletDistanceDetonate = true;
+        missilePrefab = Engine.Prefab(missile);
 
         Add<GameMode>("GameMode");
         Add<CurrencyBehaviour>("CurrencyBehaviour");
         Add<InputHandler>("InputHandler");
         Add<LeaveBattleBehaviour>("LeaveBattle");
         Add<SceneLoader>("SceneLoader");
+        Add<SceneBehaviour>("SceneBehaviour");
         var camera = Add<Camera>("MainCamera");
         camera.tag = "MainCamera";
 
@@ -211,7 +295,20 @@ public static class Scenes
         enemy.gameObject.AddComponent<Player>().Vehicle = enemy;
 
         var hud = new GameObject("Hud");
-        var killMessage = Add<UIKillMessage>("KillMessage");
-        Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(killMessage.gameObject);
+        Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(Add<UIKillMessage>("KillMessage").gameObject);
+        Add<UiPlayerAcircrafthud>(hud);
+        Add<UISingleMessage>(hud).Stack = new List<UISingleMessageLabel>();
+        Add<UIStatTracker>(hud).Ship = player;
+        var leaders = Add<UIMatchLeaders>(hud);
+        leaders.UILeadersPrefab = leaders.UITDMLeadersPrefab = Engine.Prefab(Add<UIMatchPlayerLead>("LeaderRow").gameObject);
+        leaders.UITDMLeadersGrid = new[] { Child(leaders.TDMLeads, "Team1"), Child(leaders.TDMLeads, "Team2") };
+        var chat = Add<UIChatbox>(hud);
+        hud.AddComponent<PhotonView>();
+        chat.MessagePrefab = Engine.Prefab(Add<UIChatMessage>("ChatMessage"));
+        Add<bBPhotonGame>("PhotonGame");
+        Add<BB_Settings>("Settings");
+        var observer = Add<ObserverKillCameraBehaviour>("ObserverCamera");
+        observer.gameObject.AddComponent<Camera>();
+        observer.gameObject.AddComponent<AudioListener>();
     }
 }

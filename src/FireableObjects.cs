@@ -18,15 +18,6 @@ public class FireableObjects : MonoBehaviour
     /// </summary>
     public bool _canHit;
 
-    void Start()
-    {
-        var ship = GetComponentInChildren<Ship>();
-        if (ship != null)
-            _healthMax = ship.prop_hpMax;
-        if (_health < 0f)
-            _health = _healthMax;
-    }
-
     public float GetHealth() { return _health < 0f ? _healthMax : _health; }
 
     public float GetHealthMax() { return _healthMax; }

@@ -73,6 +73,20 @@ public class VehShip : MonoBehaviour
         _forwardSpeed = 1f;
     }
 
+    void Start()
+    {
+        if (_ship != null)
+        {
+            _ship.onParameteresChanged += OnParametersChanged;
+            _ship.LoadSettings();
+        }
+        if (_fireable != null && _ship != null)
+            _fireable._health = _fireable._healthMax = _ship.prop_hpMax;
+        var fuel = GetComponent<AircraftFuelBehaviour>();
+        if (fuel != null && _ship != null)
+            fuel.Initialize(_ship);
+    }
+
     void Update()
     {
         if (_isDead || Utilities.IsMainMenu())
@@ -95,6 +109,18 @@ public class VehShip : MonoBehaviour
 
         if (_controlConsumableUse > 0 && _consumable != null)
             _consumable.Use(this);
+    }
+
+    /// <summary>
+    /// The ship's stats changed (loaded, or an upgrade finished): the health cap follows, and the
+    /// screens hear which item changed.
+    /// </summary>
+    private void OnParametersChanged(ItemClass itemClass, string itemId)
+    {
+        if (_fireable != null && _ship != null)
+            _fireable._healthMax = _ship.prop_hpMax;
+        if (onItemChanged != null)
+            onItemChanged(itemClass, itemId);
     }
 
     public float GetRealSpeed()
@@ -232,6 +258,9 @@ public class VehShip : MonoBehaviour
             AnalyticsHelpers.Deaths++;
             StatisticTracker.Add("Deaths", 1);
             IsObserver = true;
+            var observer = FindObjectOfType<ObserverKillCameraBehaviour>();
+            if (observer != null)
+                observer.StartObserve();
         }
         Debug.Log(PilotName + " was destroyed by " + killerName + " (" + weaponName + ")");
     }

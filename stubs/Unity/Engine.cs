@@ -56,8 +56,29 @@ namespace UnityEngine
         internal static void Register(GameObject go) { go._scene = ActiveScene; objects.Add(go); }
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o._destroyed && o._scene != null).ToList();
 
+        /// <summary>As Unity's serializer does: a serialized list, array or serializable class is never null.</summary>
+        internal static void InitSerialized(object target)
+        {
+            for (var t = target.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!Serialized(f) || f.GetValue(target) != null) continue;
+                    var ft = f.FieldType;
+                    if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
+                    else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
+                    else if (ft.IsClass && ft != typeof(string) && !typeof(Object).IsAssignableFrom(ft) && !typeof(Delegate).IsAssignableFrom(ft)
+                             && ft.GetCustomAttribute<SerializableAttribute>() != null && ft.GetConstructor(Type.EmptyTypes) != null)
+                    {
+                        var value = Activator.CreateInstance(ft);
+                        f.SetValue(target, value);
+                        InitSerialized(value);
+                    }
+                }
+        }
+
         internal static void ComponentAdded(Component c)
         {
+            if (c is MonoBehaviour) InitSerialized(c);
             if (!(c is MonoBehaviour mb)) return;
             if (deferred != null) deferred.Add(mb); else Wake(mb);
         }
