@@ -81,6 +81,8 @@ public static class Scenes
         }
         Prefab("GooglePlayLogin", typeof(GooglePlayLogin));
         Prefab("Analytics", typeof(AnalyticsBehaviour), typeof(AnalyticsHelpers));
+        Prefab("Ads", typeof(UnityAdsCamping), typeof(AdsBehaviour));
+        Prefab("AntiSpeedHack", typeof(AntiSpeedHack));
         Prefab("LegionStateMachine", typeof(LegionStateMachine));
         Prefab("PushNotifications", typeof(PushNotificationsTracker), typeof(PushNotificationsDispatcher));
         Add<PreloaderInitializer>("PreloaderInitializer").Prefabs = prefabs;

@@ -1,5 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using GameAnalyticsSDK;
 using UnityEngine;
 
 public class AnalyticsBehaviour : MonoBehaviour {
@@ -28,6 +30,23 @@ public class AnalyticsBehaviour : MonoBehaviour {
 
 		Instance = this;
 		DontDestroyOnLoad(gameObject);
+		Analytic.SentEvent += OnSentEvent;
+		Analytic.SentPayment += OnSentPayment;
+	}
+
+	void OnDestroy () {
+		if (Instance != this)
+			return;
+		Analytic.SentEvent -= OnSentEvent;
+		Analytic.SentPayment -= OnSentPayment;
+	}
+
+	void OnSentEvent(string eventName, Dictionary<string, string> parameters) {
+		AddEvent(eventName, parameters.ToDictionary(x => x.Key, x => (object)x.Value));
+	}
+
+	void OnSentPayment(string currency, string itemType, int amount, double price, string itemId, string cartType) {
+		AddEvent("Payment", new Dictionary<string, object> { { currency, amount }, { itemType, itemId }, { cartType, price } });
 	}
 
 	void Start () {
@@ -38,7 +57,14 @@ public class AnalyticsBehaviour : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// Hands the event to the analytics service as a design event: its name, then each parameter.
+	/// </summary>
 	public void AddEvent(string eventName, IDictionary<string, object> paramsDictionary = null) {
+		var parts = new List<string> { eventName };
+		if (paramsDictionary != null)
+			parts.AddRange(paramsDictionary.Select(x => x.Key + "=" + x.Value));
+		GameAnalytics.NewDesignEvent(string.Join(":", parts));
 	}
 
 	/// <summary>

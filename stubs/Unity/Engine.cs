@@ -33,7 +33,7 @@ namespace UnityEngine
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear(); pendingDestroy.Clear(); builders.Clear(); sceneOrder.Clear(); touching.Clear(); ignored.Clear();
             deferred = null; pendingLoad = null; ActiveScene = ""; FrameCount = 0;
-            Time.Reset(); Input.Reset(); SceneManager.Reset();
+            Time.Reset(); Input.Reset(); SceneManager.Reset(); Application.ResetQuit();
         }
 
         public static void RegisterScene(string name, Action builder) { builders[name] = builder; if (!sceneOrder.Contains(name)) sceneOrder.Add(name); }

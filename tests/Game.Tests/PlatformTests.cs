@@ -1,0 +1,220 @@
+using System.Collections.Generic;
+using System.Linq;
+using CodeStage.AntiCheat.Detectors;
+using CodeStage.AntiCheat.ObscuredTypes;
+using DraviBex.PlayerPrefsUtils;
+using DraviBex.UI;
+using GameAnalyticsSDK;
+using GooglePlayGames.BasicApi.SavedGame;
+using MessagePack;
+using UnityEngine;
+using UnityEngine.Notifications;
+using Xunit;
+
+public class PlatformTests : World
+{
+    void Start() { Load("Preloader"); Engine.Run(0.3f); }
+
+    void Experience(int value) => Object.FindObjectOfType<CurrencyBehaviour>().AddCurrency(CurrencyType.EXPIRIENCE, value);
+
+    void Battle()
+    {
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.2f);
+        Object.FindObjectOfType<LeaveBattleBehaviour>().LeaveGame();
+        Engine.Run(0.2f);
+    }
+
+    bool CloudSaveExists => System.IO.File.Exists(System.IO.Path.Combine(Folder, "savedgame-ModernWarplanesAutosave.bin"));
+
+    [Fact]
+    public void SignInNamesThePlayerAndLeavingABattleSavesToTheCloud()
+    {
+        Start();
+        Assert.Equal("LocalPlayer", Object.FindObjectOfType<PlayerName>().Name);
+        Battle();
+        Assert.False(CloudSaveExists);
+        Experience(120);
+        Battle();
+        Assert.True(CloudSaveExists);
+    }
+
+    [Fact]
+    public void MoreExperienceInTheCloudAsksWhichToKeepAndCloudRestartsWithIt()
+    {
+        Start();
+        Experience(120);
+        Battle();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefs.Save();
+        Restart();
+        Start();
+        var box = GenericMessageBoxScreen.Current;
+        Assert.NotNull(box);
+        Assert.Contains("0 experience on this device and 120 in the cloud", box._description.text);
+        Assert.True(box._buttonB.activeSelf);
+        box.OnButtonB();
+        GenericMessageBoxScreen.Current.OnButtonA();
+        Assert.True(Application.quitRequested);
+        PlayerPrefs.Reload();
+        Assert.Equal(120, ObscuredPrefs.GetInt("Currency.EXPIRIENCE"));
+    }
+
+    [Fact]
+    public void ChoosingTheDeviceUploadsEvenWithNoExperience()
+    {
+        Start();
+        Experience(120);
+        Battle();
+        PlayerPrefs.DeleteAll();
+        Restart();
+        Start();
+        GenericMessageBoxScreen.Current.OnButtonA();
+        var cloud = MessagePackSerializer.Deserialize<PlayerPrefsData>(System.IO.File.ReadAllBytes(System.IO.Path.Combine(Folder, "savedgame-ModernWarplanesAutosave.bin")));
+        Assert.False(cloud.Strings.ContainsKey(ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE")));
+    }
+
+    class Resolver : IConflictResolver
+    {
+        public ISavedGameMetadata Chosen;
+        public void ChooseMetadata(ISavedGameMetadata chosen) => Chosen = chosen;
+    }
+    class Meta : ISavedGameMetadata { public string Filename => "x"; public bool IsOpen => true; }
+
+    static byte[] SaveWith(int exp)
+    {
+        var data = new PlayerPrefsData();
+        data.Strings[ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE")] = EncryptedExp(exp);
+        return MessagePackSerializer.Serialize(data);
+    }
+
+    static string EncryptedExp(int exp)
+    {
+        ObscuredPrefs.SetInt("Currency.EXPIRIENCE", exp);
+        return PlayerPrefs.GetString(ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE"));
+    }
+
+    [Fact]
+    public void AConflictKeepsTheSaveWithMoreExperience()
+    {
+        Start();
+        var login = GooglePlayLogin.Instance;
+        Meta original = new Meta(), unmerged = new Meta();
+        var resolver = new Resolver();
+        login.ConflictCallback(resolver, original, SaveWith(10), unmerged, SaveWith(30));
+        Assert.Same(unmerged, resolver.Chosen);
+        login.ConflictCallback(resolver, original, SaveWith(30), unmerged, SaveWith(30));
+        Assert.Same(original, resolver.Chosen);
+    }
+
+    [Fact]
+    public void DisconnectSignsOutAndStopsAutoConnectUntilConnect()
+    {
+        Start();
+        GooglePlayLogin.Instance.OnDisconnectButtonTrigered();
+        Assert.False(Social.localUser.authenticated);
+        Assert.True(PlayerPrefsExtended.GetBool("GooglePlayDisabled"));
+        GooglePlayLogin.Instance.OnConnectButtonTrigered();
+        Engine.Run(0.1f);
+        Assert.True(Social.localUser.authenticated);
+        Assert.False(PlayerPrefsExtended.GetBool("GooglePlayDisabled"));
+    }
+
+    [Fact]
+    public void PrefsGoToBytesAndBackUnchanged()
+    {
+        PlayerPrefs.SetInt("an int", 7);
+        PlayerPrefs.SetString("a/string", "text");
+        PlayerPrefs.SetFloat("a float", 1.5f);
+        var bytes = PlayerPrefsLoader.PrefsToBytes();
+        PlayerPrefs.DeleteAll();
+        PlayerPrefsLoader.BytesToPrefs(bytes);
+        Assert.Equal(7, PlayerPrefs.GetInt("an int"));
+        Assert.Equal("text", PlayerPrefs.GetString("a/string"));
+        Assert.Equal(1.5f, PlayerPrefs.GetFloat("a float"));
+    }
+
+    [Fact]
+    public void TheDayAfterNotificationIsScheduledOncePerId()
+    {
+        NotificationService.Scheduled.Clear();
+        Start();
+        Restart();
+        Start();
+        var push = Assert.Single(NotificationService.Scheduled.Values);
+        Assert.Equal("push_24_hours", push.Id);
+        Assert.Equal("Your planes are waiting!", push.Title);
+        Assert.InRange(push.FireTime - DraviBex.Utils.DateTimeUtils.TotalSeconds(System.DateTime.Now), 86390, 86410);
+    }
+
+    [Fact]
+    public void ObscuredValuesShareOneUnionAndKeepTheirValues()
+    {
+        var i = new SInt(-42);
+        var f = new SFloat(3.25f);
+        var e = new SEnum<CurrencyType>(CurrencyType.HARD);
+        Assert.Equal(-42, i.Value);
+        Assert.Equal(3.25f, f.Value);
+        Assert.Equal(CurrencyType.HARD, e.Value);
+        SecurityHelper.converter.@float = 1f;
+        Assert.Equal(0x3F800000u, SecurityHelper.converter.@uint);
+    }
+
+    [Fact]
+    public void ACheatFlagLastsAndTheSpeedHackDetectorIsHeard()
+    {
+        Start();
+        SpeedHackDetector.Callback();
+        Assert.True(AntiCheat._speedHackDetected);
+        AntiCheat.CheatDetected = true;
+        Restart();
+        AntiCheat._cheatDetected = false;
+        Start();
+        Assert.True(AntiCheat.CheatDetected);
+    }
+
+    [Fact]
+    public void SixSpeedHackStrikesLoadTheCheaterScene()
+    {
+        Start();
+        var hack = Object.FindObjectOfType<AntiSpeedHack>();
+        var oldTick = typeof(AntiSpeedHack).GetField("_oldTick", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        for (int strike = 1; strike <= 6; strike++)
+        {
+            oldTick.SetValue(hack, (long)System.Environment.TickCount - 10000);
+            hack.SpeedHack();
+            Engine.Step();
+            Assert.Equal(strike == 6 ? "cheater" : "MainMenu", Engine.ActiveScene);
+        }
+    }
+
+    [Fact]
+    public void EventsReachTheAnalyticsService()
+    {
+        GameAnalytics.Events.Clear();
+        Start();
+        Battle();
+        Object.FindObjectOfType<MainMenuUiTransfer>().OnAcceptGoingToBank(CurrencyType.HARD);
+        Assert.Contains(GameAnalytics.Events, e => e.Contains("Buy_for_hard_click"));
+        Assert.Contains(GameAnalytics.Events, e => e.StartsWith("design LoadLevel"));
+        Assert.Contains(GameAnalytics.Events, e => e.Contains("leave"));
+        Assert.Contains(GameAnalytics.Events, e => e.Contains("Gameplay:BattleStart"));
+    }
+
+    [Fact]
+    public void LegacyAdsShowThroughAReadyProviderExceptOnDisabledLevels()
+    {
+        Start();
+        int shown = UnityEngine.Advertisements.Advertisement.Shown;
+        AdsBehaviour.Instance.DisabledForLevels.Add("MainMenu");
+        AdsBehaviour.Instance.ShowAds(true);
+        Assert.Equal(shown, UnityEngine.Advertisements.Advertisement.Shown);
+        AdsBehaviour.Instance.DisabledForLevels.Clear();
+        AdsBehaviour.Instance.ShowAds(true);
+        Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
+        var mediation = new GameObject("Mediation").AddComponent<AdsMediationBehaviour>();
+        Assert.False(mediation.CanStartAds());
+        mediation._adsPartnerships.Add(new GameObject("Partner").AddComponent<UnityAdsPartnership>());
+        Assert.True(mediation.CanStartAds());
+    }
+}
