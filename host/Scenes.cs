@@ -118,6 +118,11 @@ public static class Scenes
         var mainPanel = Add<MainMenuUiMainPanelBehaviour>(Child(ui, "MainPanel"));
         var profile = Add<UIProfile>(Child(ui, "PlayerStatistics"));
         mainPanel._statisticsPanel = profile.gameObject;
+        Add<StatisticTracker>("StatisticTracker");
+        var kills = Add<StatisticField>(Child(profile.gameObject, "KillsField"));
+        kills._statisticTrackerParametr = "Kills";
+        Add<StatisticField>(Child(profile.gameObject, "KDField"))._type = StatisticFieldType.KD;
+        Add<MainMenuUiStatusByTournament>(Child(ui, "TournamentStatus"));
         profile.gameObject.SetActive(false);
         Add<PhpVersionTest>("PhpVersionTest");
         Add<BB_RequestOperator>("RequestOperator")._overlay.SetActive(false);
@@ -164,12 +169,8 @@ public static class Scenes
     static void Hangar(GameObject ui, BB_LodoutData loadout, VehShip preview)
     {
         var selectorObject = Child(ui, "ItemSelector");
-        var scroll = Add<MainMenuUiScrollViewBehaviour>(selectorObject);
-        foreach (var item in loadout.Items)
-        {
-            var entry = Add<MainMenuUiScrollViewItem>(Child(scroll._ContentTransform.gameObject, item.name));
-            scroll._scrollViewItems.Add(entry);
-        }
+        var scroll = Add<MainMenuUiItemScrollView>(selectorObject);
+        scroll._scrollViewItem = Add<MainMenuUiScrollViewItem>(Child(scroll._scrollView.gameObject, "Entry")).gameObject;
         Add<MainMenuUiAircraftSliderMenu>(selectorObject);
         Add<MainMenuUiItemSelector>(selectorObject);
         Add<MainMenuUiAircraftCharacteristics>(Child(ui, "Characteristics"));
@@ -234,22 +235,21 @@ public static class Scenes
         ship.SpecialWeapon.SpecialWeaponFireParts = new List<GameObject> { Child(body, "MissileMeshLeft"), Child(body, "MissileMeshRight") };
         body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME));
         body.AddComponent<ShipCamo>();
-        if (!inBattle) return vehicle;
         var gun = Child(go, "Gun");
-        var primary = BB_LodoutData.instance.primaryWeapon;
+        var primary = BB_LodoutData.instance != null ? BB_LodoutData.instance.primaryWeapon : null;
         var gunItem = gun.AddComponent<BB_Item>();
         gunItem.itemId = gunItem._name = primary != null ? primary.GetComponent<BB_Item>().itemId : "";
         var weapon = gun.AddComponent<VehWeapon>();
         weapon.Vehicle = vehicle;
-        weapon._bullet = bulletPrefab;
+        weapon._bullet = inBattle ? bulletPrefab : null;
         vehicle.PrimaryWeapons = new[] { weapon };
         var launcher = Child(go, "Launcher");
-        var secondary = BB_LodoutData.instance.secondaryWeapon;
+        var secondary = BB_LodoutData.instance != null ? BB_LodoutData.instance.secondaryWeapon : null;
         var launcherItem = launcher.AddComponent<BB_Item>();
         launcherItem.itemId = launcherItem._name = secondary != null ? secondary.GetComponent<BB_Item>().itemId : "";
         var missiles = launcher.AddComponent<VehWeapon>();
         missiles.Vehicle = vehicle;
-        missiles._bullet = missilePrefab;
+        missiles._bullet = inBattle ? missilePrefab : null;
         missiles._guidance = true;
         missiles._fireRate = 1f;
         missiles._pilons = new[] { 0, 1 }.Select(i => new WeapoonPilonProjectile { Mesh = Child(launcher, "Missile" + i).transform }).ToArray();

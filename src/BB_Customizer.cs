@@ -51,6 +51,7 @@ public class BB_Customizer : MonoBehaviour
             Debug.LogWarning("No item with id " + itemId);
             return;
         }
+        Preview(bbItem);
         switch (bbItem._itemClass)
         {
             case ItemClass.PLANE:
@@ -71,6 +72,39 @@ public class BB_Customizer : MonoBehaviour
                 if (onMaterialChanged != null) onMaterialChanged(itemId);
                 break;
         }
+    }
+
+    /// <summary>
+    /// The previewed craft takes the item: its body for a plane, its first gun or launcher for a weapon.
+    /// </summary>
+    private void Preview(BB_Item item)
+    {
+        if (Vehicle == null || Vehicle._ship == null)
+            return;
+        VehWeapon weapon = null;
+        switch (item._itemClass)
+        {
+            case ItemClass.PLANE:
+            case ItemClass.SHIP:
+                if (Vehicle._ship.GetBbItem() != null)
+                    Vehicle._ship.GetBbItem().itemId = item.itemId;
+                Vehicle._ship._shipDisplayName = item.GetDisplayName();
+                Vehicle._ship._shipIcon = item.GetIcon();
+                return;
+            case ItemClass.PRIMARYWEAPON:
+                weapon = Vehicle.PrimaryWeapons.FirstOrDefault();
+                break;
+            case ItemClass.SECONDARYWEAPON:
+                weapon = Vehicle.SecondaryWeapons.FirstOrDefault();
+                break;
+        }
+        if (weapon == null)
+            return;
+        var weaponItem = weapon.GetComponent<BB_Item>();
+        if (weaponItem != null)
+            weaponItem.itemId = item.itemId;
+        weapon.DispnayName = item.GetDisplayName();
+        weapon.Icon = item.GetIcon();
     }
 
     /// <summary>

@@ -6,10 +6,17 @@ public class MainMenuUiMainPanelBehaviour : MonoBehaviour
     public GameObject _settingsPanel;
     public GameObject _chatAlert;
 
+    /// <summary>
+    /// Shows the statistics panel with its fields filled from the player's battle statistics.
+    /// </summary>
     public void OpenPlayerStatistics()
     {
-        if (_statisticsPanel != null)
-            _statisticsPanel.SetActive(true);
+        if (_statisticsPanel == null)
+            return;
+        _statisticsPanel.SetActive(true);
+        var tracker = FindObjectOfType<StatisticTracker>();
+        foreach (var field in _statisticsPanel.GetComponentsInChildren<StatisticField>())
+            field.Initialization(tracker);
     }
 
     public void OpenSettings()

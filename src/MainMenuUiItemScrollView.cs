@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// The hangar's item list: one entry per shop item, locked while not owned, marked while equipped.
+/// </summary>
+public class MainMenuUiItemScrollView : MainMenuUiScrollViewBehaviour
+{
+    void Start()
+    {
+        GenerateScrollView();
+    }
+
+    public override void GenerateScrollView()
+    {
+        base.GenerateScrollView();
+        var loadout = BB_LodoutData.instance;
+        if (loadout == null)
+            return;
+        foreach (var itemObject in loadout.Items)
+        {
+            var item = itemObject.GetComponent<BB_Item>();
+            var entry = Instantiate(_scrollViewItem, _ContentTransform);
+            entry.name = item.itemId;
+            entry.SetActive(true);
+            var view = entry.GetComponent<MainMenuUiScrollViewItem>();
+            view._text.text = item.GetDisplayName();
+            view.IsBlocked = !loadout.inventory.HaveItem(item.itemId);
+            view.IsUsed = IsEquipped(loadout, itemObject);
+            _scrollViewItems.Add(view);
+        }
+        SelectMarkUsedItem();
+    }
+
+    private static bool IsEquipped(BB_LodoutData loadout, GameObject item)
+    {
+        return item == loadout.ship || item == loadout.primaryWeapon || item == loadout.secondaryWeapon || item == loadout.shipMaterial;
+    }
+
+    protected override void SelectMarkUsedItem()
+    {
+        var used = _scrollViewItems.Find(x => x.IsUsed);
+        if (used != null)
+            SelectScrollViewitem(used);
+    }
+}

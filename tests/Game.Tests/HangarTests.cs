@@ -1,0 +1,146 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class HangarTests : World
+{
+    MainMenuUiState State => Object.FindObjectOfType<MainMenuUiState>();
+    static GameObject Item(string id) => BB_LodoutData.instance.GetItemById(id);
+
+    void Hangar() { Load("MainMenu"); Engine.Run(0.2f); }
+
+    [Fact]
+    public void ChangingStateShowsOnlyThatPanelAndBackReturnsToTheMenu()
+    {
+        Hangar();
+        var player = GameObject.Find("PlayerPanel");
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().GotoPremiumMenu();
+        var premium = Object.FindObjectOfType<MainMenuUiPremiumMenuBehaviour>();
+        Assert.False(player.activeSelf);
+        Assert.True(premium.gameObject.activeSelf);
+        Input.SetKey(KeyCode.Escape, true);
+        Engine.Step();
+        Assert.Equal(MainMenuUiState.UserInterfaceState.MainMenu, State.CurrentState);
+        Assert.True(player.activeSelf);
+        Assert.False(premium.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void PlayGameNeedsAWholeLoadout()
+    {
+        Hangar();
+        BB_LodoutData.instance.secondaryWeapon = Item("R73");
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.1f);
+        Assert.Equal("MainMenu", Engine.ActiveScene);
+        BB_LodoutData.instance.secondaryWeapon = Item("AIM9");
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.1f);
+        Assert.Equal(Scenes.Battle, Engine.ActiveScene);
+    }
+
+    [Fact]
+    public void GoldFromAnAdArrivesWhenTheAdEnds()
+    {
+        Hangar();
+        var hard = Object.FindObjectOfType<CurrencyBehaviour>().GetCurency(CurrencyType.HARD);
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().GetGoldFromAdsPanel();
+        Assert.Equal(0, (int)hard.Value);
+        Engine.Run(1.1f);
+        Assert.Equal(5, (int)hard.Value);
+    }
+
+    [Fact]
+    public void SelectingAnUnownedItemOffersItAndUnlockingAddsIt()
+    {
+        Hangar();
+        var selector = Object.FindObjectOfType<MainMenuUiItemSelector>();
+        selector.SelectItem(Item("SU27"));
+        Assert.False(selector.HaveSelectedItem);
+        Assert.Same(Item("SU27").GetComponent<CurrencyOffer>(), selector.Offer);
+        string unlocked = null;
+        selector.onItemUnlocked += (c, id) => unlocked = id;
+        selector.UnlockSelectItem();
+        Assert.True(selector.HaveSelectedItem);
+        Assert.Equal("SU27", unlocked);
+        Assert.True(PlayerPrefs.HasKey(PlayerInventory.INVENTORY_ITEM + "SU27"));
+        var scroll = selector.GetComponent<MainMenuUiScrollViewBehaviour>();
+        selector.OnItemSelected();
+        Assert.Single(scroll._scrollViewItems, x => x.IsSelected);
+    }
+
+    [Fact]
+    public void EquippingRaisesThePreviewEventsAndTheCharacteristicsFollow()
+    {
+        Hangar();
+        BB_LodoutData.instance.inventory.AddPlayerItem("SU27", 1);
+        BB_LodoutData.instance.inventory.AddPlayerItem("GSh30", 1);
+        string plane = null;
+        BB_Customizer.instance.onPlaneChanged += id => plane = id;
+        BB_Customizer.instance.Equip("SU27");
+        Assert.Equal("SU27", plane);
+        var sliders = Object.FindObjectOfType<MainMenuUiAircraftCharacteristics>().GetComponentsInChildren<UiSlider>();
+        Assert.Contains(sliders, s => s.Value == 2500);
+        Assert.Contains(sliders, s => s.Value == 500);
+        Assert.Contains(sliders, s => s._fill.color == Color.green);
+        BB_Customizer.instance.Equip("GSh30");
+        Engine.Step();
+        var texts = Object.FindObjectOfType<MainMenuUiAircraftCurrentCustomization>().GetComponentsInChildren<Text>().Select(t => t.text).ToList();
+        Assert.Contains("SU27", texts);
+        Assert.Contains("GSh30", texts);
+    }
+
+    [Fact]
+    public void ACamouflageIsPutOnThePreviewedCraft()
+    {
+        Hangar();
+        var texture = new Texture2D(4, 4) { name = "CamoDesert" };
+        var entry = new GameObject("CamoEntry").AddComponent<MainMenuUiCamouflageItem>();
+        entry._spriteImage = entry.gameObject.AddComponent<Image>();
+        entry.Camouflage = new Camouflage { Texture = texture };
+        entry.OnClick();
+        var body = BB_Customizer.instance.Vehicle.GetComponentInChildren<MeshRenderer>();
+        Assert.Same(texture, body.material.GetTexture("_CamoTex"));
+    }
+
+    [Fact]
+    public void TheBankOpensThePremiumMenuOnTheRightTabAndTellsAnalytics()
+    {
+        Hangar();
+        var transfer = Object.FindObjectOfType<MainMenuUiTransfer>();
+        transfer.OnAcceptGoingToBank(CurrencyType.SOFT);
+        Engine.Run(0.1f);
+        Assert.Equal(1, Object.FindObjectOfType<TabPanel>().CurrentTab);
+        Assert.Equal("Buy_for_soft_click", AnalyticsHelpers.LastTransferToPremiumShop);
+        transfer.OpenSubscriptions();
+        Engine.Run(0.1f);
+        Assert.Equal(2, Object.FindObjectOfType<TabPanel>().CurrentTab);
+    }
+
+    [Fact]
+    public void StatisticsShowKillsAndKillsPerDeath()
+    {
+        StatisticTracker.Add("Kills", 5);
+        StatisticTracker.Add("Deaths", 3);
+        Hangar();
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().OpenPlayerStatistic();
+        Assert.Equal("5", GameObject.Find("KillsField").GetComponentInChildren<Text>().text);
+        var kd = GameObject.Find("KDField").GetComponentInChildren<Text>();
+        Assert.Equal("1", kd.text);
+        Assert.Equal(Color.green, kd.color);
+        Assert.Null(GameObject.Find("TournamentStatus"));
+    }
+
+    [Fact]
+    public void TheRequiredLevelShowsOnlyAboveThePlayersLevel()
+    {
+        Hangar();
+        var required = new MainMenuUiShopRequiredLevel { _root = new GameObject("Root"), _rankIco = new GameObject("Rank").AddComponent<Image>(), _glow = new GameObject("Glow").AddComponent<Image>(), _level = new GameObject("Level").AddComponent<Text>() };
+        required.Setup(1, new CurrencyCost { Cost = 3 });
+        Assert.True(required._root.activeSelf);
+        Assert.Equal(Color.red, required._glow.color);
+        required.Setup(3, new CurrencyCost { Cost = 3 });
+        Assert.False(required._root.activeSelf);
+    }
+}
