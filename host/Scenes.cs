@@ -232,6 +232,7 @@ public static class Scenes
         ship.MainGun.FirePoints[0].localPosition = new Vector3(-1, 0, 2);
         ship.MainGun.FirePoints[1].localPosition = new Vector3(1, 0, 2);
         ship.SpecialWeapon = Add<ShipSpecialWeapon>(Child(body, "SpecialWeapon"));
+        ship._shipAbilityUseCnt = 2;
         ship.SpecialWeapon.SpecialWeaponFireParts = new List<GameObject> { Child(body, "MissileMeshLeft"), Child(body, "MissileMeshRight") };
         body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME));
         body.AddComponent<ShipCamo>();
@@ -284,6 +285,12 @@ public static class Scenes
 
         var player = Craft("PlayerCraft", BB_LodoutData.instance.ship, true);
         player._isGlobalPlayer = true;
+        var ram = Child(player.gameObject, "RamTrigger");
+        var ramCollider = ram.AddComponent<SphereCollider>();
+        ramCollider.isTrigger = true;
+        ramCollider.radius = 8f;
+        ram.AddComponent<VehShipCollision>().VehShip = player;
+        player._vehicleSearchCollider = ramCollider;
         var pilot = player.gameObject.AddComponent<Player>();
         pilot.IsGlobalPlayer = true;
         pilot.Vehicle = player;
@@ -295,6 +302,11 @@ public static class Scenes
         enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
         enemy.gameObject.AddComponent<BoatAritifitialInteligence>();
         enemy.gameObject.AddComponent<Player>().Vehicle = enemy;
+        var wingman = Craft("WingmanCraft", BB_LodoutData.instance.ship, true);
+        wingman._isAI = true;
+        wingman.transform.position = new Vector3(300, 0, 0);
+        wingman.gameObject.AddComponent<BoatAritifitialInteligence>();
+        wingman.gameObject.AddComponent<Player>().Vehicle = wingman;
 
         var hud = new GameObject("Hud");
         Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(Add<UIKillMessage>("KillMessage").gameObject);

@@ -16,6 +16,11 @@ public class GameMode : MonoBehaviour
 {
     public static GameMode instance;
 
+    /// <summary>
+    /// The mode the hangar chose for the next battle.
+    /// </summary>
+    public static GameTypeMode SelectedMode = GameTypeMode.FREE_FOR_ALL;
+
     public GameTypeMode _mode = GameTypeMode.FREE_FOR_ALL;
 
     public Player GlobalPlayer;
@@ -25,6 +30,7 @@ public class GameMode : MonoBehaviour
     void Awake()
     {
         instance = this;
+        _mode = SelectedMode;
     }
 
     void Start()

@@ -54,7 +54,7 @@ public class MainMenuUiState : MonoBehaviour
             return;
         }
         var level = levels.GetRandomLevelByCategoy(_gameMode);
-        AnalyticsHelpers.CurrentGameMode = _gameMode;
+        GameMode.SelectedMode = _gameMode;
         UnityEngine.SceneManagement.SceneManager.LoadScene(level._levelName);
     }
 }

@@ -52,6 +52,9 @@ public class ShipMainGun : MonoBehaviour
 
     void OnStateChanged(bool newState)
     {
+        if (AnimController != null)
+            AnimController.SetBool(FIRE_ANIM_NAME, newState);
+
         var clip = newState ? UpAudio : DownAudio;
 
         if (clip != null)
