@@ -280,8 +280,9 @@ public static class Scenes
         Add<LeaveBattleBehaviour>("LeaveBattle");
         Add<SceneLoader>("SceneLoader");
         Add<SceneBehaviour>("SceneBehaviour");
-        var camera = Add<Camera>("MainCamera");
+        var camera = Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
+        camera.gameObject.AddComponent<SkyRenderer>();
 
         var player = Craft("PlayerCraft", BB_LodoutData.instance.ship, true);
         player._isGlobalPlayer = true;
@@ -311,6 +312,7 @@ public static class Scenes
         var hud = new GameObject("Hud");
         Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(Add<UIKillMessage>("KillMessage").gameObject);
         Add<UiPlayerAcircrafthud>(hud);
+        Add<UiPlayerTVMissileController>(hud);
         Add<UISingleMessage>(hud).Stack = new List<UISingleMessageLabel>();
         Add<UIStatTracker>(hud).Ship = player;
         var leaders = Add<UIMatchLeaders>(hud);

@@ -52,7 +52,10 @@ namespace UnityEngine
                 foreach (var c in go._components)
                     if (type.IsInstanceOfType(c) && (!(c is Behaviour b) || b.enabled)) list.Add(c);
             }
-            return list.ToArray();
+            // As in Unity, the array is of the type asked for, so `as T[]` works on it.
+            var result = (Object[])Array.CreateInstance(type, list.Count);
+            list.CopyTo(result);
+            return result;
         }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Engine.Clone(original, null, null, null);
