@@ -21,7 +21,7 @@ public static class Scenes
         Engine.RegisterScene("MainMenu", MainMenu);
         Engine.RegisterScene("Loduot", MainMenu);
         Engine.RegisterScene(Battle, BattleLevel);
-        Engine.RegisterScene("Arctic_enviroment", () => new GameObject("Environment"));
+        Engine.RegisterScene("Arctic_enviroment", Environment);
         Engine.RegisterScene("cheater", () => Text(new GameObject("CheaterScreen"), "You are a cheater"));
     }
 
@@ -48,8 +48,8 @@ public static class Scenes
             {
                 if (f.IsInitOnly || f.IsStatic || (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)) continue;
                 var value = f.GetValue(target);
-                if (f.FieldType.IsClass && f.FieldType.IsNested && f.FieldType.GetCustomAttribute<SerializableAttribute>() != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
-                    && f.FieldType.DeclaringType.IsSubclassOf(typeof(MonoBehaviour)))
+                if (f.FieldType.IsClass && f.FieldType.GetCustomAttribute<SerializableAttribute>() != null && !typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType)
+                    && f.FieldType.Assembly == typeof(VehShip).Assembly)
                 {
                     value ??= Activator.CreateInstance(f.FieldType);
                     Fill(value, f.FieldType, Child(owner, f.Name));
@@ -206,6 +206,23 @@ public static class Scenes
         return loadout;
     }
 
+    /// <summary>The battle's surroundings: distant explosions, a cruiser, turning radar dishes.</summary>
+    static void Environment()
+    {
+        var explosion = new GameObject("Explosion");
+        explosion.AddComponent<Light>();
+        explosion.AddComponent<TimeOutDestroy>()._time = 2f;
+        explosion.AddComponent<SceneSfxBase>();
+        var spawner = Add<Random_PointSpawner>("ExplosionSpawner");
+        spawner.transform.position = new Vector3(0, 50, 500);
+        spawner.spawnObjectPref = Engine.Prefab(explosion);
+        var wreckSmoke = new GameObject("Smoke");
+        wreckSmoke.AddComponent<DestroyByTime>().time = 3f;
+        Add<VehCruiser>("Cruiser")._effectDeath = Engine.Prefab(wreckSmoke);
+        var radar = new GameObject("Radar");
+        Add<ObjectsRotator>("RadarRotator").Objects = new[] { new ObjectsRotatorElements { _target = Child(radar, "Dish"), _rotation = new Vector3(0, 30, 0) } };
+    }
+
     // ---- battle ----
     static GameObject bulletPrefab, missilePrefab;
 
@@ -283,6 +300,11 @@ public static class Scenes
         var camera = Add<Camera>("Main Camera");
         camera.tag = "MainCamera";
         camera.gameObject.AddComponent<SkyRenderer>();
+        camera.gameObject.AddComponent<BB_GraphicsSettingsCamera>();
+        var glare = camera.gameObject.AddComponent<glareFxClassic>();
+        glare.shader = Shader.Find("Glare");
+        glare.blurShader = Shader.Find("Blur");
+        glare.compositeShader = Shader.Find("Composite");
 
         var player = Craft("PlayerCraft", BB_LodoutData.instance.ship, true);
         player._isGlobalPlayer = true;
@@ -322,6 +344,11 @@ public static class Scenes
         hud.AddComponent<PhotonView>();
         chat.MessagePrefab = Engine.Prefab(Add<UIChatMessage>("ChatMessage"));
         Add<bBPhotonGame>("PhotonGame");
+        var dialogue = Add<UiDialogueBehaiour>(Child(hud, "Dialogue"));
+        dialogue.DialogRootPanel.SetActive(false);
+        var missions = Add<UOW_MissionDialogueBase>("MissionDialogues");
+        missions.DialogueHeroes.Add(new DialogueHero { ID = "commander", DisplayNameID = "Commander" });
+        missions.DialogueStack.Add(new DialogueBaseStack { ID = "intro", HeroID = "commander", Reference = new DialogueStackItem { DescriptionID = "Enemy fighters ahead" } });
         Add<BB_Settings>("Settings");
         var observer = Add<ObserverKillCameraBehaviour>("ObserverCamera");
         observer.gameObject.AddComponent<Camera>();

@@ -156,8 +156,13 @@ public class UISingleMessage : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// Shows or hides the hud's message effect.
+	/// </summary>
 	public void SetVisible(bool state)
 	{
+		if (Hud != null && Hud._killEffect != null)
+			Hud._killEffect.gameObject.SetActive(state);
 	}
 
 	public void AudioPlay()

@@ -212,6 +212,7 @@ public class VehShip : MonoBehaviour
     /// <summary>
     /// The RPC a network view delivers: the damage and who dealt it.
     /// </summary>
+    [RPC]
     public void NetworkDamage(float damage, string weaponName, string attacker)
     {
         var shooter = FindObjectsOfType<VehShip>().FirstOrDefault(x => x.gameObject.name == attacker);

@@ -16,6 +16,7 @@ public class PhotonPlayer
     public bool isLocal => this == PhotonNetwork.player;
     public Hashtable customProperties { get; } = new Hashtable();
     public static PhotonPlayer Find(int ID) => players.FirstOrDefault(p => p.ID == ID);
+    public override string ToString() => name;
 }
 
 public struct PhotonMessageInfo
@@ -41,7 +42,7 @@ public class PhotonView : Photon.MonoBehaviour
     public PhotonPlayer owner => PhotonPlayer.Find(ownerId);
     public bool isMine => ownerId == PhotonNetwork.player.ID;
 
-    /// <summary>Offline: every target is this client, so the method runs here at once.</summary>
+    /// <summary>Offline: every target is this client, so the method marked [RPC] runs here at once.</summary>
     public void RPC(string methodName, PhotonTargets target, params object[] parameters)
     {
         if (target == PhotonTargets.Others || target == PhotonTargets.OthersBuffered) return;
@@ -49,7 +50,7 @@ public class PhotonView : Photon.MonoBehaviour
         foreach (var mb in GetComponents<UnityEngine.MonoBehaviour>())
             foreach (var m in mb.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
             {
-                if (m.Name != methodName) continue;
+                if (m.Name != methodName || !m.IsDefined(typeof(RPC), true)) continue;
                 var ps = m.GetParameters();
                 var args = parameters.ToList();
                 if (ps.Length == args.Count + 1 && ps[ps.Length - 1].ParameterType == typeof(PhotonMessageInfo)) args.Add(info);

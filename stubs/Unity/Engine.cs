@@ -57,12 +57,12 @@ namespace UnityEngine
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o._destroyed && o._scene != null).ToList();
 
         /// <summary>As Unity's serializer does: a serialized list, array or serializable class is never null.</summary>
-        internal static void InitSerialized(object target)
+        internal static void InitSerialized(object target, int depth = 0)
         {
             for (var t = target.GetType(); t != null && t.Namespace != "UnityEngine"; t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!Serialized(f) || f.GetValue(target) != null) continue;
+                    if (!Serialized(f) || f.GetValue(target) != null || depth > 6) continue;
                     var ft = f.FieldType;
                     if (ft.IsArray) f.SetValue(target, Array.CreateInstance(ft.GetElementType(), 0));
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(ft));
@@ -71,7 +71,7 @@ namespace UnityEngine
                     {
                         var value = Activator.CreateInstance(ft);
                         f.SetValue(target, value);
-                        InitSerialized(value);
+                        InitSerialized(value, depth + 1);
                     }
                 }
         }
