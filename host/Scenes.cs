@@ -129,6 +129,7 @@ public static class Scenes
         Add<BuyUpgradeMenuButton>(Child(ui, "BuyUpgradeButton"));
         Add<UpgradesTimer>(Child(ui, "UpgradesTimer"));
         Hangar(ui, loadout, preview);
+        Legacy();
         Add<MainMenuUiTransfer>(ui);
         Add<MainMenuUiMessageBox>(Child(ui, "MessageBox"))._box.SetActive(false);
         Add<MainMenuUIGetGoldFromAdsPanel>(ui);
@@ -177,6 +178,70 @@ public static class Scenes
         Add<MainMenuUiAircraftCurrentCustomization>(Child(ui, "CurrentCustomization")).Vehicle = preview;
         Add<MainMenuUiAircraftHidder>(Child(ui, "AircraftHidder"));
         Add<MainMenuUIAircraftCamoCustomization>(Child(ui, "CamoCustomization"));
+    }
+
+    static T[] Many<T>(GameObject parent, string name, int count) where T : Component =>
+        Enumerable.Range(0, count).Select(i => Add<T>(Child(parent, name + i))).ToArray();
+
+    /// <summary>The older version's screens, as its scene held them.</summary>
+    static void Legacy()
+    {
+        var root = new GameObject("LegacyScreens");
+        Add<BB_GUI>(root);
+        Add<BB_Settings>(root);
+        Add<LoadOutMarketplace>(root);
+        Add<Hangar>(root)._battleScene = Battle;
+        var goods = Add<GoodsDB>(root);
+        foreach (var id in new[] { "Gold1", "Gold7", "Gold15", "Gold100", "Gold250" })
+            goods.items.Add(new GoodsDBItemInfo { itemId = id, name = id });
+
+        var registration = Add<UIRegistration>(Child(root, "Registration"));
+        registration.Input.AddComponent<InputField>();
+        Add<UI_PremiumAccountMng>(Child(root, "PremiumAccount"));
+        var pack = Add<UIConvertorLabel>(Child(root, "GoldPack"));
+        pack._convertFunc = "Gold7";
+        var convert = Add<UIConvertorLabel>(Child(root, "GoldToMoney"));
+        convert._convertFunc = "toMoney";
+        convert._convertFrom1 = 10;
+        convert._convertTo1 = 1000;
+
+        var upgrades = Add<UIUpgrades>(Child(root, "Upgrades"));
+        upgrades.CurentUpgradeSlider = Enumerable.Range(0, 5).Select(i => Child(upgrades.gameObject, "Level" + i)).ToArray();
+        upgrades.NoMoneyIco = new[] { Child(upgrades.gameObject, "NoMoneyIcon"), Child(upgrades.gameObject, "NoGoldIcon") };
+        upgrades.LevelNames = Many<Text>(upgrades.gameObject, "LevelName", 5);
+        for (int i = 0; i < 5; i++) upgrades.LevelNames[i].text = "Mk " + (i + 1);
+        upgrades.StatParametrs = Many<UIStatParametrs>(upgrades.gameObject, "Stat", 4);
+        foreach (var stat in upgrades.StatParametrs) stat.StatParametsLabel = Many<Text>(stat.gameObject, "Value", 5);
+        upgrades.StatPrice = Add<UIStatPrice>(Child(upgrades.gameObject, "Prices"));
+        upgrades.StatPrice.StatMoney = Enumerable.Range(0, 5).Select(i => Child(upgrades.StatPrice.gameObject, "Money" + i)).ToArray();
+        upgrades.StatPrice.StatGold = Enumerable.Range(0, 5).Select(i => Child(upgrades.StatPrice.gameObject, "Gold" + i)).ToArray();
+        upgrades.StatPrice.StatPriceMoney = Many<Text>(upgrades.StatPrice.gameObject, "MoneyPrice", 5);
+        upgrades.StatPrice.StatPriceGold = Many<Text>(upgrades.StatPrice.gameObject, "GoldPrice", 5);
+        upgrades.StatPrice.StatPriceOk = Many<Text>(upgrades.StatPrice.gameObject, "Bought", 5);
+        var plane = new GameObject("F16");
+        var planeItem = plane.AddComponent<BB_Item>();
+        planeItem.itemId = planeItem._name = "F16";
+        planeItem._price = 1000;
+        var mods = plane.AddComponent<BB_Modifications>();
+        mods.params_names = new[] { "Armor", "Regeneration", "Speed", "Turning" };
+        mods.params_hp_dmg = new[] { 400f, 450f, 500f, 550f, 600f };
+        mods.params_regen_dmg = new[] { 1f, 2f, 3f, 4f, 5f };
+        mods.params_spd_ammo = new[] { 20f, 22f, 24f, 26f, 28f };
+        mods.params_orient_ops = new[] { 60f, 65f, 70f, 75f, 80f };
+        mods.params_prices = new[] { 0, 500, 1000, 2000, 4000 }.Select((m, i) => new BB_Modifications.PriceClass { elements = new[] { m, i * 5 } }).ToArray();
+        Engine.Prefab(plane);
+
+        Add<UIStoreItem>(Child(root, "StoreItem"));
+        var selected = Add<UIItemSelected>(Child(root, "ItemSelected"));
+        selected.ItemButton.gameObject.AddComponent<ButtonDriver>();
+        selected.ModifyButton.gameObject.AddComponent<ButtonDriver>();
+        Add<UILoadOutItem>(Child(root, "LoadOutItem"));
+        var leaderboard = Add<UILeaderboard>(Child(root, "Leaderboard"));
+        leaderboard.UILeadersPrefab = Engine.Prefab(Add<UILeaderboardPlayer>("LeaderboardRow").gameObject);
+        Add<UIServerRoom>(Child(root, "ServerRoom"));
+        var settings = Add<UIGameSettings>(Child(root, "GameSettings"));
+        settings.FxCheckBox.AddComponent<Toggle>();
+        settings.Save.gameObject.AddComponent<ButtonDriver>()._message = "SaveSettings";
     }
 
     /// <summary>The shop items of the definitions data, and the loadout that lives across scenes.</summary>

@@ -22,10 +22,18 @@ public class BB_Settings : MonoBehaviour
         return PlayerPrefs.GetInt(FX_KEY, 1) == 1;
     }
 
-    public void SetFxState(bool state)
+    /// <summary>
+    /// The settings screen's Save button: keeps what its check boxes say.
+    /// </summary>
+    public void SaveSettings()
     {
-        PlayerPrefs.SetInt(FX_KEY, state ? 1 : 0);
+        var fx = UIGameSettings.instance != null && UIGameSettings.instance.FxCheckBox != null
+            ? UIGameSettings.instance.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>() : null;
+        if (fx != null)
+            PlayerPrefs.SetInt(FX_KEY, fx.isOn ? 1 : 0);
         PlayerPrefs.Save();
+        if (UIGameSettings.instance != null)
+            UIGameSettings.instance.ActivateSaveButton(false);
     }
 
     public void UseGraphicSettings()

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using ProfileBackend;
 
@@ -21,6 +22,7 @@ public class PhpVersionTest : MonoBehaviour
     {
         I = this;
         _server = ProfileBackendServer.Connect();
+        PushMoney();
         GetProfile();
     }
 
@@ -57,6 +59,12 @@ public class PhpVersionTest : MonoBehaviour
         Nick = Profile.nick;
         profile_isRegistred = !string.IsNullOrEmpty(Nick);
         profile_loaded = true;
+        Kostyl.profile_from_json.uid = Uid;
+        Kostyl.leads_from_json = _server.Leaders(100).Select(x => new LeadsFromServer
+        {
+            user_id = x.uid, nick = x.nick, frags = x.frags.ToString(), fleet = string.Empty,
+            status_vip = x.premiumFinish > System.DateTime.Now.Ticks ? "1" : "0"
+        }).ToArray();
         var currency = FindObjectOfType<CurrencyBehaviour>();
         if (currency != null)
         {
@@ -78,7 +86,8 @@ public class PhpVersionTest : MonoBehaviour
     {
         var currency = FindObjectOfType<CurrencyBehaviour>();
         if (currency != null)
-            _server.SetMoney(Uid, currency.GetCurency(CurrencyType.SOFT).Value, currency.GetCurency(CurrencyType.HARD).Value);
+            _server.SetMoney(Uid, currency.GetCurency(CurrencyType.SOFT).Value, currency.GetCurency(CurrencyType.HARD).Value,
+                BB_PlayerInfo.instance != null ? BB_PlayerInfo.instance.GetKills() : 0);
     }
 
     /// <summary>

@@ -36,7 +36,8 @@ public class UIRegistration : MonoBehaviour
 
 	public void Registration()
 	{
-		Name = string.Empty;
+		// The nick asked for is the one typed into the Input field.
+		Name = Input.GetComponentInChildren<UnityEngine.UI.InputField>().text.Trim();
 		StateWindow(true, false);
 		FailWords.SetActive(false);
 		FailIdenty.SetActive(false);

@@ -12,7 +12,7 @@ namespace ProfileBackend
     public class ProfileBackendServer
     {
         [Serializable]
-        public class Profile { public string uid; public string nick = ""; public int money; public int gold; public long premiumFinish; }
+        public class Profile { public string uid; public string nick = ""; public int money; public int gold; public int frags; public long premiumFinish; }
         [Serializable]
         class Store { public List<Profile> profiles = new List<Profile>(); }
 
@@ -35,7 +35,10 @@ namespace ProfileBackend
         public Profile GetProfile(string uid) => Find(Load(), uid);
         public bool NickTaken(string nick, string uid) => Load().profiles.Any(p => p.uid != uid && string.Equals(p.nick, nick, StringComparison.OrdinalIgnoreCase));
         public void SetNick(string uid, string nick) => Change(uid, p => p.nick = nick ?? "");
-        public void SetMoney(string uid, int money, int gold) => Change(uid, p => { p.money = money; p.gold = gold; });
+        public void SetMoney(string uid, int money, int gold, int frags) => Change(uid, p => { p.money = money; p.gold = gold; p.frags = frags; });
+
+        /// <summary>The registered players with the most frags first.</summary>
+        public List<Profile> Leaders(int count) => Load().profiles.Where(p => p.nick != "").OrderByDescending(p => p.frags).Take(count).ToList();
 
         public bool BuyPremium(string uid, int price, long finishTicks)
         {

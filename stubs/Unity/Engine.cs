@@ -15,6 +15,7 @@ namespace UnityEngine
     {
         public const string DontDestroyScene = "DontDestroyOnLoad";
         static readonly List<GameObject> objects = new List<GameObject>();
+        static readonly List<GameObject> prefabs = new List<GameObject>();
         static readonly List<(Object obj, float at)> pendingDestroy = new List<(Object, float)>();
         static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         static readonly List<string> sceneOrder = new List<string>();
@@ -31,7 +32,7 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (var go in objects.Where(o => o.transform.parent == null).ToList()) DestroyNow(go);
-            objects.Clear(); pendingDestroy.Clear(); builders.Clear(); sceneOrder.Clear(); touching.Clear(); ignored.Clear();
+            objects.Clear(); prefabs.Clear(); pendingDestroy.Clear(); builders.Clear(); sceneOrder.Clear(); touching.Clear(); ignored.Clear();
             deferred = null; pendingLoad = null; ActiveScene = ""; FrameCount = 0;
             Time.Reset(); Input.Reset(); SceneManager.Reset(); Application.ResetQuit();
         }
@@ -54,6 +55,9 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) { go._scene = ActiveScene; objects.Add(go); }
+        /// <summary>Every object, active or not, prefabs included (Resources.FindObjectsOfTypeAll).</summary>
+        internal static IEnumerable<GameObject> AllObjects() => objects.Concat(prefabs).Where(o => !o._destroyed).ToList();
+
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(o => !o._destroyed && o._scene != null).ToList();
 
         /// <summary>As Unity's serializer does: a serialized list, array or serializable class is never null.</summary>
@@ -290,7 +294,7 @@ namespace UnityEngine
         public static T Prefab<T>(T obj) where T : Object
         {
             var go = obj as GameObject ?? (obj as Component).gameObject;
-            foreach (var t in go.GetComponentsInChildren<Transform>(true)) { t.gameObject._scene = null; objects.Remove(t.gameObject); }
+            foreach (var t in go.GetComponentsInChildren<Transform>(true)) { t.gameObject._scene = null; objects.Remove(t.gameObject); prefabs.Add(t.gameObject); }
             return obj;
         }
 

@@ -90,7 +90,7 @@ namespace UnityEngine
         }
 
         public bool activeSelf => _activeSelf;
-        public bool activeInHierarchy => _activeSelf && !_destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeInHierarchy => _activeSelf && !_destroyed && _scene != null && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
         [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
 
         public void SetActive(bool value)

@@ -57,7 +57,13 @@ namespace UnityEngine
             return o;
         }
 
-        public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindObjectsOfType(type);
+        public static Object[] FindObjectsOfTypeAll(Type type)
+        {
+            var found = Engine.AllObjects().SelectMany(go => type.IsAssignableFrom(typeof(GameObject)) ? new Object[] { go } : go._components.Where(type.IsInstanceOfType).ToArray()).ToList();
+            var result = (Object[])Array.CreateInstance(type, found.Count);
+            found.CopyTo(result);
+            return result;
+        }
     }
 
     public static class JsonUtility
