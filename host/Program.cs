@@ -8,11 +8,11 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 
-static class Program
+public static class Program
 {
     const float Frame = 0.02f;
 
-    static int Main(string[] args)
+    public static int Main(string[] args)
     {
         for (int i = 0; i + 1 < args.Length; i++)
         {

@@ -71,7 +71,7 @@ namespace UnityEngine
         internal string _scene;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
-        public Transform transform { get; }
+        public Transform transform { get; private set; }
         public GameObject gameObject => this;
 
         public GameObject() : this("New Game Object") { }
@@ -105,11 +105,25 @@ namespace UnityEngine
         public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
         public Component AddComponent(Type type)
         {
+            if (typeof(EventSystems.UIBehaviour).IsAssignableFrom(type) && !(transform is RectTransform)) UseRectTransform();
             var c = (Component)Activator.CreateInstance(type, true);
             c._gameObject = this;
             _components.Add(c);
             Engine.ComponentAdded(c);
             return c;
+        }
+
+        /// <summary>As in Unity, a UI component turns the object's Transform into a RectTransform.</summary>
+        void UseRectTransform()
+        {
+            var old = transform;
+            var rect = new RectTransform { _gameObject = this, localPosition = old.localPosition, localRotation = old.localRotation, localScale = old.localScale };
+            var parent = old.parent;
+            foreach (var child in old._children.ToArray()) child.SetParent(rect, false);
+            old.SetParent(null, false);
+            _components[_components.IndexOf(old)] = rect;
+            transform = rect;
+            if (parent != null) rect.SetParent(parent, false);
         }
 
         public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));

@@ -30,5 +30,31 @@ public class ChatTests : World
         }
     }
 
+    [Fact]
+    public void AnotherPlayersLinesArriveAndOnesNamingThePlayerAreMarked()
+    {
+        ChatServer.ChatRelay relay;
+        try { relay = new ChatServer.ChatRelay(8001); }
+        catch (System.Net.Sockets.SocketException) { return; }
+        using (relay)
+        {
+            Load("MainMenu");
+            string me = Object.FindObjectOfType<PlayerName>().Name;
+            var other = new GameObject("OtherPlayer").AddComponent<DraviBex.ChatClient.ChatClientUnity>();
+            other.Init("Iceman", "127.0.0.1", 8001);
+            other.Connect("Modern Warplanes: English", System.Guid.NewGuid());
+            for (int i = 0; i < 100 && !Lines().Any(l => l.Contains("You joined to")); i++) { System.Threading.Thread.Sleep(10); Engine.Step(); }
+            var window = Object.FindObjectOfType<MainMenuUIChatWindow>();
+            window.ToogleMenu();
+            window.ToogleMenu();
+            other.SendChatMessage("<color=orange>Iceman</color> [{0}]: good flying, " + me, null);
+            for (int i = 0; i < 100 && !Lines().Any(l => l.Contains("good flying")); i++) { System.Threading.Thread.Sleep(10); Engine.Step(); }
+            var line = Lines().Single(l => l.Contains("good flying"));
+            Assert.StartsWith("<color=red>[message for you]</color>", line);
+            Assert.DoesNotContain("(You)", line);
+            Assert.True(Object.FindObjectOfType<MainMenuUiMainPanelBehaviour>()._chatAlert.activeSelf);
+        }
+    }
+
     static string[] Lines() => Object.FindObjectsOfType<MainMenuUiChatMessage>().Select(m => m._textMessage.text).ToArray();
 }

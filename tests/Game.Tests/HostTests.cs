@@ -40,3 +40,31 @@ public class HostTests : World
         Assert.Equal("Loduot", Engine.ActiveScene);
     }
 }
+
+public class StartProgramTests : World
+{
+    [Fact]
+    public void ACommandFileGoesFromPreloaderThroughABattleBackToTheHangar()
+    {
+        var output = new System.IO.StringWriter();
+        var oldOut = System.Console.Out;
+        var oldSink = Debug.Sink;
+        System.Console.SetIn(new System.IO.StringReader(string.Join("\n",
+            "frames 5", "send PlayerPanel OpenPlayerStatistic", "frames 2", "show",
+            "send PlayerPanel PlayGame", "frames 5", "axis Vertical 1", "key Mouse0 down", "wait 3",
+            "send LeaveBattle LeaveGame", "frames 3", "quit")));
+        System.Console.SetOut(output);
+        Debug.Sink = (t, m) => System.Console.WriteLine(m);
+        int exit;
+        try { exit = Program.Main(new string[0]); }
+        finally { System.Console.SetOut(oldOut); Debug.Sink = oldSink; }
+        var text = output.ToString();
+        Assert.Equal(0, exit);
+        Assert.Contains("UserName: LocalPlayer", text);
+        Assert.Contains("Level: 1", text);
+        Assert.Contains("Money: 0", text);
+        Assert.Contains("Gold: 0", text);
+        Assert.Contains("EnemyCraft hit by M61", text);
+        Assert.Equal("Loduot", Engine.ActiveScene);
+    }
+}
