@@ -54,8 +54,8 @@ public static class Program
     {
         switch (w[0])
         {
-            case "frames": for (int i = 0, n = int.Parse(w[1]); i < n; i++) Engine.Step(Frame); break;
-            case "wait": Engine.Run(Number(w[1]), Number(w[1]) > 60 ? 1f : Frame); break;
+            case "frames": Frames(int.Parse(w[1]), Frame); break;
+            case "wait": float step = Number(w[1]) > 60 ? 1f : Frame; Frames((int)Math.Round(Number(w[1]) / step), step); break;
             case "axis": Axis(w[1], Number(w[2])); break;
             case "key": Input.SetKey(Enum.Parse<KeyCode>(w[1], true), w[2] == "down"); break;
             case "type": Find(w[1]).GetComponentInChildren<InputField>().text = w.Length > 2 ? w[2] : ""; break;
@@ -65,6 +65,16 @@ public static class Program
                     Console.WriteLine(t.gameObject.name + ": " + t.text);
                 break;
             default: Console.WriteLine("unknown command: " + w[0]); break;
+        }
+    }
+
+    /// <summary>Runs n frames; the first ones also let a little real time pass, for what comes over the network.</summary>
+    static void Frames(int n, float dt)
+    {
+        for (int i = 0; i < n; i++)
+        {
+            if (i < 100) System.Threading.Thread.Sleep(2);
+            Engine.Step(dt);
         }
     }
 
