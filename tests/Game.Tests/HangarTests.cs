@@ -84,6 +84,9 @@ public class HangarTests : World
         Assert.Contains(sliders, s => s.Value == 2500);
         Assert.Contains(sliders, s => s.Value == 500);
         Assert.Contains(sliders, s => s._fill.color == Color.green);
+        BB_LodoutData.instance.inventory.AddPlayerItem("CamoDesert", 1);
+        BB_Customizer.instance.Equip("CamoDesert");
+        Assert.Contains(sliders, s => s.Value == 550);
         BB_Customizer.instance.Equip("GSh30");
         Engine.Step();
         var texts = Object.FindObjectOfType<MainMenuUiAircraftCurrentCustomization>().GetComponentsInChildren<Text>().Select(t => t.text).ToList();
@@ -130,6 +133,21 @@ public class HangarTests : World
         Assert.Equal("1", kd.text);
         Assert.Equal(Color.green, kd.color);
         Assert.Null(GameObject.Find("TournamentStatus"));
+    }
+
+    [Fact]
+    public void WithoutAnUpperLimitsRowTheBarsKeepTheirMaxima()
+    {
+        var limits = ModernWarplanes.Definitions.DefinitionsContainer.instance.data.limits;
+        var upper = limits[1];
+        limits.RemoveAt(1);
+        try
+        {
+            Hangar();
+            var sliders = Object.FindObjectOfType<MainMenuUiAircraftCharacteristics>().GetComponentsInChildren<UiSlider>();
+            Assert.All(sliders, s => Assert.Equal(1f, s._slider.maxValue));
+        }
+        finally { limits.Add(upper); }
     }
 
     [Fact]

@@ -10,6 +10,8 @@ public class RulesTests : World
     [InlineData("airhead", true)]
     [InlineData("dumbest", true)]
     [InlineData("morons", true)]
+    [InlineData("id1iot", true)]
+    [InlineData("noooooob", true)]
     [InlineData("hello pilots", false)]
     public void CensureCatchesListedWords(string text, bool listed)
     {
