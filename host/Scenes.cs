@@ -32,7 +32,7 @@ public static class Scenes
     static Text Text(GameObject go, string text) { var t = go.AddComponent<Text>(); t.text = text; return t; }
 
     static readonly Type[] placeholders = { typeof(Text), typeof(Image), typeof(Slider), typeof(Scrollbar), typeof(InputField), typeof(Button),
-        typeof(Toggle), typeof(RawImage), typeof(ScrollRect), typeof(Animator), typeof(GameObject), typeof(Transform), typeof(RectTransform),
+        typeof(Toggle), typeof(ScrollRect), typeof(Animator), typeof(GameObject), typeof(Transform), typeof(RectTransform),
         typeof(Blur), typeof(UiSlider), typeof(BonusSlider), typeof(ButtonWithCurrency), typeof(UpgradesStateHeader), typeof(UiKillEffect) };
 
     /// <summary>

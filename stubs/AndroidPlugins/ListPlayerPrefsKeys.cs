@@ -10,6 +10,6 @@ namespace AndroidPlugins
         public const string ClassName = "ru.torvatia.listplayerprefskeys.ListPlayerPrefsKeys";
         [System.Runtime.CompilerServices.ModuleInitializer]
         internal static void Register() => AndroidJavaObject.Classes[ClassName] = (method, args) =>
-            method == "GetKeys" ? PlayerPrefs.KeysOfKind((string)args[0]).Select(WWW.EscapeURL).ToArray() : null;
+            method == "GetKeys" ? PlayerPrefs.KeysOfKind((string)args[0]).Select(System.Uri.EscapeDataString).ToArray() : null;
     }
 }

@@ -15,14 +15,9 @@ namespace UnityEngine
         static float _time, _delta = 0.02f;
         internal static bool inFixed;
         public static float time => _time;
-        public static float timeSinceLevelLoad => _time;
-        public static float realtimeSinceStartup => _time;
-        public static float unscaledTime => _time;
         public static float deltaTime => inFixed ? fixedDeltaTime : _delta;
-        public static float unscaledDeltaTime => _delta;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static int frameCount => Engine.FrameCount;
         internal static void Advance(float dt) { _delta = dt * timeScale; _time += _delta; inFixed = true; }
         internal static void Reset() { _time = 0; _delta = 0.02f; fixedDeltaTime = 0.02f; timeScale = 1; }
     }
@@ -42,10 +37,7 @@ namespace UnityEngine
         public static void LogWarningFormat(string format, params object[] args) => LogWarning(string.Format(format, args));
         public static void LogError(object message) => Sink(LogType.Error, message?.ToString() ?? "Null");
         public static void LogError(object message, Object context) => LogError(message);
-        public static void LogErrorFormat(string format, params object[] args) => LogError(string.Format(format, args));
         public static void LogException(Exception ex) => Sink(LogType.Exception, ex.ToString());
-        public static void DrawLine(Vector3 a, Vector3 b) { }
-        public static void DrawRay(Vector3 a, Vector3 d) { }
     }
 
     public enum RuntimePlatform { WindowsEditor = 7, WindowsPlayer = 2, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
@@ -58,9 +50,6 @@ namespace UnityEngine
         public static bool isEditor => false;
         public static bool isFocused => true;
         public static bool isMobilePlatform => false;
-        public static bool isPlaying => true;
-        public static string version => "1.0";
-        public static string persistentDataPath => PlayerPrefs.Folder;
         public static string loadedLevelName => Engine.ActiveScene;
         public static bool quitRequested { get; private set; }
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
@@ -130,19 +119,14 @@ namespace UnityEngine
     public class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
     public class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-    public class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    public class TextAreaAttribute : Attribute { public TextAreaAttribute() { } public TextAreaAttribute(int min, int max) { } }
     public class ContextMenu : Attribute { public ContextMenu(string itemName) { } }
     public class ExecuteInEditMode : Attribute { }
-    public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
-    public class DisallowMultipleComponent : Attribute { }
     public class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
     public class CreateAssetMenuAttribute : Attribute { public string fileName { get; set; } public string menuName { get; set; } public int order { get; set; } }
     public class RPC : Attribute { }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)Activator.CreateInstance(typeof(T), true);
     }
 
     public class TextAsset : Object
@@ -169,32 +153,24 @@ namespace UnityEngine
     {
         readonly Dictionary<string, object> props = new Dictionary<string, object>();
         public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source) { shader = source.shader; foreach (var p in source.props) props[p.Key] = p.Value; }
         public Shader shader { get; set; }
         public Color color { get; set; } = Color.white;
-        public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public void SetFloat(string n, float v) => props[n] = v;
         public float GetFloat(string n) => props.TryGetValue(n, out var v) ? (float)v : 0;
         public void SetTexture(string n, Texture v) => props[n] = v;
         public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? v as Texture : null;
-        public void SetColor(string n, Color c) => props[n] = c;
     }
     public class Mesh : Object { public Bounds bounds { get; set; } = new Bounds(Vector3.zero, Vector3.one); }
-    public class MeshFilter : Component { public Mesh mesh { get; set; } = new Mesh(); public Mesh sharedMesh { get => mesh; set => mesh = value; } }
+    public class MeshFilter : Component { public Mesh mesh { get; set; } = new Mesh(); }
     public class Renderer : Component
     {
         Material[] _materials = { new Material(Shader.Find("Standard")) };
         public bool enabled { get; set; } = true;
         public Material material { get => _materials.Length > 0 ? _materials[0] : null; set { if (_materials.Length == 0) _materials = new Material[1]; _materials[0] = value; } }
-        public Material sharedMaterial { get => material; set => material = value; }
         public Material[] materials { get => _materials; set => _materials = value ?? new Material[0]; }
-        public Material[] sharedMaterials { get => materials; set => materials = value; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public class MeshRenderer : Renderer { }
-    public class SkinnedMeshRenderer : Renderer { }
-    public class TrailRenderer : Renderer { }
-    public class LineRenderer : Renderer { }
     public class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
@@ -234,13 +210,8 @@ namespace UnityEngine
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => parameters.TryGetValue(n, out var v) && (bool)v;
         public void SetFloat(string n, float v) => parameters[n] = v;
-        public float GetFloat(string n) => parameters.TryGetValue(n, out var v) ? (float)v : 0;
-        public void SetInteger(string n, int v) => parameters[n] = v;
         public void SetTrigger(string n) => parameters[n] = true;
-        public bool GetTrigger(string n) => parameters.TryGetValue(n, out var v) && v is bool b && b;
-        public void ResetTrigger(string n) => parameters.Remove(n);
     }
-    public class Animation : Behaviour { public bool Play() => true; public bool Play(string n) => true; }
 
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
@@ -283,7 +254,6 @@ namespace UnityEngine
     public class WWW
     {
         public static string UnEscapeURL(string s) => Uri.UnescapeDataString(s);
-        public static string EscapeURL(string s) => Uri.EscapeDataString(s);
     }
 }
 

@@ -13,13 +13,10 @@ namespace UnityEngine
         UpArrow = 273, DownArrow, RightArrow, LeftArrow, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
         Mouse0 = 323, Mouse1, Mouse2 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
     }
 
     public static class Input
@@ -38,19 +35,14 @@ namespace UnityEngine
             if (!pressed && held.Remove(key)) up.Add(key);
         }
         public static void SetMouseButton(int button, bool pressed) => mouse[button] = pressed;
-        public static void SetTouches(params Touch[] t) { touches.Clear(); touches.AddRange(t); }
         internal static void EndFrame() { down.Clear(); up.Clear(); }
         internal static void Reset() { axes.Clear(); held.Clear(); down.Clear(); up.Clear(); touches.Clear(); Array.Clear(mouse); mousePosition = Centre; joystickNames = new string[0]; }
 
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
         public static bool GetKey(KeyCode key) => held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
         public static bool GetKeyDown(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKeyDown(k);
-        public static bool GetKey(string name) => Enum.TryParse<KeyCode>(name, true, out var k) && GetKey(k);
         public static bool GetMouseButton(int button) => mouse[button];
-        public static bool GetMouseButtonDown(int button) => mouse[button];
         static Vector3 Centre => new Vector3(Screen.width / 2f, Screen.height / 2f, 0);
         public static Vector3 mousePosition { get; set; } = Centre;
         public static int touchCount => touches.Count;
@@ -176,22 +168,12 @@ namespace UnityEngine
             return found;
         }
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(origin, direction, out hitInfo, maxDistance, DefaultRaycastLayers);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(origin, direction, out _, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray.origin, ray.direction, out hitInfo, float.MaxValue, DefaultRaycastLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, DefaultRaycastLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) => Raycast(start, end - start, out hitInfo, (end - start).magnitude, layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
-        public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
         public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, ~0);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask) => Colliders(layerMask).Where(c => c.Overlaps(position, radius)).ToArray();
-        public static int OverlapSphereNonAlloc(Vector3 position, float radius, Collider[] results, int layerMask)
-        {
-            var all = OverlapSphere(position, radius, layerMask);
-            int n = Math.Min(all.Length, results.Length);
-            Array.Copy(all, results, n);
-            return n;
-        }
 
         internal static void CheckTriggers(HashSet<(Collider, Collider)> touching)
         {

@@ -198,10 +198,8 @@ namespace UnityEngine
     }
 
     public class YieldInstruction { }
-    public class CustomYieldInstruction : YieldInstruction { }
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
     public class AsyncOperation : YieldInstruction { public bool isDone => true; public float progress => 1f; }
 
     public sealed class Coroutine : YieldInstruction
@@ -221,7 +219,6 @@ namespace UnityEngine
         internal readonly List<Coroutine> _coroutines = new List<Coroutine>();
         internal readonly List<(string name, float at, float repeat)> _invokes = new List<(string, float, float)>();
 
-        public static void print(object message) => Debug.Log(message);
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
         public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
@@ -236,10 +233,8 @@ namespace UnityEngine
         public void StopCoroutine(string methodName) { foreach (var c in _coroutines) if (c.methodName == methodName) c.done = true; }
         public void StopAllCoroutines() { foreach (var c in _coroutines) c.done = true; }
 
-        public void Invoke(string methodName, float time) => _invokes.Add((methodName, Time.time + time, -1f));
         public void InvokeRepeating(string methodName, float time, float repeatRate) => _invokes.Add((methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => _invokes.Clear();
         public void CancelInvoke(string methodName) => _invokes.RemoveAll(i => i.name == methodName);
-        public bool IsInvoking(string methodName) => _invokes.Any(i => i.name == methodName);
     }
 }

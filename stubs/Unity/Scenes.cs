@@ -33,8 +33,6 @@ namespace UnityEngine.SceneManagement
     {
         public Scene(string name) { this.name = name; }
         public string name { get; }
-        public int buildIndex => Engine.SceneIndex(name);
-        public bool IsValid() => !string.IsNullOrEmpty(name);
     }
     public static class SceneManager
     {
@@ -42,7 +40,6 @@ namespace UnityEngine.SceneManagement
         public static Scene GetActiveScene() => new Scene(Engine.ActiveScene);
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) => Engine.RequestLoad(sceneName, mode);
-        public static AsyncOperation LoadSceneAsync(string sceneName) { LoadScene(sceneName); return new AsyncOperation(); }
         public static AsyncOperation UnloadSceneAsync(string sceneName) { Engine.Unload(sceneName); return new AsyncOperation(); }
         internal static void RaiseActiveSceneChanged(string from, string to) => activeSceneChanged?.Invoke(new Scene(from), new Scene(to));
         internal static void Reset() => activeSceneChanged = null;

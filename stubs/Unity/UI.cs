@@ -14,15 +14,12 @@ namespace UnityEngine.UI
     public class Text : MaskableGraphic
     {
         public virtual string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
     }
     public class Image : MaskableGraphic
     {
         public Sprite sprite { get; set; }
-        public float fillAmount { get; set; } = 1;
     }
-    public class RawImage : MaskableGraphic { public Texture texture { get; set; } }
-    public class Selectable : UIBehaviour { public bool interactable { get; set; } = true; }
+    public class Selectable : UIBehaviour { }
     public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent { }
@@ -43,5 +40,5 @@ namespace UnityEngine.UI
     }
     public class Scrollbar : Selectable { public float value { get; set; } }
     public class Toggle : Selectable { public bool isOn { get; set; } }
-    public class ScrollRect : UIBehaviour { public float verticalNormalizedPosition { get; set; } }
+    public class ScrollRect : UIBehaviour { }
 }

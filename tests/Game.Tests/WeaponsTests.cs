@@ -66,7 +66,7 @@ public class WeaponsTests : World
     public void AnAIShotDamagesThePlayerDirectly()
     {
         Battle();
-        var bullet = Shot(Enemy, Enemy.transform.position, Vector3.back, 200f);
+        var bullet = Shot(Enemy, Enemy.transform.position, -Vector3.forward, 200f);
         bullet.SetProjectileInfo(Enemy, null, null, 30f, 30f, "ai gun", false);
         Engine.Run(1f);
         Assert.Equal(Player._fireable.GetHealthMax() - 30f, Player._fireable.GetHealth());
