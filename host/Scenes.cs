@@ -318,27 +318,41 @@ public static class Scenes
         ship.SpecialWeapon.SpecialWeaponFireParts = new List<GameObject> { Child(body, "MissileMeshLeft"), Child(body, "MissileMeshRight") };
         body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME));
         body.AddComponent<ShipCamo>();
-        var gun = Child(go, "Gun");
-        var primary = BB_LodoutData.instance != null ? BB_LodoutData.instance.primaryWeapon : null;
-        var gunItem = gun.AddComponent<BB_Item>();
-        gunItem.itemId = gunItem._name = primary != null ? primary.GetComponent<BB_Item>().itemId : "";
-        var weapon = gun.AddComponent<VehWeapon>();
-        weapon.Vehicle = vehicle;
-        weapon._bullet = inBattle ? bulletPrefab : null;
+        var loadout = BB_LodoutData.instance;
+        var weapon = Weapon(vehicle, "Gun", loadout != null ? loadout.primaryWeapon : null, inBattle ? bulletPrefab : null);
         vehicle.PrimaryWeapons = new[] { weapon };
-        var launcher = Child(go, "Launcher");
-        var secondary = BB_LodoutData.instance != null ? BB_LodoutData.instance.secondaryWeapon : null;
-        var launcherItem = launcher.AddComponent<BB_Item>();
-        launcherItem.itemId = launcherItem._name = secondary != null ? secondary.GetComponent<BB_Item>().itemId : "";
-        var missiles = launcher.AddComponent<VehWeapon>();
-        missiles.Vehicle = vehicle;
-        missiles._bullet = inBattle ? missilePrefab : null;
+        var missiles = Weapon(vehicle, "Launcher", loadout != null ? loadout.secondaryWeapon : null, inBattle ? missilePrefab : null);
+        var launcher = missiles.gameObject;
         missiles._guidance = true;
         missiles._fireRate = 1f;
         missiles._pilons = new[] { 0, 1 }.Select(i => new WeapoonPilonProjectile { Mesh = Child(launcher, "Missile" + i).transform }).ToArray();
         vehicle.SecondaryWeapons = new[] { missiles };
         go.AddComponent<Cons_Repair>();
         return vehicle;
+    }
+
+    /// <summary>A gun or launcher of the craft, carrying the equipped item's id.</summary>
+    static VehWeapon Weapon(VehShip vehicle, string name, GameObject equipped, GameObject bullet)
+    {
+        var go = Child(vehicle.gameObject, name);
+        var item = go.AddComponent<BB_Item>();
+        item.itemId = item._name = equipped != null ? equipped.GetComponent<BB_Item>().itemId : "";
+        var weapon = go.AddComponent<VehWeapon>();
+        weapon.Vehicle = vehicle;
+        weapon._bullet = bullet;
+        return weapon;
+    }
+
+    /// <summary>A craft flown by the computer.</summary>
+    static VehShip AiCraft(string name, Vector3 position, Quaternion rotation)
+    {
+        var craft = Craft(name, BB_LodoutData.instance.ship, true);
+        craft._isAI = true;
+        craft.transform.position = position;
+        craft.transform.rotation = rotation;
+        craft.gameObject.AddComponent<BoatAritifitialInteligence>();
+        craft.gameObject.AddComponent<Player>().Vehicle = craft;
+        return craft;
     }
 
     static void BattleLevel()
@@ -384,17 +398,8 @@ public static class Scenes
         pilot.Vehicle = player;
         player.Pilot = pilot;
 
-        var enemy = Craft("EnemyCraft", BB_LodoutData.instance.ship, true);
-        enemy._isAI = true;
-        enemy.transform.position = new Vector3(0, 0, 150);
-        enemy.transform.rotation = Quaternion.Euler(0, 180, 0);
-        enemy.gameObject.AddComponent<BoatAritifitialInteligence>();
-        enemy.gameObject.AddComponent<Player>().Vehicle = enemy;
-        var wingman = Craft("WingmanCraft", BB_LodoutData.instance.ship, true);
-        wingman._isAI = true;
-        wingman.transform.position = new Vector3(300, 0, 0);
-        wingman.gameObject.AddComponent<BoatAritifitialInteligence>();
-        wingman.gameObject.AddComponent<Player>().Vehicle = wingman;
+        AiCraft("EnemyCraft", new Vector3(0, 0, 150), Quaternion.Euler(0, 180, 0));
+        AiCraft("WingmanCraft", new Vector3(300, 0, 0), Quaternion.identity);
 
         var hud = new GameObject("Hud");
         Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(Add<UIKillMessage>("KillMessage").gameObject);

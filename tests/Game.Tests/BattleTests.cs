@@ -7,15 +7,6 @@ public class BattleTests : World
     VehShip Player => GameMode.instance.GlobalPlayer.Vehicle;
     static VehShip Craft(string name) => GameObject.Find(name).GetComponent<VehShip>();
 
-    void Battle(GameTypeMode mode = GameTypeMode.FREE_FOR_ALL)
-    {
-        Load("MainMenu");
-        Engine.Run(0.1f);
-        Object.FindObjectOfType<MainMenuUiState>()._gameMode = mode;
-        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
-        Engine.Run(0.2f);
-        Assert.Equal(Scenes.Battle, Engine.ActiveScene);
-    }
 
     [Fact]
     public void InputTurnsAndSpeedsTheCraftAndTheBattleIsJoined()

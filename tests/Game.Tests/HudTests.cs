@@ -7,13 +7,6 @@ public class HudTests : World
 {
     VehShip Player => GameMode.instance.GlobalPlayer.Vehicle;
 
-    void Battle()
-    {
-        Load("MainMenu");
-        Engine.Run(0.1f);
-        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
-        Engine.Run(0.2f);
-    }
 
     [Fact]
     public void TheKillFeedAddsARowWithTheThreeNamesAndClears()

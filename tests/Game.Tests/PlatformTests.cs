@@ -17,7 +17,7 @@ public class PlatformTests : World
 
     void Experience(int value) => Object.FindObjectOfType<CurrencyBehaviour>().AddCurrency(CurrencyType.EXPIRIENCE, value);
 
-    void Battle()
+    void BattleAndBack()
     {
         Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
         Engine.Run(0.2f);
@@ -32,10 +32,10 @@ public class PlatformTests : World
     {
         Start();
         Assert.Equal("LocalPlayer", Object.FindObjectOfType<PlayerName>().Name);
-        Battle();
+        BattleAndBack();
         Assert.False(CloudSaveExists);
         Experience(120);
-        Battle();
+        BattleAndBack();
         Assert.True(CloudSaveExists);
     }
 
@@ -44,7 +44,7 @@ public class PlatformTests : World
     {
         Start();
         Experience(120);
-        Battle();
+        BattleAndBack();
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
         Restart();
@@ -65,7 +65,7 @@ public class PlatformTests : World
     {
         Start();
         Experience(120);
-        Battle();
+        BattleAndBack();
         PlayerPrefs.DeleteAll();
         Restart();
         Start();
@@ -193,7 +193,7 @@ public class PlatformTests : World
     {
         GameAnalytics.Events.Clear();
         Start();
-        Battle();
+        BattleAndBack();
         Object.FindObjectOfType<MainMenuUiTransfer>().OnAcceptGoingToBank(CurrencyType.HARD);
         Assert.Contains(GameAnalytics.Events, e => e.Contains("Buy_for_hard_click"));
         Assert.Contains(GameAnalytics.Events, e => e.StartsWith("design LoadLevel"));

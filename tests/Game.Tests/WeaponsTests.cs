@@ -7,13 +7,6 @@ public class WeaponsTests : World
     VehShip Player => GameMode.instance.GlobalPlayer.Vehicle;
     static VehShip Enemy => GameObject.Find("EnemyCraft").GetComponent<VehShip>();
 
-    void Battle()
-    {
-        Load("MainMenu");
-        Engine.Run(0.1f);
-        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
-        Engine.Run(0.2f);
-    }
 
     static FireableObjects Target(Vector3 at, float size = 10f)
     {

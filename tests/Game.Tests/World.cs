@@ -30,6 +30,16 @@ public abstract class World : IDisposable
 
     protected void Load(string scene) { Engine.LoadNow(scene); Engine.Step(); }
 
+    /// <summary>From the hangar into a battle of the mode, as the play button does.</summary>
+    protected void Battle(GameTypeMode mode = GameTypeMode.FREE_FOR_ALL)
+    {
+        Load("MainMenu");
+        Engine.Run(0.1f);
+        UnityEngine.Object.FindObjectOfType<MainMenuUiState>()._gameMode = mode;
+        UnityEngine.Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.2f);
+    }
+
     public void Dispose()
     {
         Engine.Reset();
