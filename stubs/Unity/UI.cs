@@ -1,6 +1,5 @@
 // Stand-in for UnityEngine.UI: widgets that keep what the code sets; the start program's `show`
 // prints every active Text.
-using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -20,16 +19,10 @@ namespace UnityEngine.UI
         public Sprite sprite { get; set; }
     }
     public class Selectable : UIBehaviour { }
-    public class Button : Selectable
-    {
-        public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
     public class InputField : Selectable
     {
         public string text { get; set; } = "";
-        public class SubmitEvent : UnityEvent<string> { }
-        public SubmitEvent onEndEdit { get; } = new SubmitEvent();
     }
     public class Slider : Selectable
     {

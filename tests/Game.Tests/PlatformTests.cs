@@ -199,6 +199,12 @@ public class PlatformTests : World
         Assert.Contains(GameAnalytics.Events, e => e.StartsWith("design LoadLevel"));
         Assert.Contains(GameAnalytics.Events, e => e.Contains("leave"));
         Assert.Contains(GameAnalytics.Events, e => e.Contains("Gameplay:BattleStart"));
+        var button = new GameObject("Shop").AddComponent<UnityEngine.UI.Button>();
+        var label = new GameObject("Label");
+        label.transform.SetParent(button.transform);
+        label.AddComponent<UnityEngine.UI.Text>().text = "Open shop";
+        button.gameObject.AddComponent<AnalyticsButton>().OnPointerClick(new UnityEngine.EventSystems.PointerEventData());
+        Assert.Contains(GameAnalytics.Events, e => e == "design ClickButton:Name=Open shop");
     }
 
     [Fact]
