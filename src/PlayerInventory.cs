@@ -75,9 +75,9 @@ public class PlayerInventory : MonoBehaviour
     }
 
     void SaveItem(InventoryItem item) {
-        // The id key marks the item as saved; the count goes under the count key, where loading
-        // reads it.
-        PlayerPrefsExtended.SetInt(INVENTORY_ITEM + item._id, 1);
+        // The id key marks the item as saved; the count goes under the count key too, where
+        // loading reads it.
+        PlayerPrefsExtended.SetInt(INVENTORY_ITEM + item._id, item.GetItemCount());
         PlayerPrefsExtended.SetInt(INVENTORY_ITEM_COUNT + item._id, item.GetItemCount());
         PlayerPrefsExtended.SetInt(INVENTORY_ITEM_LEVEL + item._id, item.level);
     }
