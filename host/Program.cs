@@ -5,6 +5,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -42,7 +43,7 @@ public static class Program
                 if (words[0] == "quit") break;
                 Run(words);
             }
-            catch (Exception ex) { Console.WriteLine("error: " + ex.Message); }
+            catch (Exception ex) { Console.WriteLine("error: " + (ex.InnerException ?? ex).Message); }
         }
         Application.Quit();
         return 0;
@@ -68,12 +69,15 @@ public static class Program
         }
     }
 
-    /// <summary>Runs n frames; the first ones also let a little real time pass, for what comes over the network.</summary>
+    /// <summary>
+    /// Runs n frames, each letting a little real time pass (more in the first ones, for what comes over
+    /// the network), so the game's real clocks agree with each other.
+    /// </summary>
     static void Frames(int n, float dt)
     {
         for (int i = 0; i < n; i++)
         {
-            if (i < 100) System.Threading.Thread.Sleep(2);
+            System.Threading.Thread.Sleep(i < 100 ? 2 : 1);
             Engine.Step(dt);
         }
     }
@@ -90,21 +94,34 @@ public static class Program
     static GameObject Find(string name) =>
         UnityEngine.Object.FindObjectsOfType<GameObject>().FirstOrDefault(g => g.name == name) ?? throw new Exception("no object " + name);
 
-    /// <summary>What a UI event does: calls a component's public method by name, with its argument.</summary>
+    /// <summary>
+    /// What a button does: calls one public instance method by name (`Component.method` names the
+    /// component), with its arguments (the last takes the rest of the line). A GameObject or component argument is found by its object's name.
+    /// </summary>
     static void Send(string[] w)
     {
-        var parts = w[2].Split(' ', 2);
         var go = Find(w[1]);
-        if (parts.Length == 1) { go.SendMessage(parts[0]); return; }
-        foreach (var c in go.GetComponents<MonoBehaviour>())
-        {
-            var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == parts[0] && x.GetParameters().Length == 1);
-            if (m == null) continue;
-            var type = m.GetParameters()[0].ParameterType;
-            object arg = type.IsEnum ? Enum.Parse(type, parts[1]) : Convert.ChangeType(parts[1], type, CultureInfo.InvariantCulture);
-            m.Invoke(c, new[] { arg });
-            return;
-        }
+        var parts = w[2].Split(' ', 2);
+        var name = parts[0].Split('.');
+        string component = name.Length > 1 ? name[0] : null, method = name[^1];
+        foreach (var c in go.GetComponents<MonoBehaviour>().Where(c => component == null || c.GetType().Name == component))
+            foreach (var m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public).Where(m => m.Name == method && !m.IsSpecialName))
+            {
+                var ps = m.GetParameters();
+                var args = parts.Length > 1 ? parts[1].Split(' ', Math.Max(ps.Length, 1)) : new string[0];
+                if (args.Length > ps.Length || !ps.Skip(args.Length).All(Omittable)) continue;
+                m.Invoke(c, ps.Select((p, i) => i < args.Length ? Arg(args[i], p.ParameterType) : Omitted(p)).ToArray());
+                return;
+            }
         throw new Exception("no method " + parts[0] + " on " + w[1]);
     }
+
+    /// <summary>An omitted optional parameter keeps its default; an omitted event's data is made, as the event system does.</summary>
+    static bool Omittable(ParameterInfo p) => p.IsOptional || typeof(UnityEngine.EventSystems.BaseEventData).IsAssignableFrom(p.ParameterType);
+    static object Omitted(ParameterInfo p) => p.IsOptional ? p.DefaultValue : Activator.CreateInstance(p.ParameterType);
+
+    static object Arg(string s, Type type) =>
+        type == typeof(GameObject) ? Find(s)
+        : typeof(Component).IsAssignableFrom(type) ? UnityEngine.Object.FindObjectsOfType(type).Cast<Component>().FirstOrDefault(c => c.name == s) ?? throw new Exception("no " + type.Name + " " + s)
+        : type.IsEnum ? Enum.Parse(type, s, true) : Convert.ChangeType(s, type, CultureInfo.InvariantCulture);
 }

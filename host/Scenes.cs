@@ -22,7 +22,7 @@ public static class Scenes
         Engine.RegisterScene("Loduot", MainMenu);
         Engine.RegisterScene(Battle, BattleLevel);
         Engine.RegisterScene("Arctic_enviroment", Environment);
-        Engine.RegisterScene("cheater", () => Text(new GameObject("CheaterScreen"), "You are a cheater"));
+        Engine.RegisterScene("cheater", () => { Add<CurrencyBehaviour>("CurrencyBehaviour"); Text(new GameObject("CheaterScreen"), "You are a cheater"); });
     }
 
     // ---- helpers ----
@@ -81,7 +81,7 @@ public static class Scenes
         }
         Prefab("GooglePlayLogin", typeof(GooglePlayLogin));
         Prefab("Analytics", typeof(AnalyticsBehaviour), typeof(AnalyticsHelpers));
-        Prefab("Ads", typeof(UnityAdsCamping), typeof(AdsBehaviour));
+        Prefab("Ads", typeof(UnityAdsCamping), typeof(AdsBehaviour)).GetComponent<AdsBehaviour>().DisabledForLevels.Add(Battle);
         Prefab("AntiSpeedHack", typeof(AntiSpeedHack));
         Prefab("LegionStateMachine", typeof(LegionStateMachine));
         Prefab("PushNotifications", typeof(PushNotificationsTracker), typeof(PushNotificationsDispatcher));
@@ -106,6 +106,8 @@ public static class Scenes
         var ui = new GameObject("MainMenuUi");
         var state = Add<MainMenuUiState>(ui);
         var playerPanel = Add<MainMenuUiPlayerPanelBehaviour>(Child(ui, "PlayerPanel"));
+        Text(Child(playerPanel.PlayButton.gameObject, "Label"), "Play");
+        playerPanel.PlayButton.gameObject.AddComponent<AnalyticsButton>();
         var premium = Add<MainMenuUiPremiumMenuBehaviour>(Child(ui, "PremiumMenu"));
         var tabs = Add<TabPanel>(premium.gameObject);
         tabs._tabs = new List<GameObject> { Child(premium.gameObject, "GoldPacks"), Child(premium.gameObject, "SilverPacks"), Child(premium.gameObject, "Subscriptions") };
@@ -116,6 +118,7 @@ public static class Scenes
         };
         Add<MainMenuUiBehaviour>(ui)._panels = new List<MainMenuUiPanel> { new MainMenuUiPanel { Id = "PremiumMenu", Panel = premium } };
         var mainPanel = Add<MainMenuUiMainPanelBehaviour>(Child(ui, "MainPanel"));
+        mainPanel._chatAlert.SetActive(false);
         var profile = Add<UIProfile>(Child(ui, "PlayerStatistics"));
         mainPanel._statisticsPanel = profile.gameObject;
         Add<StatisticTracker>("StatisticTracker");
@@ -410,11 +413,13 @@ public static class Scenes
         var leaders = Add<UIMatchLeaders>(hud);
         leaders.UILeadersPrefab = leaders.UITDMLeadersPrefab = Engine.Prefab(Add<UIMatchPlayerLead>("LeaderRow").gameObject);
         leaders.UITDMLeadersGrid = new[] { Child(leaders.TDMLeads, "Team1"), Child(leaders.TDMLeads, "Team2") };
+        leaders.UILeadersGrid.transform.SetParent(leaders.DMLeads.transform, false);
         var chat = Add<UIChatbox>(hud);
         hud.AddComponent<PhotonView>();
         chat.MessagePrefab = Engine.Prefab(Add<UIChatMessage>("ChatMessage"));
         Add<bBPhotonGame>("PhotonGame");
         var dialogue = Add<UiDialogueBehaiour>(Child(hud, "Dialogue"));
+        dialogue.transform.Find("DialogPanel").SetParent(dialogue.DialogRootPanel.transform, false);
         dialogue.DialogRootPanel.SetActive(false);
         var missions = Add<UOW_MissionDialogueBase>("MissionDialogues");
         missions.DialogueHeroes.Add(new DialogueHero { ID = "commander", DisplayNameID = "Commander" });

@@ -57,11 +57,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             for (int i = 0; i < value.Length; i++) sb.Append((char)(value[i] ^ key[i % key.Length]));
             return sb.ToString();
         }
-        public static implicit operator ObscuredString(string value) => value == null ? null : new ObscuredString(value);
-        public static implicit operator string(ObscuredString value) => value == null ? null : Xor(new string(value.hidden), cryptoKey);
+        public static implicit operator ObscuredString(string value) => value is null ? null : new ObscuredString(value);
+        public static implicit operator string(ObscuredString value) => value is null ? null : Xor(new string(value.hidden), cryptoKey);
         public override string ToString() => this;
         public override bool Equals(object obj) => obj is ObscuredString o && (string)o == (string)this;
         public override int GetHashCode() => ((string)this).GetHashCode();
+        public static bool operator ==(ObscuredString a, ObscuredString b) => (string)a == (string)b;
+        public static bool operator !=(ObscuredString a, ObscuredString b) => !(a == b);
     }
 
     /// <summary>Values kept in PlayerPrefs under an encrypted key, as an encrypted string with a type mark.</summary>

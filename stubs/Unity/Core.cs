@@ -55,7 +55,7 @@ namespace UnityEngine
         public static void LoadLevel(string name) => SceneManagement.SceneManager.LoadScene(name);
         public static void Quit() { quitRequested = true; Engine.BroadcastQuit(); }
         public static void OpenURL(string url) => Debug.Log("OpenURL: " + url);
-        public static void ExternalCall(string functionName, params object[] args) => Debug.Log("ExternalCall: " + functionName);
+        public static void ExternalCall(string functionName, params object[] args) => Debug.Log("ExternalCall: " + functionName + "(" + string.Join(", ", args) + ")");
         internal static void ResetQuit() => quitRequested = false;
     }
 

@@ -129,7 +129,7 @@ namespace UnityEngine
         /// <summary>Calls a message by name, as the engine does; returns whether the component has it.</summary>
         internal static bool Call(MonoBehaviour mb, string name, object[] args = null, bool noArg = true)
         {
-            var m = FindMethod(mb.GetType(), name, noArg ? 0 : 1) ?? (noArg ? null : FindMethod(mb.GetType(), name, 0));
+            var m = FindMethod(mb.GetType(), name, noArg ? 0 : args.Length) ?? (noArg ? null : FindMethod(mb.GetType(), name, 0));
             if (m == null) return false;
             try
             {
@@ -159,6 +159,7 @@ namespace UnityEngine
             foreach (var mb in Behaviours()) if (Live(mb)) RunInvokes(mb);
             foreach (var mb in Behaviours()) if (Live(mb)) RunCoroutines(mb);
             foreach (var mb in Behaviours()) if (Live(mb) && mb._started) Call(mb, "LateUpdate");
+            Render();
             EndOfFrame();
             Input.EndFrame();
         }
@@ -166,6 +167,16 @@ namespace UnityEngine
         public static void Run(float seconds, float dt = 0.02f)
         {
             for (float t = 0; t < seconds - 1e-5f; t += dt) Step(dt);
+        }
+
+        /// <summary>The main camera's image effects, each given a temporary render texture.</summary>
+        static void Render()
+        {
+            var camera = Camera.main;
+            if (camera == null) return;
+            var source = RenderTexture.GetTemporary(Screen.width, Screen.height, 0);
+            foreach (var mb in camera.GetComponents<MonoBehaviour>()) if (Live(mb) && mb._started) Call(mb, "OnRenderImage", new object[] { source, null }, false);
+            RenderTexture.ReleaseTemporary(source);
         }
 
         static void EndOfFrame()
@@ -236,15 +247,22 @@ namespace UnityEngine
         internal static void DestroyNow(Object obj)
         {
             if (obj == null) return;
-            if (obj is GameObject go)
+            if (obj is GameObject root)
             {
-                foreach (var child in go.transform._children.ToArray()) DestroyNow(child.gameObject);
-                bool live = go._scene != null && go.activeInHierarchy;
-                foreach (var c in go._components.ToArray()) if (c is MonoBehaviour mb) Kill(mb, live);
-                go._destroyed = true;
-                foreach (var c in go._components) c._destroyed = true;
-                go.transform.parent?._children.Remove(go.transform);
-                objects.Remove(go);
+                // As in Unity, every OnDestroy of the subtree runs before any of it reads as destroyed.
+                var tree = root.GetComponentsInChildren<Transform>(true).Select(t => t.gameObject).ToList();
+                foreach (var go in tree)
+                {
+                    bool live = go._scene != null && go.activeInHierarchy;
+                    foreach (var c in go._components.ToArray()) if (c is MonoBehaviour mb) Kill(mb, live);
+                }
+                foreach (var go in tree)
+                {
+                    go._destroyed = true;
+                    foreach (var c in go._components) c._destroyed = true;
+                    objects.Remove(go);
+                }
+                root.transform.parent?._children.Remove(root.transform);
             }
             else if (obj is Component comp && !(obj is Transform))
             {
@@ -366,7 +384,7 @@ namespace UnityEngine
 
         static void CopyFields(object src, object dst, Dictionary<Object, Object> map)
         {
-            for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Object); t = t.BaseType)
+            for (var t = src.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!Serialized(f)) continue;
@@ -387,6 +405,12 @@ namespace UnityEngine
                     var copy = (IList)Activator.CreateInstance(value.GetType());
                     foreach (var item in list) copy.Add(Remap(item, map));
                     return copy;
+                case object nested when nested.GetType().IsClass && !(nested is string) && nested.GetType().GetCustomAttribute<SerializableAttribute>() != null
+                                        && !(nested is Delegate) && nested.GetType().GetConstructor(Type.EmptyTypes) != null:
+                    // A nested serializable object is copied with the clone, its references remapped to the copy.
+                    var clone = Activator.CreateInstance(nested.GetType());
+                    CopyFields(nested, clone, map);
+                    return clone;
                 default: return value;
             }
         }
