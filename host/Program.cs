@@ -1,6 +1,6 @@
 // The start program: does the engine's part. Registers the scenes, loads Preloader, runs the frame
 // loop and reads commands from standard input, one a line, until `quit` or the end of input.
-// Settings: --prefs DIR (PLAYERPREFS_DIR), --chat-server HOST (CHAT_SERVER); --serve-chat [PORT]
+// Settings: --prefs DIR (PLAYERPREFS_DIR), --chat-server HOST (CHAT_SERVER), JOYSTICK (a gamepad's name); --serve-chat [PORT]
 // runs only the chat server stand-in.
 using System;
 using System.Globalization;
@@ -30,6 +30,8 @@ public static class Program
             return 0;
         }
 
+        string joystick = Environment.GetEnvironmentVariable("JOYSTICK");
+        if (!string.IsNullOrEmpty(joystick)) Input.joystickNames = new[] { joystick };
         Scenes.Register();
         Engine.LoadNow("Preloader");
         string line;

@@ -101,6 +101,7 @@ public static class Scenes
         lastEquip._lastEquip = new[] { ItemType.SHIP, ItemType.PRIMARYGUN, ItemType.SECONDARYGUN, ItemType.COLOR }.Select(t => new LastEquipItem { Type = t }).ToList();
         if (UpgradesController.instance == null) Upgrades();
         var preview = Craft("PreviewCraft", loadout.ship, false);
+        preview.gameObject.AddComponent<AircraftFuelBehaviour>();
         Add<BB_Customizer>("BB_Customizer").Vehicle = preview;
 
         var ui = new GameObject("MainMenuUi");
@@ -179,8 +180,10 @@ public static class Scenes
         Add<MainMenuUiItemSelector>(selectorObject);
         Add<MainMenuUiAircraftCharacteristics>(Child(ui, "Characteristics"));
         Add<MainMenuUiAircraftCurrentCustomization>(Child(ui, "CurrentCustomization")).Vehicle = preview;
-        Add<MainMenuUiAircraftHidder>(Child(ui, "AircraftHidder"));
-        Add<MainMenuUIAircraftCamoCustomization>(Child(ui, "CamoCustomization"));
+        Add<MainMenuUiAircraftHidder>(Child(ui, "AircraftHidder")).OnStatusChanged(false);
+        var camo = Add<MainMenuUIAircraftCamoCustomization>(Child(ui, "CamoCustomization"));
+        foreach (var item in loadout.Items.Select(x => x.GetComponent<BB_Item>()).Where(x => x._itemClass == ItemClass.COLOR))
+            Add<MainMenuUiCamouflageItem>(Child(camo.gameObject, item.itemId + "Entry")).Camouflage = new Camouflage { Texture = new Texture2D(1, 1) { name = item.itemId } };
     }
 
     static T[] Many<T>(GameObject parent, string name, int count) where T : Component =>
@@ -258,7 +261,7 @@ public static class Scenes
             if (loadout.GetItemById(id) != null) return;
             var go = Child(root, id);
             var item = go.AddComponent<BB_Item>();
-            item.itemId = id; item._name = id; item._itemClass = itemClass;
+            item.itemId = id; item._name = id; item._itemClass = itemClass; item._hiddenEffect = itemClass == ItemClass.PLANE;
             go.AddComponent<CurrencyOffer>().Cost = new CurrencyCost { Type = CurrencyType.SOFT, Cost = 100 };
             loadout.Items.Add(go);
         }
@@ -292,7 +295,8 @@ public static class Scenes
     }
 
     // ---- battle ----
-    static GameObject bulletPrefab, missilePrefab;
+    static GameObject bulletPrefab;
+    static Dictionary<string, GameObject> missilePrefabs = new Dictionary<string, GameObject>();
 
     /// <summary>A craft: its body, gun and health, as the craft prefab holds them.</summary>
     public static VehShip Craft(string name, GameObject planeItem, bool inBattle)
@@ -310,7 +314,6 @@ public static class Scenes
         ship.Vehicle = vehicle;
         ship.ShipRoot = body;
         vehicle._ship = ship;
-        go.AddComponent<AircraftFuelBehaviour>();
         ship.Chassing = Add<ShipChassing>(Child(body, "Chassis"));
         ship.MainGun = Add<ShipMainGun>(Child(body, "MainGun"));
         ship.MainGun.FirePoints = new List<Transform> { Child(body, "FirePointLeft").transform, Child(body, "FirePointRight").transform };
@@ -321,10 +324,13 @@ public static class Scenes
         ship.SpecialWeapon.SpecialWeaponFireParts = new List<GameObject> { Child(body, "MissileMeshLeft"), Child(body, "MissileMeshRight") };
         body.AddComponent<MeshRenderer>().material = new Material(Shader.Find(ShipCamo.WEAPON_SHADER_NAME));
         body.AddComponent<ShipCamo>();
+        ship.DistructionModel = Add<Distruction_Aircraft>(Child(body, "Destruction"));
+        ship.DistructionModel._wreck.SetActive(false);
         var loadout = BB_LodoutData.instance;
         var weapon = Weapon(vehicle, "Gun", loadout != null ? loadout.primaryWeapon : null, inBattle ? bulletPrefab : null);
         vehicle.PrimaryWeapons = new[] { weapon };
-        var missiles = Weapon(vehicle, "Launcher", loadout != null ? loadout.secondaryWeapon : null, inBattle ? missilePrefab : null);
+        var missiles = Weapon(vehicle, "Launcher", loadout != null ? loadout.secondaryWeapon : null, null);
+        if (inBattle) missiles._bullet = missilePrefabs.GetValueOrDefault(missiles.GetComponent<BB_Item>().itemId);
         var launcher = missiles.gameObject;
         missiles._guidance = true;
         missiles._fireRate = 1f;
@@ -347,9 +353,10 @@ public static class Scenes
     }
 
     /// <summary>A craft flown by the computer.</summary>
-    static VehShip AiCraft(string name, Vector3 position, Quaternion rotation)
+    static VehShip AiCraft(string name, int owner, Vector3 position, Quaternion rotation)
     {
         var craft = Craft(name, BB_LodoutData.instance.ship, true);
+        craft.GetComponent<PhotonView>().ownerId = (PhotonPlayer.Find(owner) ?? new PhotonPlayer(owner, name)).ID;
         craft._isAI = true;
         craft.transform.position = position;
         craft.transform.rotation = rotation;
@@ -358,20 +365,36 @@ public static class Scenes
         return craft;
     }
 
+    static WeapBullet Projectile(string name, float speed, float life, GameObject impact)
+    {
+        var bullet = new GameObject(name).AddComponent<WeapBullet>();
+        bullet._bulletSpeed = speed;
+        bullet._timeToLive = life;
+        bullet._bulletDistanceDetonate = true;
+        bullet._BulletEndEffect = impact;
+        return bullet;
+    }
+
     static void BattleLevel()
     {
-        var bullet = new GameObject("Bullet");
-        var weapBullet = bullet.AddComponent<WeapBullet>();
-        weapBullet._bulletSpeed = 200f;
-        weapBullet._timeToLive = 3f;
-        weapBullet._bulletDistanceDetonate = true;
-        bulletPrefab = Engine.Prefab(bullet);
-        var missile = new GameObject("Missile");
-        var weapMissile = missile.AddComponent<WeapBullet>();
-        weapMissile._bulletSpeed = 120f;
-        weapMissile._timeToLive = 6f;
-        weapMissile._bulletDistanceDetonate = true;
-        missilePrefab = Engine.Prefab(missile);
+        var impact = new GameObject("Impact");
+        impact.AddComponent<TimeOutDestroy>()._time = 1f;
+        Engine.Prefab(impact);
+        bulletPrefab = Engine.Prefab(Projectile("Bullet", 200f, 3f, impact).gameObject);
+        // AIM9: dropped before its engine starts, then guided to the target, with a blast radius.
+        var aim9 = Projectile("AIM9", 150f, 6f, impact);
+        aim9._bulletGuidance = true;
+        aim9.LaunchType = ProjectilLaunchType.DROPDOWN;
+        aim9._bulletGuidanceSpeed = 2f;
+        aim9.RadiusDamageDistance = 30f;
+        // R73: a cluster missile, watched through its TV camera.
+        var r73 = Projectile("R73", 120f, 4f, impact);
+        r73.SpewerBullet = Engine.Prefab(Projectile("R73Cluster", 150f, 1f, impact).gameObject);
+        r73.SpewerCount = 4;
+        r73._tvCamera = Child(r73.gameObject, "TV").AddComponent<WeapBulletTVCamera>();
+        r73._tvCamera._tvCamera = Child(r73._tvCamera.gameObject, "TVCamera").AddComponent<Camera>();
+        r73._tvCamera._tvCamera.gameObject.SetActive(false);
+        missilePrefabs = new[] { aim9, r73 }.ToDictionary(m => m.name, m => Engine.Prefab(m.gameObject));
 
         Add<GameMode>("GameMode");
         Add<CurrencyBehaviour>("CurrencyBehaviour");
@@ -396,18 +419,20 @@ public static class Scenes
         ramCollider.radius = 8f;
         ram.AddComponent<VehShipCollision>().VehShip = player;
         player._vehicleSearchCollider = ramCollider;
+        player.gameObject.AddComponent<AircraftFuelBehaviour>();
         var pilot = player.gameObject.AddComponent<Player>();
         pilot.IsGlobalPlayer = true;
         pilot.Vehicle = player;
         player.Pilot = pilot;
+        player.gameObject.AddComponent<PlayerJoystick>();
 
-        AiCraft("EnemyCraft", new Vector3(0, 0, 150), Quaternion.Euler(0, 180, 0));
-        AiCraft("WingmanCraft", new Vector3(300, 0, 0), Quaternion.identity);
+        AiCraft("EnemyCraft", 2, new Vector3(0, 0, 150), Quaternion.Euler(0, 180, 0));
+        AiCraft("WingmanCraft", 3, new Vector3(300, 0, 0), Quaternion.identity);
 
         var hud = new GameObject("Hud");
         Add<UIKillBox>(hud).UIKillerPrefab = Engine.Prefab(Add<UIKillMessage>("KillMessage").gameObject);
         Add<UiPlayerAcircrafthud>(hud);
-        Add<UiPlayerTVMissileController>(hud);
+        Text(Child(Add<UiPlayerTVMissileController>(hud)._tvScreen, "Label"), "Missile camera");
         Add<UISingleMessage>(hud).Stack = new List<UISingleMessageLabel>();
         Add<UIStatTracker>(hud).Ship = player;
         var leaders = Add<UIMatchLeaders>(hud);

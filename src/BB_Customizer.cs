@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using ModernWarplanes.Upgrades;
 using UnityEngine;
 
 /// <summary>
@@ -26,6 +27,23 @@ public class BB_Customizer : MonoBehaviour
     void Start()
     {
         ChangeToBestEquipment();
+        UpgradesController.instance.onItemParamsChanged += OnItemParamsChanged;
+    }
+
+    void OnDestroy()
+    {
+        if (UpgradesController.instance != null)
+            UpgradesController.instance.onItemParamsChanged -= OnItemParamsChanged;
+    }
+
+    /// <summary>
+    /// An equipped item that was upgraded is equipped again, so the screens read its new level.
+    /// </summary>
+    private void OnItemParamsChanged(string itemId)
+    {
+        var item = Loadout.GetItemById(itemId);
+        if (item != null && (item == Loadout.ship || item == Loadout.primaryWeapon || item == Loadout.secondaryWeapon || item == Loadout.shipMaterial))
+            Equip(itemId);
     }
 
     private static BB_LodoutData Loadout
@@ -87,7 +105,10 @@ public class BB_Customizer : MonoBehaviour
             case ItemClass.PLANE:
             case ItemClass.SHIP:
                 if (Vehicle._ship.GetBbItem() != null)
+                {
                     Vehicle._ship.GetBbItem().itemId = item.itemId;
+                    Vehicle._ship.GetBbItem()._hiddenEffect = item._hiddenEffect;
+                }
                 Vehicle._ship._shipDisplayName = item.GetDisplayName();
                 Vehicle._ship._shipIcon = item.GetIcon();
                 return;
@@ -148,11 +169,11 @@ public class BB_Customizer : MonoBehaviour
     }
 
     /// <summary>
-    /// True when the equipped plane and both weapons are owned.
+    /// True when every equipped slot (plane, both weapons, camouflage) is owned.
     /// </summary>
     public bool CheckPlayerInventory()
     {
-        return Loadout != null && Owned(Loadout.ship) && Owned(Loadout.primaryWeapon) && Owned(Loadout.secondaryWeapon);
+        return Loadout != null && Owned(Loadout.ship) && Owned(Loadout.primaryWeapon) && Owned(Loadout.secondaryWeapon) && Owned(Loadout.shipMaterial);
     }
 
     public void SaveLastEquip()

@@ -18,10 +18,23 @@ public class BonusSlider : MonoBehaviour
         set { _slider.value = value; }
     }
 
+    private float _bonus;
+
+    /// <summary>
+    /// What the next level adds; its bar runs on the main bar's scale, from the current value on.
+    /// </summary>
     public float bonusValue
     {
-        get { return _bonusSlider != null ? _bonusSlider.value : 0f; }
-        set { if (_bonusSlider != null) _bonusSlider.value = value; }
+        get { return _bonus; }
+        set
+        {
+            _bonus = value;
+            if (_bonusSlider == null)
+                return;
+            _bonusSlider.minValue = _slider.minValue;
+            _bonusSlider.maxValue = _slider.maxValue;
+            _bonusSlider.value = Value + value;
+        }
     }
 
     public void SetIcon(Sprite icon)

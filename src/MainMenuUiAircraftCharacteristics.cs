@@ -100,7 +100,7 @@ public class MainMenuUiAircraftCharacteristics : MonoBehaviour
     {
         // Only the entry at index 1 of limits sets the bar maximums; if it is missing the sliders
         // keep their serialized maxima.
-        if (DefinitionsContainer.instance?.data?.limits?.Count > 1 && DefinitionsContainer.instance.data.limits[1] != null)
+        if (DefinitionsContainer.instance?.data?.limits[1] != null)
         {
             SpeedSlider._slider.maxValue = DefinitionsContainer.instance.data.limits[1].speed;
             ArmorSlider._slider.maxValue = DefinitionsContainer.instance.data.limits[1].hp;

@@ -36,10 +36,26 @@ public class MainMenuUiItemScrollView : MainMenuUiScrollViewBehaviour
         return item == loadout.ship || item == loadout.primaryWeapon || item == loadout.secondaryWeapon || item == loadout.shipMaterial;
     }
 
+    /// <summary>
+    /// Highlights the used entry without picking it, so the item selector keeps its item.
+    /// </summary>
     protected override void SelectMarkUsedItem()
     {
         var used = _scrollViewItems.Find(x => x.IsUsed);
-        if (used != null)
-            SelectScrollViewitem(used);
+        if (used == null)
+            return;
+        DeselectScrollViewItems();
+        _selectedWeaponShopScrollItem = used;
+        used.IsSelected = true;
+    }
+
+    /// <summary>
+    /// A picked entry hands its item (named by the entry) to the item selector.
+    /// </summary>
+    protected override void OnScrollViewChangeItem(MainMenuUiScrollViewItem selectedItem)
+    {
+        base.OnScrollViewChangeItem(selectedItem);
+        if (selectedItem != null)
+            GetComponent<MainMenuUiItemSelector>().SelectItem(BB_LodoutData.instance.GetItemById(selectedItem.name));
     }
 }

@@ -7,6 +7,8 @@ public class MainMenuUiItemSelector : MonoBehaviour
 
     public bool HaveSelectedItem = true;
 
+    public MainMenuUiShopPriceButton _unlockButton;
+
     private BlackBirdPlayerInventory _inventory;
     private MainMenuUiScrollViewBehaviour _scrollViewBehaviour;
 
@@ -65,6 +67,32 @@ public class MainMenuUiItemSelector : MonoBehaviour
         HaveSelectedItem = _inventory.HaveItem(GetItemId(item));
         var costBehaviour = item.GetComponent<CurrencyOffer>();
         Offer = costBehaviour;
+        ShowUnlockPrice();
+    }
+
+    private void ShowUnlockPrice()
+    {
+        _unlockButton._curencyType = Offer.Cost.Type;
+        _unlockButton._costText.text = Offer.Cost.Cost.ToString();
+        _unlockButton._buyButton.gameObject.SetActive(!HaveSelectedItem);
+    }
+
+    /// <summary>
+    /// The unlock button: pays the selected item's offer and unlocks it; without the money nothing
+    /// is spent and the bank of the offer's currency opens.
+    /// </summary>
+    public void OnUnlockPressed()
+    {
+        var cost = Offer.Cost;
+        var currency = FindObjectOfType<CurrencyBehaviour>();
+        if (!currency.HaveMoneyForCost(cost.Type, cost.Cost))
+        {
+            _unlockButton.Hightlight();
+            FindObjectOfType<MainMenuUiTransfer>().OnAcceptGoingToBank(cost.Type);
+            return;
+        }
+        currency.SpendCurrency(cost.Type, cost.Cost, GetItemId(SelectedItem), "Unlock");
+        UnlockSelectItem();
     }
 
     public void SelectItem(GameObject item)

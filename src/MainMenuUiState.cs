@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using ModernWarplanes.Upgrades;
 using UnityEngine;
 
 /// <summary>
@@ -30,6 +31,25 @@ public class MainMenuUiState : MonoBehaviour
     void Start()
     {
         ChangeState(UserInterfaceState.MainMenu, true);
+        UpgradesController.instance.onStateChanged += InitializeUpgradeButton;
+        InitializeUpgradeButton();
+    }
+
+    void OnDestroy()
+    {
+        if (UpgradesController.instance != null)
+            UpgradesController.instance.onStateChanged -= InitializeUpgradeButton;
+    }
+
+    /// <summary>
+    /// The hangar's upgrade button: its timer while an upgrade runs.
+    /// </summary>
+    private void InitializeUpgradeButton()
+    {
+        bool upgrading = UpgradesController.instance.state == UpgradesController.State.Upgrading;
+        var button = FindObjectOfType<BuyUpgradeMenuButton>();
+        if (button != null)
+            button.Initialize(I2.Loc.ScriptLocalization.Get(upgrading ? "upgrade_speedup" : "upgrade"), upgrading);
     }
 
     public void ChangeState(UserInterfaceState state, bool is_viwable)

@@ -44,6 +44,12 @@ public class Player : MonoBehaviour
         {
             vehicle.Pilot = this;
         }
+        // The team is given at battle start and carried by the owner's "team" property.
+        PhotonView view = GetComponent<PhotonView>();
+        if (GameMode.instance != null && view != null && view.owner != null)
+        {
+            view.owner.customProperties["team"] = TeamInitial();
+        }
         if (IsGlobalPlayer)
         {
             // Uses the serialized Vehicle field, not the component fetched above, so both must

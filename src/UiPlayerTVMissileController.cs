@@ -9,7 +9,13 @@ public class UiPlayerTVMissileController : MonoBehaviour
     public void SetCurrentCamera(WeapBulletTVCamera camera)
     {
         CurrentCamera = camera;
-        if (_tvScreen != null)
-            _tvScreen.SetActive(camera != null);
+    }
+
+    /// <summary>
+    /// The screen shows while the current TV missile flies: hidden before one and once it is gone.
+    /// </summary>
+    void LateUpdate()
+    {
+        _tvScreen.SetActive(CurrentCamera != null);
     }
 }

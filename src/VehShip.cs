@@ -85,6 +85,10 @@ public class VehShip : MonoBehaviour
         var fuel = GetComponent<AircraftFuelBehaviour>();
         if (fuel != null && _ship != null)
             fuel.Initialize(_ship);
+        // The kill camera waits while the player flies; his death starts it.
+        var observer = FindObjectOfType<ObserverKillCameraBehaviour>();
+        if (_isGlobalPlayer && observer != null)
+            observer.StopObserve();
     }
 
     void Update()
@@ -249,7 +253,7 @@ public class VehShip : MonoBehaviour
         string killerName = killer != null ? killer.PilotName : string.Empty;
         var killBox = FindObjectOfType<UIKillBox>();
         if (killBox != null) killBox.AddKillerToBoard(killerName, PilotName, weaponName);
-        if (killer != null && killer._isGlobalPlayer)
+        if (killer != null && killer._isGlobalPlayer && killer != this)
         {
             AnalyticsHelpers.Kills++;
             StatisticTracker.Add("Kills", 1);

@@ -33,13 +33,16 @@ public class VehWeapon : MonoBehaviour
     {
         if (Vehicle == null) Vehicle = GetComponentInParent<VehShip>();
         _pilonController = new WeaponPilon { Weapon = this };
-        ProjectilesOnPilons = _pilons.Length > 0 ? _pilons.Length : _ammo;
-        foreach (var pilon in _pilons) pilon.Start(_pilonController, _reloadTime);
     }
 
+    /// <summary>
+    /// The pilons are loaded once the definitions have given the reload time and ammo.
+    /// </summary>
     void Start()
     {
         LoadDamage();
+        ProjectilesOnPilons = _pilons.Length > 0 ? _pilons.Length : _ammo;
+        foreach (var pilon in _pilons) pilon.Start(_pilonController, _reloadTime);
     }
 
     /// <summary>

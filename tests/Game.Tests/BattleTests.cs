@@ -27,21 +27,20 @@ public class BattleTests : World
     [Fact]
     public void AGamepadFliesTheCraftThroughTheJoystick()
     {
-        Battle();
-        var joystick = Player.gameObject.AddComponent<PlayerJoystick>();
         Input.joystickNames = new[] { "pad" };
+        Battle();
         Input.SetAxis("Horizontal", 1f);
         Engine.Run(0.5f);
         Assert.NotEqual(0f, Player._controlOrientX);
     }
 
     [Fact]
-    public void TeamsAreRandomInFreeForAllAndBalancedInTeamDeathmatch()
+    public void TeamsAreBalancedAtBattleStartAndCarriedByEachOwner()
     {
         Battle(GameTypeMode.TEAM_DM);
         var pilots = Object.FindObjectsOfType<Player>();
-        foreach (var p in pilots) p.TeamInitial();
         Assert.Equal(new[] { 1, 1, 2 }, pilots.Select(p => p._Team).OrderBy(t => t).ToArray());
+        Assert.All(pilots, p => Assert.Equal(p._Team, p.GetComponent<PhotonView>().owner.customProperties["team"]));
     }
 
     [Fact]
@@ -122,6 +121,7 @@ public class BattleTests : World
         Assert.False(enemy.Vehicle_GetDeathStatus());
         Player.NetworkDamageHim(enemy.gameObject, 1f, "test");
         Assert.True(enemy.Vehicle_GetDeathStatus());
+        Assert.True(enemy._ship.DistructionModel._wreck.activeSelf);
         Assert.False(enemy._controlFirePrimary);
         Assert.Single(Object.FindObjectOfType<UIKillBox>().KillerList);
     }
@@ -156,13 +156,35 @@ public class BattleTests : World
     public void AfterDeathTheCameraFollowsAnotherCraftAndMovesToTheNext()
     {
         Battle();
+        var observer = Object.FindObjectOfType<ObserverKillCameraBehaviour>();
+        Assert.False(observer.GetComponent<Camera>().enabled);
+        Assert.Null(observer._currentPlayerTarger);
         Craft("EnemyCraft").NetworkDamageHim(Player.gameObject, 1000f, "test");
         Engine.Run(0.1f);
-        var observer = Object.FindObjectOfType<ObserverKillCameraBehaviour>();
+        Assert.True(observer.GetComponent<Camera>().enabled);
         var first = observer._currentPlayerTarger;
         Assert.NotNull(first);
         Assert.False(first._isGlobalPlayer);
         observer.NextPlayerTarget();
         Assert.NotSame(first, observer._currentPlayerTarger);
+    }
+
+    [Fact]
+    public void KillingYourselfIsADeathButNoKill()
+    {
+        Battle();
+        Player.NetworkDamageHim(Player.gameObject, 1000f, "ram");
+        Assert.Equal(1, PlayerPrefs.GetInt(StatisticTracker.PREFIX + "Deaths"));
+        Assert.Equal(0, PlayerPrefs.GetInt(StatisticTracker.PREFIX + "Kills"));
+    }
+
+    [Fact]
+    public void TheFuelLeftIsSavedWhenTheCraftIsDestroyed()
+    {
+        Battle();
+        Player.GetComponent<AircraftFuelBehaviour>().CurrentFuel = 42;
+        Object.FindObjectOfType<LeaveBattleBehaviour>().LeaveGame();
+        Engine.Run(0.1f);
+        Assert.Equal(42, PlayerPrefsExtended.GetInt(AircraftFuelBehaviour.FUEL_SAVE_VALUE + "F16"));
     }
 }

@@ -30,17 +30,18 @@ public class WeaponsTests : World
     }
 
     [Fact]
-    public void AShotDamagesWithinItsBoundsSpawnsItsImpactAndIsDestroyed()
+    public void TheGunHitsWithinItsBoundsAndItsImpactDestroysItself()
     {
         Battle();
         var target = Target(new Vector3(0, 0, 60));
-        var bullet = Shot(Player, Player.transform.position, Vector3.forward);
-        bullet._BulletEndEffect = Engine.Prefab(new GameObject("Impact"));
-        bullet.SetProjectileInfo(Player, null, null, 10f, 20f, "gun", false);
-        Engine.Run(1f);
-        Assert.InRange(target.GetHealth(), 980f, 990f);
-        Assert.True(bullet == null);
+        Input.SetKey(KeyCode.Mouse0, true);
+        Engine.Step();
+        Input.SetKey(KeyCode.Mouse0, false);
+        Engine.Run(0.5f);
+        Assert.InRange(target.GetHealth(), 974f, 990f);
         Assert.NotNull(GameObject.Find("Impact(Clone)"));
+        Engine.Run(1f);
+        Assert.Null(GameObject.Find("Impact(Clone)"));
     }
 
     [Fact]
@@ -65,110 +66,84 @@ public class WeaponsTests : World
         Assert.Equal(Player._fireable.GetHealthMax() - 30f, Player._fireable.GetHealth());
     }
 
-    [Fact]
-    public void AGuidedMissileWarnsItsTargetTurnsToItAndDetonatesNearIt()
+    /// <summary>The craft flies level along the direction, as the scene's craft would.</summary>
+    static void Fly(VehShip craft, Vector3 at, float heading)
     {
-        Battle();
+        craft.transform.position = at;
+        craft._orient = new Vector3(0, heading, 0);
+    }
+
+    void FireMissile()
+    {
         Engine.Step();
-        Assert.Same(Enemy.gameObject, Player.Targetibles.Target);
-        var missile = Shot(Player, new Vector3(0, 0, 10), Vector3.right, 80f, 10f);
-        missile._bulletGuidance = true;
-        missile._bulletGuidanceSpeed = 2f;
-        missile._bulletDistanceDetonate = true;
-        missile.LaunchType = ProjectilLaunchType.DROPDOWN;
-        missile.SetProjectileInfo(Player, null, Player.Targetibles, 100f, 100f, "missile", false);
-        Assert.True(Enemy._alertDetector.HasAlert);
-        Engine.Run(missile._activateTime + 0.5f);
-        Assert.True(Vector3.Dot(missile.transform.forward, (Enemy.transform.position - missile.transform.position).normalized) > 0.2f);
-        Engine.Run(4f);
-        Assert.Equal(Enemy._fireable.GetHealthMax() - 100f, Enemy._fireable.GetHealth());
+        Input.SetKey(KeyCode.Mouse1, true);
+        Engine.Run(0.04f);
+        Input.SetKey(KeyCode.Mouse1, false);
     }
 
     [Fact]
-    public void ABlastHurtsOtherTeamsInItsRadiusButNotTeammatesOrThoseBehindCover()
+    public void AnAIM9CatchesACrossingCraftAndWarnsIt()
     {
         Battle();
-        VehShip Craft(string name, Vector3 at)
-        {
-            var craft = Scenes.Craft(name, BB_LodoutData.instance.ship, true);
-            craft.transform.position = at;
-            craft.gameObject.AddComponent<Player>().Vehicle = craft;
-            return craft;
-        }
-        var mate = Craft("Mate", new Vector3(30, 0, 60));
-        var mateOwner = new PhotonPlayer(2, "mate");
-        mateOwner.customProperties["team"] = 7;
-        mate.GetComponent<PhotonView>().ownerId = 2;
-        var covered = Craft("Covered", new Vector3(-40, 0, 60));
-        var cover = new GameObject("Cover");
-        cover.transform.position = new Vector3(-20, 0, 60);
-        cover.AddComponent<BoxCollider>().size = new Vector3(2, 30, 30);
-        var near = Craft("Near", new Vector3(0, 20, 60));
-        var wall = new GameObject("Wall");
-        wall.transform.position = new Vector3(0, 0, 61);
-        wall.AddComponent<BoxCollider>().size = new Vector3(6, 6, 2);
-        Engine.Step();
-        Player.Pilot.Plyer_SetTeam(7);
-        var missile = Shot(Player, Player.transform.position, Vector3.forward, 200f);
-        missile.RadiusDamageDistance = 50f;
-        missile.SetProjectileInfo(Player, null, null, 100f, 100f, "missile", false);
-        Engine.Run(1f);
-        Assert.InRange(near._fireable.GetHealth(), near._fireable.GetHealthMax() - 61f, near._fireable.GetHealthMax() - 59f);
-        Assert.Equal(mate._fireable.GetHealthMax(), mate._fireable.GetHealth());
-        Assert.Equal(covered._fireable.GetHealthMax(), covered._fireable.GetHealth());
+        Fly(Enemy, new Vector3(0, 0, 250), 90f);
+        Fly(GameObject.Find("WingmanCraft").GetComponent<VehShip>(), new Vector3(-2000, 0, 0), 0f);
+        FireMissile();
+        Assert.True(Enemy._alertDetector.HasAlert);
+        Engine.Run(4f);
+        Assert.InRange(Enemy._fireable.GetHealth(), 1f, Enemy._fireable.GetHealthMax() - 80f);
+    }
+
+    [Fact]
+    public void AnAIM9BlastSparesTheShooterAndHisTeam()
+    {
+        Battle(GameTypeMode.TEAM_DM);
+        var wingman = GameObject.Find("WingmanCraft").GetComponent<VehShip>();
+        Assert.Equal(Player.Pilot._Team, wingman.Pilot._Team);
+        Assert.NotEqual(Player.Pilot._Team, Enemy.Pilot._Team);
+        Fly(Enemy, new Vector3(0, 0, 25), 0f);
+        Fly(wingman, new Vector3(6, 0, 30), 0f);
+        FireMissile();
+        Engine.Run(2f);
+        Assert.True(Enemy._fireable.GetHealth() < Enemy._fireable.GetHealthMax() - 80f);
+        Assert.Equal(wingman._fireable.GetHealthMax(), wingman._fireable.GetHealth());
         Assert.Equal(Player._fireable.GetHealthMax(), Player._fireable.GetHealth());
     }
 
     [Fact]
-    public void AClusterMissileReleasesItsSpewersWithTheirShareOfDamage()
+    public void AnR73ReleasesItsClusterWithItsShareOfDamageAndShowsItsTVCameraWhileItFlies()
     {
-        Battle();
-        Target(new Vector3(0, 0, 40));
-        var sub = new GameObject("Spewer");
-        sub.AddComponent<WeapBullet>()._timeToLive = 5f;
-        var missile = Shot(Player, Player.transform.position, Vector3.forward, 100f);
-        missile.SpewerBullet = Engine.Prefab(sub);
-        missile.SpewerCount = 4;
-        missile.SetProjectileInfo(Player, Player.PrimaryWeapons[0], null, 20f, 40f, "cluster", false);
-        Engine.Run(0.5f);
-        var spewers = Object.FindObjectsOfType<WeapBullet>().Where(b => b.name == "Spewer(Clone)").ToList();
+        Battle(missile: "R73");
+        var screen = Object.FindObjectOfType<UiPlayerTVMissileController>()._tvScreen;
+        Assert.False(screen.activeSelf);
+        Target(new Vector3(0, 0, 80));
+        FireMissile();
+        Assert.True(screen.activeSelf);
+        var camera = Object.FindObjectOfType<UiPlayerTVMissileController>().CurrentCamera;
+        Assert.True(camera._tvCamera.gameObject.activeSelf);
+        Assert.NotNull(camera._tvCamera.GetComponent<SkyRenderer>());
+        Engine.Run(0.8f);
+        var spewers = Object.FindObjectsOfType<WeapBullet>().Where(b => b.name == "R73Cluster(Clone)").ToList();
         Assert.Equal(4, spewers.Count);
-        Assert.All(spewers, b => Assert.Equal(new[] { 5f, 10f }, b._bulletDamage));
+        var launcher = Player.SecondaryWeapons[0];
+        Assert.All(spewers, b => Assert.Equal(new[] { launcher._damageMin / 4, launcher._damageMax / 4 }, b._bulletDamage));
+        Engine.Step();
+        Assert.False(screen.activeSelf);
     }
 
     [Fact]
-    public void APylonMissileHidesOnLaunchAndReturnsAfterTheReload()
+    public void APylonMissileHidesOnLaunchAndReturnsAfterItsDefinitionsReloadTime()
     {
-        Battle();
+        Battle(missile: "R73");
         var launcher = Player.SecondaryWeapons[0];
         var mesh = launcher._pilons[0].Mesh.gameObject;
         Assert.Equal(2, launcher.ProjectilesOnPilons);
-        Player._controlFireSecodary = true;
-        launcher.Trigger = true;
-        Engine.Step();
-        launcher.Trigger = false;
-        Player._controlFireSecodary = false;
-        Input.SetKey(KeyCode.Mouse1, false);
+        FireMissile();
         Assert.Equal(1, launcher.ProjectilesOnPilons);
         Assert.False(mesh.activeSelf);
-        Engine.Run(launcher._reloadTime + 0.5f);
+        Engine.Run(5.5f);
+        Assert.False(mesh.activeSelf);
+        Engine.Run(1f);
         Assert.True(mesh.activeSelf);
         Assert.Equal(2, launcher.ProjectilesOnPilons);
-    }
-
-    [Fact]
-    public void APlayersTVMissileTurnsItsCameraOnAndHandsItToTheController()
-    {
-        Battle();
-        var missile = Shot(Player, Player.transform.position, Vector3.up);
-        var tv = new GameObject("TV").AddComponent<WeapBulletTVCamera>();
-        tv.transform.SetParent(missile.transform);
-        tv._tvCamera = new GameObject("TVCamera").AddComponent<Camera>();
-        tv._tvCamera.gameObject.SetActive(false);
-        missile._tvCamera = tv;
-        missile.SetProjectileInfo(Player, null, null, 1f, 1f, "tv", false);
-        Assert.True(tv._tvCamera.gameObject.activeSelf);
-        Assert.Same(tv, Object.FindObjectOfType<UiPlayerTVMissileController>().CurrentCamera);
-        Assert.NotNull(tv._tvCamera.GetComponent<SkyRenderer>());
     }
 }

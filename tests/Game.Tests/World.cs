@@ -30,11 +30,16 @@ public abstract class World : IDisposable
 
     protected void Load(string scene) { Engine.LoadNow(scene); Engine.Step(); }
 
-    /// <summary>From the hangar into a battle of the mode, as the play button does.</summary>
-    protected void Battle(GameTypeMode mode = GameTypeMode.FREE_FOR_ALL)
+    /// <summary>From the hangar into a battle of the mode (with the missile bought and equipped), as the play button does.</summary>
+    protected void Battle(GameTypeMode mode = GameTypeMode.FREE_FOR_ALL, string missile = null)
     {
         Load("MainMenu");
         Engine.Run(0.1f);
+        if (missile != null)
+        {
+            BB_LodoutData.instance.inventory.AddPlayerItem(missile, 1);
+            BB_Customizer.instance.Equip(missile);
+        }
         UnityEngine.Object.FindObjectOfType<MainMenuUiState>()._gameMode = mode;
         UnityEngine.Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
         Engine.Run(0.2f);
