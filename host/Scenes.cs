@@ -89,7 +89,15 @@ public static class Scenes
     }
 
     // ---- MainMenu (also the hangar, Loduot) ----
+    /// <summary>The hangar; once its objects are awake the older lists load their entries.</summary>
     static void MainMenu()
+    {
+        Engine.Build(HangarScene);
+        GameObject.Find("StoreItem").GetComponent<UIStoreItem>().LoadItemReference(BB_LodoutData.instance.Items[0].GetComponent<BB_Item>());
+        GameObject.Find("ServerRoom").GetComponent<UIServerRoom>().SetServerProperty("Arctic", Battle, 3, 8, "1", "1");
+    }
+
+    static void HangarScene()
     {
         Add<GameStartup>("GameStartup");
         Add<ServerTiming>("ServerTiming");
@@ -205,7 +213,8 @@ public static class Scenes
         registration.Input.AddComponent<InputField>();
         Add<UI_PremiumAccountMng>(Child(root, "PremiumAccount"));
         var pack = Add<UIConvertorLabel>(Child(root, "GoldPack"));
-        pack._convertFunc = "Gold7";
+        pack._convertFunc = pack.ConvertFuncPhp = "Gold7";
+        pack.GoldConvertor = true;
         var convert = Add<UIConvertorLabel>(Child(root, "GoldToMoney"));
         convert._convertFunc = "toMoney";
         convert._convertFrom1 = 10;
@@ -243,7 +252,9 @@ public static class Scenes
         selected.ModifyButton.gameObject.AddComponent<ButtonDriver>();
         Add<UILoadOutItem>(Child(root, "LoadOutItem"));
         var leaderboard = Add<UILeaderboard>(Child(root, "Leaderboard"));
-        leaderboard.UILeadersPrefab = Engine.Prefab(Add<UILeaderboardPlayer>("LeaderboardRow").gameObject);
+        var row = Add<UILeaderboardPlayer>("LeaderboardRow");
+        row.Me.SetActive(false);
+        leaderboard.UILeadersPrefab = Engine.Prefab(row.gameObject);
         Add<UIServerRoom>(Child(root, "ServerRoom"));
         var settings = Add<UIGameSettings>(Child(root, "GameSettings"));
         settings.FxCheckBox.AddComponent<Toggle>();

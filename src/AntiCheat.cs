@@ -108,6 +108,7 @@ public class AntiCheat : MonoBehaviour
 
     void OnCheatDetection()
     {
+        CheatDetected = true;
     }
 
     void OnSpeedHackDetected()

@@ -6,6 +6,4 @@ public class BillingManager
     public static BillingManager instance = new BillingManager();
 
     public int userPurchaseGroup;
-
-    public bool HasPurchased(string productId) { return false; }
 }

@@ -1,14 +1,11 @@
 /// <summary>
-/// The camera's post effects; the renderer's part keeps the contrast values.
+/// The camera's post effects: the renderer's part, which no frame here draws.
 /// </summary>
 public class CameraControl
 {
     public static CameraControl instance = new CameraControl();
 
-    public float Contrast { get; private set; }
-    public float Contrast2 { get; private set; }
+    public void SetContrastStr(float value) { }
 
-    public void SetContrastStr(float value) { Contrast = value; }
-
-    public void SetContrastStr2(float value) { Contrast2 = value; }
+    public void SetContrastStr2(float value) { }
 }

@@ -7,20 +7,25 @@ public class LoadOutMarketplace : MonoBehaviour
 {
     public static LoadOutMarketplace instance;
 
-    public GameObject Selected { get; private set; }
+    private GameObject _selected;
 
     void Awake()
     {
         instance = this;
     }
 
+    /// <summary>
+    /// No entry stays selected: every entry's selection frame goes off.
+    /// </summary>
     public void DeselectAll()
     {
-        Selected = null;
+        _selected = null;
+        foreach (var item in FindObjectsOfType<UIStoreItem>())
+            item.SelectorRect.SetActive(false);
     }
 
     public void SetSelected(GameObject item)
     {
-        Selected = item;
+        _selected = item;
     }
 }

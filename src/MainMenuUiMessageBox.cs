@@ -13,9 +13,4 @@ public class MainMenuUiMessageBox : MonoBehaviour
         _message.text = message;
         _box.SetActive(true);
     }
-
-    public void Close()
-    {
-        _box.SetActive(false);
-    }
 }

@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class MainMenuUiPanelBase : MonoBehaviour
 {
-    public MainMenuUiState.UserInterfaceState _returnState = MainMenuUiState.UserInterfaceState.MainMenu;
-
     public virtual void ReturnBack()
     {
         Debug.Log("Return from " + name);

@@ -21,6 +21,7 @@ public class PhpVersionTest : MonoBehaviour
     void Awake()
     {
         I = this;
+        GlobalSettings.DatabaseMode = DatabaseMode.PHP;
         _server = ProfileBackendServer.Connect();
         PushMoney();
         GetProfile();

@@ -8,19 +8,17 @@ namespace PushNotifications
     /// </summary>
     public class PushNotificationsTracker : MonoBehaviour
     {
-        private bool _inited;
-
+        /// <summary>
+        /// The device's service needs no start-up here.
+        /// </summary>
         public void Init()
         {
-            _inited = true;
         }
 
         public void ScheduleNotification(PushNotificationData data)
         {
             if (data == null)
                 return;
-            if (!_inited)
-                Init();
             NotificationService.Schedule(data.DefId, data.Timestamp, data.Caption, data.Description, data.Priority);
         }
     }

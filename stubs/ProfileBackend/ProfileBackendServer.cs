@@ -33,19 +33,26 @@ namespace ProfileBackend
         void Change(string uid, Action<Profile> change) { var s = Load(); change(Find(s, uid)); Save(s); }
 
         public Profile GetProfile(string uid) => Find(Load(), uid);
-        public bool NickTaken(string nick, string uid) => Load().profiles.Any(p => p.uid != uid && string.Equals(p.nick, nick, StringComparison.OrdinalIgnoreCase));
+        /// <summary>An empty nick is never taken.</summary>
+        public bool NickTaken(string nick, string uid) =>
+            !string.IsNullOrEmpty(nick) && Load().profiles.Any(p => p.uid != uid && string.Equals(p.nick, nick, StringComparison.OrdinalIgnoreCase));
         public void SetNick(string uid, string nick) => Change(uid, p => p.nick = nick ?? "");
         public void SetMoney(string uid, int money, int gold, int frags) => Change(uid, p => { p.money = money; p.gold = gold; p.frags = frags; });
 
         /// <summary>The registered players with the most frags first.</summary>
         public List<Profile> Leaders(int count) => Load().profiles.Where(p => p.nick != "").OrderByDescending(p => p.frags).Take(count).ToList();
 
+        /// <summary>Refused for a price that is not above 0 or more gold than the player has.</summary>
         public bool BuyPremium(string uid, int price, long finishTicks)
         {
             bool ok = false;
+            if (price <= 0) return false;
             Change(uid, p => { if (p.gold >= price) { p.gold -= price; p.premiumFinish = finishTicks; ok = true; } });
             return ok;
         }
+
+        /// <summary>Gold paid for through the network's payment service.</summary>
+        public void AddGold(string uid, int gold) => Change(uid, p => p.gold += gold);
 
         /// <summary>Adds to to the money and from to the gold; refused when the gold would go below 0.</summary>
         public bool Convert(string uid, int to, int from)

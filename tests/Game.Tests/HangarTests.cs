@@ -114,11 +114,11 @@ public class HangarTests : World
         var transfer = Object.FindObjectOfType<MainMenuUiTransfer>();
         transfer.OnAcceptGoingToBank(CurrencyType.SOFT);
         Engine.Run(0.1f);
-        Assert.Equal(1, Object.FindObjectOfType<TabPanel>().CurrentTab);
+        Assert.True(Object.FindObjectOfType<TabPanel>()._tabs[1].activeSelf);
         Assert.Equal("Buy_for_soft_click", AnalyticsHelpers.LastTransferToPremiumShop);
         transfer.OpenSubscriptions();
         Engine.Run(0.1f);
-        Assert.Equal(2, Object.FindObjectOfType<TabPanel>().CurrentTab);
+        Assert.True(Object.FindObjectOfType<TabPanel>()._tabs[2].activeSelf);
     }
 
     [Fact]

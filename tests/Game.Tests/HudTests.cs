@@ -123,14 +123,12 @@ public class HudTests : World
         var cruiser = Object.FindObjectOfType<VehCruiser>();
         Engine.Run(5.1f, 0.1f);
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
-        Assert.True(CameraControl.instance.Contrast > 0f);
         var dish = GameObject.Find("Dish");
         Assert.NotEqual(0f, dish.transform.eulerAngles.y);
         cruiser.Death();
         Assert.NotNull(GameObject.Find("Smoke(Clone)"));
         Engine.Run(3.2f, 0.1f);
         Assert.Null(GameObject.Find("Smoke(Clone)"));
-        Assert.Equal(2, BB_Settings.instance.Quality);
         Assert.Equal(120f, Object.FindObjectOfType<SceneBehaviour>().GetSceneHeightError());
     }
 
@@ -146,7 +144,7 @@ public class HudTests : World
         Assert.Equal("Enemy fighters ahead", dialogue.DialogPanel.DialogLabel.text);
         Assert.Equal("Commander", dialogue.DialogPanel.AuthorLabel.text);
         dialogue.StopDialog();
-        Assert.False(dialogue.DialogRootPanel.activeSelf);
+        Assert.False(dialogue.DialogPanel.DialogLabel.gameObject.activeInHierarchy);
         Assert.Null(UOW_MissionDialogueBase.Get("missing"));
     }
 

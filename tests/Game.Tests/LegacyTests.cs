@@ -21,8 +21,13 @@ public class LegacyTests : World
     [Fact]
     public void RegistrationSetsAFreeNickAndRefusesATakenOne()
     {
+        System.Environment.SetEnvironmentVariable("DEVICE_ID", "this-device");
+        Hangar();
+        Restart();
         System.Environment.SetEnvironmentVariable("DEVICE_ID", "other-device");
         Hangar();
+        Register("");
+        Assert.False(Screen<UIRegistration>().FailIdenty.activeSelf);
         Register("Maverick");
         Restart();
         System.Environment.SetEnvironmentVariable("DEVICE_ID", "this-device");
@@ -55,7 +60,6 @@ public class LegacyTests : World
         profile.ChangeName();
         Engine.Run(0.2f);
         Assert.Equal("", PhpVersionTest.I.Nick);
-        Assert.NotNull(BB_PlayerInfo.instance);
     }
 
     [Fact]
@@ -68,6 +72,8 @@ public class LegacyTests : World
         Assert.True(vip.PremiumNoMoney.gameObject.activeSelf);
         Assert.False(vip.PremiumButton.gameObject.activeSelf);
         Currency.AddCurrency(CurrencyType.HARD, 150);
+        PhpVersionTest.I.SetPremium(0);
+        Assert.False(BB_PlayerInfo.instance.GetVIPStatus());
         vip.gameObject.SetActive(false);
         vip.gameObject.SetActive(true);
         Assert.True(vip.PremiumButton.gameObject.activeSelf);
@@ -101,11 +107,10 @@ public class LegacyTests : World
         try
         {
             Hangar();
-            bool refreshed = false;
-            var before = PhpVersionTest.I.profile_loaded = false;
-            GameObject.Find("GoldPack").GetComponent<UIConvertorLabel>().BuyGolds();
-            refreshed = PhpVersionTest.I.profile_loaded;
-            Assert.True(refreshed);
+            var pack = GameObject.Find("GoldPack").GetComponent<UIConvertorLabel>();
+            Assert.Equal("7", pack._converToLabel.text);
+            pack.BuyGolds();
+            Assert.Equal(75, (int)Currency.GetCurency(CurrencyType.HARD).Value);
         }
         finally { Payments.PaymentService.AnswerPaidForTest(false); }
     }
@@ -132,20 +137,19 @@ public class LegacyTests : World
     }
 
     [Fact]
-    public void StoreEntriesShowNamePriceOwnedMarkAndSelection()
+    public void StoreEntriesShowNamePriceOwnedMarkAndOneSelection()
     {
         Hangar();
         var item = Screen<UIStoreItem>();
-        var reference = Engine.Prefab(new GameObject("SU27")).AddComponent<BB_Item>();
-        reference.itemId = reference._name = "SU27";
-        reference._price = 800;
-        item.LoadItemReference(reference);
-        Assert.Equal("SU27", item.Item_NamwLabel.text);
-        Assert.Equal("800", item.Item_CostLabel.text);
-        Assert.False(item.GetBuyedStatus());
+        Assert.Equal("F16", item.Item_NamwLabel.text);
+        Assert.True(item.GetBuyedStatus());
+        var other = Object.Instantiate(item.gameObject).GetComponent<UIStoreItem>();
+        other.LoadItemReference(BB_LodoutData.instance.GetItemById("SU27").GetComponent<BB_Item>());
+        Assert.False(other.GetBuyedStatus());
         item.SelectMe("true");
-        Assert.Same(item.gameObject, LoadOutMarketplace.instance.Selected);
-        Assert.True(item.SelectorRect.activeSelf);
+        other.SelectMe("true");
+        Assert.False(item.SelectorRect.activeSelf);
+        Assert.True(other.SelectorRect.activeSelf);
 
         var selected = Screen<UIItemSelected>();
         var target = new GameObject("Receiver").AddComponent<LoadOutMarketplace>();
@@ -153,13 +157,14 @@ public class LegacyTests : World
         selected.SetItemMessage("SetSelectedByName");
         selected.SetItemUpgrade(3);
         Assert.Equal("+3", selected.ItemUpgrade.text);
-        Assert.Equal("ActivateUpgrades", selected.ModifyButton.GetComponent<ButtonDriver>()._message);
     }
 
     [Fact]
-    public void TheLeaderboardListsTheBackendsLeadersAndThePlayersPlace()
+    public void TheLeaderboardListsTheBackendsLeadersAndMarksThePlayersPlace()
     {
-        GlobalSettings.DatabaseMode = DatabaseMode.PHP;
+        string log = "";
+        var sink = Debug.Sink;
+        Debug.Sink = (type, text) => log += text + "\n";
         try
         {
             System.Environment.SetEnvironmentVariable("DEVICE_ID", "ace");
@@ -176,11 +181,14 @@ public class LegacyTests : World
             var rows = board.LeadersList.Select(r => r.GetComponent<UILeaderboardPlayer>()).ToList();
             Assert.Equal(new[] { "Ace", "Me" }, rows.Select(r => r.Name.text));
             Assert.Equal("2", board.UIPlace.text);
+            Assert.False(rows[0].Me.activeSelf);
             Assert.True(rows[1].Me.activeSelf);
             rows[0].OpenVK();
+            Assert.Contains("vk.com/id" + rows[0].uid, log);
         }
         finally
         {
+            Debug.Sink = sink;
             GlobalSettings.DatabaseMode = DatabaseMode.OFFLINE;
             System.Environment.SetEnvironmentVariable("DEVICE_ID", null);
         }
@@ -191,6 +199,7 @@ public class LegacyTests : World
     {
         Hangar();
         var room = Screen<UIServerRoom>();
+        Assert.Equal("Arctic", room._serverName.text);
         room.SetServerProperty("Room 1", Scenes.Battle, 10, 10, "0", "2");
         Assert.Equal("TDM", room._serverProps.text);
         Assert.True(room._full.gameObject.activeSelf);

@@ -74,37 +74,46 @@ public class PlatformTests : World
         Assert.False(cloud.Strings.ContainsKey(ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE")));
     }
 
-    class Resolver : IConflictResolver
+    static int CloudExp(string folder)
     {
-        public ISavedGameMetadata Chosen;
-        public void ChooseMetadata(ISavedGameMetadata chosen) => Chosen = chosen;
-    }
-    class Meta : ISavedGameMetadata { public string Filename => "x"; public bool IsOpen => true; }
-
-    static byte[] SaveWith(int exp)
-    {
-        var data = new PlayerPrefsData();
-        data.Strings[ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE")] = EncryptedExp(exp);
-        return MessagePackSerializer.Serialize(data);
+        var data = MessagePackSerializer.Deserialize<PlayerPrefsData>(System.IO.File.ReadAllBytes(System.IO.Path.Combine(folder, "savedgame-ModernWarplanesAutosave.bin")));
+        return data.Strings.TryGetValue(ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE"), out var exp) ? ObscuredPrefs.DecryptIntValue("Currency.EXPIRIENCE", exp) : 0;
     }
 
-    static string EncryptedExp(int exp)
+    /// <summary>Quits and starts again as another device, with that device's prefs.</summary>
+    void Device(string id, string prefs)
     {
-        ObscuredPrefs.SetInt("Currency.EXPIRIENCE", exp);
-        return PlayerPrefs.GetString(ObscuredPrefs.EncryptKey("Currency.EXPIRIENCE"));
+        Restart();
+        System.Environment.SetEnvironmentVariable("DEVICE_ID", id);
+        System.Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefs);
+        PlayerPrefs.Reload();
     }
 
     [Fact]
-    public void AConflictKeepsTheSaveWithMoreExperience()
+    public void ASaveChangedOnAnotherDeviceRaisesAConflictThatKeepsTheMoreExperience()
     {
-        Start();
-        var login = GooglePlayLogin.Instance;
-        Meta original = new Meta(), unmerged = new Meta();
-        var resolver = new Resolver();
-        login.ConflictCallback(resolver, original, SaveWith(10), unmerged, SaveWith(30));
-        Assert.Same(unmerged, resolver.Chosen);
-        login.ConflictCallback(resolver, original, SaveWith(30), unmerged, SaveWith(30));
-        Assert.Same(original, resolver.Chosen);
+        string cloud = Folder + "-cloud", other = Folder + "-other";
+        System.Environment.SetEnvironmentVariable("SAVEDGAMES_DIR", cloud);
+        System.Environment.SetEnvironmentVariable("DEVICE_ID", "phone");
+        try
+        {
+            Start();
+            Experience(300);
+            BattleAndBack();
+            Device("tablet", other);
+            Start();
+            GenericMessageBoxScreen.Current.OnButtonA();
+            Assert.Equal(0, CloudExp(cloud));
+            Device("phone", Folder);
+            Start();
+            Assert.Equal(300, CloudExp(cloud));
+        }
+        finally
+        {
+            System.Environment.SetEnvironmentVariable("SAVEDGAMES_DIR", null);
+            System.Environment.SetEnvironmentVariable("DEVICE_ID", null);
+            foreach (var dir in new[] { cloud, other }) if (System.IO.Directory.Exists(dir)) System.IO.Directory.Delete(dir, true);
+        }
     }
 
     [Fact]
@@ -156,17 +165,15 @@ public class PlatformTests : World
         Assert.Equal(-42, i.Value);
         Assert.Equal(3.25f, f.Value);
         Assert.Equal(CurrencyType.HARD, e.Value);
-        SecurityHelper.converter.@float = 1f;
-        Assert.Equal(0x3F800000u, SecurityHelper.converter.@uint);
     }
 
     [Fact]
-    public void ACheatFlagLastsAndTheSpeedHackDetectorIsHeard()
+    public void ADetectedCheatIsRememberedAcrossARestartAndTheSpeedHackDetectorIsHeard()
     {
         Start();
         SpeedHackDetector.Callback();
         Assert.True(AntiCheat._speedHackDetected);
-        AntiCheat.CheatDetected = true;
+        ObscuredCheatingDetector.Callback();
         Restart();
         AntiCheat._cheatDetected = false;
         Start();

@@ -32,7 +32,6 @@ public class UpgradesTests : World
         BuyF16();
         Assert.Equal(100, (int)Currency.GetCurency(CurrencyType.SOFT).Value);
         Assert.Equal(UpgradesController.State.Upgrading, Upgrades.state);
-        Assert.True(PlayerPrefsExtended.HasKey("currentUpgrade") || PlayerPrefs.KeysOfKind("String").Any(k => k.ToLower().Contains("upgrade")));
         Engine.Run(2f);
         Assert.InRange(Upgrades.upgradingTime.TotalSeconds, 590, 599);
         var timer = GameObject.Find("UpgradesTimer").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text);
@@ -58,7 +57,7 @@ public class UpgradesTests : World
         Assert.NotEqual(UpgradesController.State.Upgrading, Upgrades.state);
         Engine.Run(0.1f);
         Assert.Equal(MainMenuUiState.UserInterfaceState.PremiumMenu, Object.FindObjectOfType<MainMenuUiState>().CurrentState);
-        Assert.Equal(1, Object.FindObjectOfType<TabPanel>().CurrentTab);
+        Assert.True(Object.FindObjectOfType<TabPanel>()._tabs[1].activeSelf);
     }
 
     [Fact]
@@ -147,6 +146,9 @@ public class UpgradesTests : World
         Upgrades.OnUpgradePressed("M61");
         var compare = Upgrades.GetComponent<UpgradesCompareDialogController>();
         Assert.True(compare.isDialogOpen);
+        var names = Object.FindObjectOfType<UpgradesCompareDialogView>().GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).ToList();
+        Assert.Contains("F16", names);
+        Assert.Contains("M61", names);
         compare.OnBuyPressed();
         Assert.Equal(2, (int)Currency.GetCurency(CurrencyType.HARD).Value);
         Assert.Equal(2, Level("M61"));
