@@ -73,13 +73,14 @@ public static class Program
 
     /// <summary>
     /// Runs n frames, each letting a little real time pass (more in the first ones, for what comes over
-    /// the network), so the game's real clocks agree with each other.
+    /// the network): 5 ms a game second at least, so the game's two real clocks, one of which counts
+    /// in steps of a few milliseconds, agree with each other.
     /// </summary>
     static void Frames(int n, float dt)
     {
         for (int i = 0; i < n; i++)
         {
-            System.Threading.Thread.Sleep(i < 100 ? 2 : 1);
+            System.Threading.Thread.Sleep(Math.Max(i < 100 ? 2 : 1, (int)(dt * 5)));
             Engine.Step(dt);
         }
     }

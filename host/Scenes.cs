@@ -272,8 +272,8 @@ public static class Scenes
             if (loadout.GetItemById(id) != null) return;
             var go = Child(root, id);
             var item = go.AddComponent<BB_Item>();
-            item.itemId = id; item._name = id; item._itemClass = itemClass; item._hiddenEffect = itemClass == ItemClass.PLANE;
-            go.AddComponent<CurrencyOffer>().Cost = new CurrencyCost { Type = CurrencyType.SOFT, Cost = 100 };
+            item.itemId = id; item._name = id; item._itemClass = itemClass; item._hiddenEffect = itemClass == ItemClass.PLANE; item._price = 100;
+            go.AddComponent<CurrencyOffer>().Cost = new CurrencyCost { Type = CurrencyType.SOFT, Cost = item._price };
             loadout.Items.Add(go);
         }
         foreach (var p in data.planesData) Item(p.id, ItemClass.PLANE);

@@ -70,7 +70,7 @@ public class MainMenuUIChatWindow : MonoBehaviour
     
     private void OnChatInited()
     {
-        _chatBehaviour.Init(_playerName.Name, _config.ChatServerUri, 8001);
+        _chatBehaviour.Init(_playerName.Name, _config.ChatServerUri, _config.ChatServerPort);
         _chatBehaviour.OnConnected += () => Debug.Log("ChatClient: Connected");
         _chatBehaviour.OnDisconnected += () => Debug.Log("ChatClient: Disconnected");
         _chatBehaviour.OnJoinChannel += (s) =>

@@ -83,6 +83,8 @@ public class MainMenuUiItemSelector : MonoBehaviour
     /// </summary>
     public void OnUnlockPressed()
     {
+        if (SelectedItem == null)
+            throw new NullReferenceException("No selected item for unlock");
         var cost = Offer.Cost;
         var currency = FindObjectOfType<CurrencyBehaviour>();
         if (!currency.HaveMoneyForCost(cost.Type, cost.Cost))

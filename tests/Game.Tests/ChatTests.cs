@@ -8,10 +8,7 @@ public class ChatTests : World
     [Fact]
     public void TheWindowJoinsSendsFilteredTextAndReceivesItsOwnLine()
     {
-        ChatServer.ChatRelay relay;
-        try { relay = new ChatServer.ChatRelay(8001); }
-        catch (System.Net.Sockets.SocketException) { return; } // a chat server already runs on this machine
-        using (relay)
+        using (var relay = Relay())
         {
             Load("MainMenu");
             var window = Object.FindObjectOfType<MainMenuUIChatWindow>();
@@ -33,15 +30,12 @@ public class ChatTests : World
     [Fact]
     public void AnotherPlayersLinesArriveAndOnesNamingThePlayerAreMarked()
     {
-        ChatServer.ChatRelay relay;
-        try { relay = new ChatServer.ChatRelay(8001); }
-        catch (System.Net.Sockets.SocketException) { return; }
-        using (relay)
+        using (var relay = Relay())
         {
             Load("MainMenu");
             string me = Object.FindObjectOfType<PlayerName>().Name;
             var other = new GameObject("OtherPlayer").AddComponent<DraviBex.ChatClient.ChatClientUnity>();
-            other.Init("Iceman", "127.0.0.1", 8001);
+            other.Init("Iceman", "127.0.0.1", relay.Port);
             other.Connect("Modern Warplanes: English", System.Guid.NewGuid());
             for (int i = 0; i < 100 && !Lines().Any(l => l.Contains("You joined to")); i++) { System.Threading.Thread.Sleep(10); Engine.Step(); }
             var window = Object.FindObjectOfType<MainMenuUIChatWindow>();
@@ -54,6 +48,14 @@ public class ChatTests : World
             Assert.DoesNotContain("(You)", line);
             Assert.True(Object.FindObjectOfType<MainMenuUiMainPanelBehaviour>()._chatAlert.activeSelf);
         }
+    }
+
+    /// <summary>The chat server stand-in on a free port, which the game's chat setting names.</summary>
+    static ChatServer.ChatRelay Relay()
+    {
+        var relay = new ChatServer.ChatRelay(0);
+        System.Environment.SetEnvironmentVariable("CHAT_PORT", relay.Port.ToString());
+        return relay;
     }
 
     static string[] Lines() => Object.FindObjectsOfType<MainMenuUiChatMessage>().Select(m => m._textMessage.text).ToArray();

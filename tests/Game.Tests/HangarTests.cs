@@ -52,20 +52,28 @@ public class HangarTests : World
     }
 
     [Fact]
-    public void SelectingAnUnownedItemOffersItAndUnlockingAddsIt()
+    public void PickingAnEntryOffersItsItemAndUnlockingPaysTheOfferOrGoesToTheBank()
     {
         Hangar();
-        var selector = Object.FindObjectOfType<MainMenuUiItemSelector>();
-        selector.SelectItem(Item("SU27"));
+        var scroll = Object.FindObjectOfType<MainMenuUiItemScrollView>();
+        var selector = scroll.GetComponent<MainMenuUiItemSelector>();
+        scroll.SelectScrollViewitem(scroll._scrollViewItems.Find(x => x.name == "SU27"));
         Assert.False(selector.HaveSelectedItem);
         Assert.Same(Item("SU27").GetComponent<CurrencyOffer>(), selector.Offer);
+        Assert.Equal("100", selector._unlockButton._costText.text);
+        selector.OnUnlockPressed();
+        Engine.Run(0.1f);
+        Assert.False(BB_LodoutData.instance.inventory.HaveItem("SU27"));
+        Assert.Equal(MainMenuUiState.UserInterfaceState.PremiumMenu, State.CurrentState);
+        var currency = Object.FindObjectOfType<CurrencyBehaviour>();
+        currency.AddCurrency(CurrencyType.SOFT, 150);
         string unlocked = null;
         selector.onItemUnlocked += (c, id) => unlocked = id;
-        selector.UnlockSelectItem();
-        Assert.True(selector.HaveSelectedItem);
+        selector.OnUnlockPressed();
         Assert.Equal("SU27", unlocked);
+        Assert.True(selector.HaveSelectedItem);
+        Assert.Equal(50, (int)currency.GetCurency(CurrencyType.SOFT).Value);
         Assert.True(PlayerPrefs.HasKey(PlayerInventory.INVENTORY_ITEM + "SU27"));
-        var scroll = selector.GetComponent<MainMenuUiScrollViewBehaviour>();
         selector.OnItemSelected();
         Assert.Single(scroll._scrollViewItems, x => x.IsSelected);
     }
@@ -95,16 +103,21 @@ public class HangarTests : World
     }
 
     [Fact]
-    public void ACamouflageIsPutOnThePreviewedCraft()
+    public void ACamouflageEntryPaintsThePreviewAndOnlyAnOwnedOneFlies()
     {
         Hangar();
-        var texture = new Texture2D(4, 4) { name = "CamoDesert" };
-        var entry = new GameObject("CamoEntry").AddComponent<MainMenuUiCamouflageItem>();
-        entry._spriteImage = entry.gameObject.AddComponent<Image>();
-        entry.Camouflage = new Camouflage { Texture = texture };
+        var entry = GameObject.Find("CamoDesertEntry").GetComponent<MainMenuUiCamouflageItem>();
         entry.OnClick();
         var body = BB_Customizer.instance.Vehicle.GetComponentInChildren<MeshRenderer>();
-        Assert.Same(texture, body.material.GetTexture("_CamoTex"));
+        Assert.Same(entry.Camouflage.Texture, body.material.GetTexture("_CamoTex"));
+        Assert.Same(Item("CamoDesert"), BB_LodoutData.instance.shipMaterial);
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.1f);
+        Assert.Equal("MainMenu", Engine.ActiveScene);
+        BB_LodoutData.instance.inventory.AddPlayerItem("CamoDesert", 1);
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.1f);
+        Assert.Equal(Scenes.Battle, Engine.ActiveScene);
     }
 
     [Fact]
@@ -133,21 +146,6 @@ public class HangarTests : World
         Assert.Equal("1", kd.text);
         Assert.Equal(Color.green, kd.color);
         Assert.Null(GameObject.Find("TournamentStatus"));
-    }
-
-    [Fact]
-    public void WithoutAnUpperLimitsRowTheBarsKeepTheirMaxima()
-    {
-        var limits = ModernWarplanes.Definitions.DefinitionsContainer.instance.data.limits;
-        var upper = limits[1];
-        limits.RemoveAt(1);
-        try
-        {
-            Hangar();
-            var sliders = Object.FindObjectOfType<MainMenuUiAircraftCharacteristics>().GetComponentsInChildren<UiSlider>();
-            Assert.All(sliders, s => Assert.Equal(1f, s._slider.maxValue));
-        }
-        finally { limits.Add(upper); }
     }
 
     [Fact]

@@ -17,28 +17,6 @@ public class HostTests : World
         Assert.Contains("Recruit", texts);
         Assert.Contains(PhotonNetwork.playerName, texts);
     }
-
-    [Fact]
-    public void PlayGameFliesShootsTheOtherCraftAndLeavesToTheHangar()
-    {
-        Load("Preloader");
-        Engine.Run(0.2f);
-        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
-        Engine.Run(0.2f);
-        Assert.Equal(Scenes.Battle, Engine.ActiveScene);
-        var craft = GameMode.instance.GlobalPlayer.Vehicle;
-        var start = craft.transform.position;
-        Input.SetAxis("Vertical", 1f);
-        Engine.Run(1f);
-        Assert.True(craft.transform.position.z - start.z > 20f);
-        var enemy = GameObject.Find("EnemyCraft").GetComponent<FireableObjects>();
-        Input.SetKey(KeyCode.Mouse0, true);
-        Engine.Run(2f);
-        Assert.InRange(enemy.GetHealth(), 1f, enemy.GetHealthMax() - 10f);
-        Object.FindObjectOfType<LeaveBattleBehaviour>().LeaveGame();
-        Engine.Run(0.1f);
-        Assert.Equal("Loduot", Engine.ActiveScene);
-    }
 }
 
 public class StartProgramTests : World
@@ -52,7 +30,8 @@ public class StartProgramTests : World
         System.Console.SetIn(new System.IO.StringReader(string.Join("\n",
             "frames 5", "send PlayerPanel OpenPlayerStatistic", "frames 2", "show",
             "send PlayerPanel PlayGame", "frames 5", "axis Vertical 1", "key Mouse0 down", "wait 3",
-            "send LeaveBattle LeaveGame", "frames 3", "quit")));
+            "send LeaveBattle LeaveGame", "frames 3", "wait 600", "send ItemSelector SelectScrollViewitem SU27",
+            "send AntiCheat set_CheatDetected False", "show", "quit")));
         System.Console.SetOut(output);
         Debug.Sink = (t, m) => System.Console.WriteLine(m);
         int exit;
@@ -65,6 +44,8 @@ public class StartProgramTests : World
         Assert.Contains("Money: 0", text);
         Assert.Contains("Gold: 0", text);
         Assert.Contains("EnemyCraft hit by M61", text);
+        Assert.Contains("_costText: 100", text);
+        Assert.Contains("error: no method set_CheatDetected on AntiCheat", text);
         Assert.Equal("Loduot", Engine.ActiveScene);
     }
 }

@@ -219,10 +219,10 @@ public class PlatformTests : World
     {
         Start();
         int shown = UnityEngine.Advertisements.Advertisement.Shown;
-        AdsBehaviour.Instance.DisabledForLevels.Add("MainMenu");
         AdsBehaviour.Instance.ShowAds(true);
-        Assert.Equal(shown, UnityEngine.Advertisements.Advertisement.Shown);
-        AdsBehaviour.Instance.DisabledForLevels.Clear();
+        Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
+        Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
+        Engine.Run(0.2f);
         AdsBehaviour.Instance.ShowAds(true);
         Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
         var mediation = new GameObject("Mediation").AddComponent<AdsMediationBehaviour>();

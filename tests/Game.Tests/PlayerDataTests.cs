@@ -52,6 +52,20 @@ public class PlayerDataTests : World
     }
 
     [Fact]
+    public void AnAlwaysOwnedItemKeepsItsLevelAcrossRestarts()
+    {
+        for (int level = 2; level <= 3; level++)
+        {
+            Load("MainMenu");
+            BB_LodoutData.instance.inventory.GetPlayerItem("F16").SetLevel(level);
+            BB_LodoutData.instance.inventory.SaveAllPlayerItems();
+            Restart();
+        }
+        Load("MainMenu");
+        Assert.Equal(3, (int)BB_LodoutData.instance.inventory.GetPlayerItem("F16").level);
+    }
+
+    [Fact]
     public void LastEquipmentIsRestored()
     {
         Load("MainMenu");

@@ -22,6 +22,7 @@ public class UpgradesTests : World
     {
         Upgrades.OnUpgradePressed("F16");
         Assert.True(Dialog.isDialogOpen);
+        Assert.Contains(Object.FindObjectsOfType<BonusSlider>(), b => b.name.text == "Armor" && b.bonusValue == 50f);
         Dialog.OnBuyPressed();
     }
 
@@ -36,6 +37,8 @@ public class UpgradesTests : World
         Assert.InRange(Upgrades.upgradingTime.TotalSeconds, 590, 599);
         var timer = GameObject.Find("UpgradesTimer").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text);
         Assert.Contains(timer, t => t.Contains("00:09:5"));
+        var button = GameObject.Find("BuyUpgradeButton").GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text);
+        Assert.Contains(button, t => t.StartsWith("00:09:5"));
     }
 
     [Fact]
@@ -98,6 +101,8 @@ public class UpgradesTests : World
         Engine.Run(602f, 1f);
         Assert.True(finished);
         Assert.Equal(2, Level("F16"));
+        var bars = Object.FindObjectOfType<MainMenuUiAircraftCharacteristics>().GetComponentsInChildren<UiSlider>();
+        Assert.Contains(bars, s => s.Value == 450);
         Engine.Run(3f, 0.5f);
         Assert.NotNull(Object.FindObjectOfType<UpgradeFinishedDialog>());
     }

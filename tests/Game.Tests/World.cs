@@ -14,6 +14,7 @@ public abstract class World : IDisposable
     {
         Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", Folder);
         Environment.SetEnvironmentVariable("CHAT_SERVER", "127.0.0.1");
+        Environment.SetEnvironmentVariable("CHAT_PORT", null);
         Engine.Reset();
         PlayerPrefs.Reload();
         Scenes.Register();
