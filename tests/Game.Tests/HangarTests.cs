@@ -65,6 +65,11 @@ public class HangarTests : World
         Engine.Run(0.1f);
         Assert.False(BB_LodoutData.instance.inventory.HaveItem("SU27"));
         Assert.Equal(MainMenuUiState.UserInterfaceState.PremiumMenu, State.CurrentState);
+        var overlay = Object.FindObjectOfType<MainMenuUiAircraftHidder>()._imageHidder.gameObject;
+        Assert.False(overlay.activeSelf);
+        BB_Customizer.instance.Equip("SU27");
+        Engine.Step();
+        Assert.True(overlay.activeSelf);
         var currency = Object.FindObjectOfType<CurrencyBehaviour>();
         currency.AddCurrency(CurrencyType.SOFT, 150);
         string unlocked = null;
@@ -74,6 +79,8 @@ public class HangarTests : World
         Assert.True(selector.HaveSelectedItem);
         Assert.Equal(50, (int)currency.GetCurency(CurrencyType.SOFT).Value);
         Assert.True(PlayerPrefs.HasKey(PlayerInventory.INVENTORY_ITEM + "SU27"));
+        Engine.Step();
+        Assert.False(overlay.activeSelf);
         selector.OnItemSelected();
         Assert.Single(scroll._scrollViewItems, x => x.IsSelected);
     }

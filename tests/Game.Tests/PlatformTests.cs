@@ -193,6 +193,8 @@ public class PlatformTests : World
             Engine.Step();
             Assert.Equal(strike == 6 ? "cheater" : "MainMenu", Engine.ActiveScene);
         }
+        Application.Quit();
+        Assert.Contains(GameAnalytics.Events, e => e.Contains("Session_Status"));
     }
 
     [Fact]
