@@ -42,7 +42,7 @@ public class BB_Customizer : MonoBehaviour
     private void OnItemParamsChanged(string itemId)
     {
         var item = Loadout.GetItemById(itemId);
-        if (item != null && (item == Loadout.ship || item == Loadout.primaryWeapon || item == Loadout.secondaryWeapon || item == Loadout.shipMaterial))
+        if (item != null && Loadout.IsEquipped(item))
             Equip(itemId);
     }
 

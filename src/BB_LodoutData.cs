@@ -31,6 +31,14 @@ public class BB_LodoutData : MonoBehaviour
             inventory = GetComponent<PlayerInventory>();
     }
 
+    /// <summary>
+    /// True when the item sits in one of the loadout's slots.
+    /// </summary>
+    public bool IsEquipped(GameObject item)
+    {
+        return item == ship || item == primaryWeapon || item == secondaryWeapon || item == shipMaterial;
+    }
+
     public GameObject GetItemById(string id)
     {
         return Items.Find(x => x != null && x.GetComponent<BB_Item>() != null && x.GetComponent<BB_Item>().itemId == id);

@@ -25,15 +25,10 @@ public class MainMenuUiItemScrollView : MainMenuUiScrollViewBehaviour
             var view = entry.GetComponent<MainMenuUiScrollViewItem>();
             view._text.text = item.GetDisplayName();
             view.IsBlocked = !loadout.inventory.HaveItem(item.itemId);
-            view.IsUsed = IsEquipped(loadout, itemObject);
+            view.IsUsed = loadout.IsEquipped(itemObject);
             _scrollViewItems.Add(view);
         }
         SelectMarkUsedItem();
-    }
-
-    private static bool IsEquipped(BB_LodoutData loadout, GameObject item)
-    {
-        return item == loadout.ship || item == loadout.primaryWeapon || item == loadout.secondaryWeapon || item == loadout.shipMaterial;
     }
 
     /// <summary>
