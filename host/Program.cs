@@ -47,7 +47,7 @@ public static class Program
             }
             catch (Exception ex) { Console.WriteLine("error: " + (ex.InnerException ?? ex).Message); }
         }
-        Application.Quit();
+        if (!Application.quitRequested) Application.Quit();
         return 0;
     }
 

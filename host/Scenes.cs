@@ -37,7 +37,8 @@ public static class Scenes
 
     /// <summary>
     /// A serialized UI field the scene leaves empty gets a placeholder child of its type (widgets,
-    /// and the game's own small UI parts, filled the same way); a nested serializable group of them too.
+    /// and the game's own small UI parts, filled the same way), a prefab for a field named so;
+    /// a nested serializable group of them too.
     /// </summary>
     public static void Fill(Component c) => Fill(c, c.GetType(), c.gameObject);
 
@@ -63,6 +64,7 @@ public static class Scenes
                 if (typeof(Transform).IsAssignableFrom(f.FieldType)) { f.SetValue(target, go.transform); continue; }
                 var part = go.AddComponent(f.FieldType);
                 if (part.GetType().Namespace != "UnityEngine.UI") Fill(part);
+                if (f.Name.EndsWith("Prefab")) { go.transform.SetParent(null, false); Engine.Prefab(go); }
                 f.SetValue(target, part);
             }
     }
@@ -211,6 +213,7 @@ public static class Scenes
 
         var registration = Add<UIRegistration>(Child(root, "Registration"));
         registration.Input.AddComponent<InputField>();
+        foreach (var fail in new[] { registration.FailIdenty, registration.FailNoName, registration.FailLen, registration.FailWords }) fail.SetActive(false);
         Add<UI_PremiumAccountMng>(Child(root, "PremiumAccount"));
         var pack = Add<UIConvertorLabel>(Child(root, "GoldPack"));
         pack._convertFunc = pack.ConvertFuncPhp = "Gold7";
@@ -246,7 +249,7 @@ public static class Scenes
         mods.params_prices = new[] { 0, 500, 1000, 2000, 4000 }.Select((m, i) => new BB_Modifications.PriceClass { elements = new[] { m, i * 5 } }).ToArray();
         Engine.Prefab(plane);
 
-        Add<UIStoreItem>(Child(root, "StoreItem"));
+        Add<UIStoreItem>(Child(root, "StoreItem")).SelectorRect.SetActive(false);
         var selected = Add<UIItemSelected>(Child(root, "ItemSelected"));
         selected.ItemButton.gameObject.AddComponent<ButtonDriver>();
         selected.ModifyButton.gameObject.AddComponent<ButtonDriver>();
@@ -255,7 +258,8 @@ public static class Scenes
         var row = Add<UILeaderboardPlayer>("LeaderboardRow");
         row.Me.SetActive(false);
         leaderboard.UILeadersPrefab = Engine.Prefab(row.gameObject);
-        Add<UIServerRoom>(Child(root, "ServerRoom"));
+        var room = Add<UIServerRoom>(Child(root, "ServerRoom"));
+        foreach (var mark in new[] { room._full, room._noobs, room._pro }) mark.gameObject.SetActive(false);
         var settings = Add<UIGameSettings>(Child(root, "GameSettings"));
         settings.FxCheckBox.AddComponent<Toggle>();
         settings.Save.gameObject.AddComponent<ButtonDriver>()._message = "SaveSettings";
@@ -284,7 +288,10 @@ public static class Scenes
         inventory._alwaysHaveItems = new List<CodeStage.AntiCheat.ObscuredTypes.ObscuredString>
             { data.planesData[0].id, data.cannonsData[0].id, data.misslesData[0].id, data.camouflageData[0].id };
         loadout.inventory = inventory;
-        loadout.ship = loadout.Items[0];
+        loadout.ship = loadout.GetItemById(data.planesData[0].id);
+        loadout.primaryWeapon = loadout.GetItemById(data.cannonsData[0].id);
+        loadout.secondaryWeapon = loadout.GetItemById(data.misslesData[0].id);
+        loadout.shipMaterial = loadout.GetItemById(data.camouflageData[0].id);
         return loadout;
     }
 

@@ -58,7 +58,7 @@ public class BB_Customizer : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the item into its slot and raises that slot's event.
+    /// Puts the item into its slot, raises that slot's event and saves the owned equipment.
     /// </summary>
     public void Equip(string itemId)
     {
@@ -90,10 +90,12 @@ public class BB_Customizer : MonoBehaviour
                 if (onMaterialChanged != null) onMaterialChanged(itemId);
                 break;
         }
+        SaveLastEquip();
     }
 
     /// <summary>
-    /// The previewed craft takes the item: its body for a plane, its first gun or launcher for a weapon.
+    /// The previewed craft takes the item: its body for a plane, its first gun or launcher for a weapon,
+    /// its paint for a camouflage.
     /// </summary>
     private void Preview(BB_Item item)
     {
@@ -118,6 +120,13 @@ public class BB_Customizer : MonoBehaviour
             case ItemClass.SECONDARYWEAPON:
                 weapon = Vehicle.SecondaryWeapons.FirstOrDefault();
                 break;
+            case ItemClass.COLOR:
+                // The camouflage's texture is named after its item.
+                var entry = FindObjectsOfType<MainMenuUiCamouflageItem>().FirstOrDefault(x => x.Camouflage != null && x.Camouflage.Texture.name == item.itemId);
+                var camo = Vehicle.GetComponentInChildren<ShipCamo>();
+                if (entry != null && camo != null)
+                    camo.Camouflage = entry.Camouflage;
+                return;
         }
         if (weapon == null)
             return;
@@ -129,21 +138,27 @@ public class BB_Customizer : MonoBehaviour
     }
 
     /// <summary>
-    /// Each slot keeps its item while the player owns it, else takes the owned item of its class
-    /// with the highest level, or the saved last equipment.
+    /// Each slot takes the saved last equipment while the player owns it, else keeps its item while
+    /// owned, else takes the owned item of its class with the highest level. Every slot is chosen
+    /// before any is equipped, as equipping saves them all.
     /// </summary>
     public void ChangeToBestEquipment()
     {
         if (Loadout == null)
             return;
         var lastEquip = FindObjectOfType<BB_LastEquipBehaviour>();
-        EquipBest(Loadout.ship, ItemClass.PLANE, lastEquip, ItemType.SHIP);
-        EquipBest(Loadout.primaryWeapon, ItemClass.PRIMARYWEAPON, lastEquip, ItemType.PRIMARYGUN);
-        EquipBest(Loadout.secondaryWeapon, ItemClass.SECONDARYWEAPON, lastEquip, ItemType.SECONDARYGUN);
-        EquipBest(Loadout.shipMaterial, ItemClass.COLOR, lastEquip, ItemType.COLOR);
+        var ids = new[]
+        {
+            BestId(Loadout.ship, ItemClass.PLANE, lastEquip, ItemType.SHIP),
+            BestId(Loadout.primaryWeapon, ItemClass.PRIMARYWEAPON, lastEquip, ItemType.PRIMARYGUN),
+            BestId(Loadout.secondaryWeapon, ItemClass.SECONDARYWEAPON, lastEquip, ItemType.SECONDARYGUN),
+            BestId(Loadout.shipMaterial, ItemClass.COLOR, lastEquip, ItemType.COLOR)
+        };
+        foreach (var id in ids.Where(x => x != null))
+            Equip(id);
     }
 
-    private void EquipBest(GameObject current, ItemClass itemClass, BB_LastEquipBehaviour lastEquip, ItemType slot)
+    private string BestId(GameObject current, ItemClass itemClass, BB_LastEquipBehaviour lastEquip, ItemType slot)
     {
         string id = null;
         if (lastEquip != null)
@@ -161,11 +176,10 @@ public class BB_Customizer : MonoBehaviour
                 .Where(x => x != null && x._itemClass == itemClass && Loadout.inventory.HaveItem(x.itemId))
                 .OrderByDescending(x => (int)Loadout.inventory.GetPlayerItem(x.itemId).level)
                 .FirstOrDefault();
-            if (best == null)
-                return;
-            id = best.itemId;
+            if (best != null)
+                id = best.itemId;
         }
-        Equip(id);
+        return id;
     }
 
     /// <summary>

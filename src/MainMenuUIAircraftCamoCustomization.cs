@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Equips the picked camouflage and puts it on the previewed craft.
+/// Equips the picked camouflage.
 /// </summary>
 public class MainMenuUIAircraftCamoCustomization : MonoBehaviour
 {
@@ -10,10 +10,7 @@ public class MainMenuUIAircraftCamoCustomization : MonoBehaviour
         var customizer = BB_Customizer.instance;
         if (customizer == null || customizer.Vehicle == null || item.Camouflage == null)
             return;
-        // The texture is named after its camouflage item.
+        // The texture is named after its camouflage item; equipping paints the previewed craft.
         customizer.Equip(item.Camouflage.Texture.name);
-        var camo = customizer.Vehicle.GetComponentInChildren<ShipCamo>();
-        if (camo != null)
-            camo.Camouflage = item.Camouflage;
     }
 }

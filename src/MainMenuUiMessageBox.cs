@@ -13,4 +13,9 @@ public class MainMenuUiMessageBox : MonoBehaviour
         _message.text = message;
         _box.SetActive(true);
     }
+
+    public void Close()
+    {
+        _box.SetActive(false);
+    }
 }

@@ -32,6 +32,11 @@ namespace UnityEngine.UI
         public virtual float value { get => _value; set => _value = Mathf.Clamp(value, minValue, maxValue); }
     }
     public class Scrollbar : Selectable { public float value { get; set; } }
-    public class Toggle : Selectable { public bool isOn { get; set; } }
+    /// <summary>A click flips the check box.</summary>
+    public class Toggle : Selectable, IPointerClickHandler
+    {
+        public bool isOn { get; set; }
+        public void OnPointerClick(PointerEventData eventData) => isOn = !isOn;
+    }
     public class ScrollRect : UIBehaviour { }
 }

@@ -110,12 +110,26 @@ public class HangarTests : World
     }
 
     [Fact]
+    public void AnEquippedOwnedWeaponStaysAfterABattleAndARestart()
+    {
+        Battle(missile: "R73");
+        Object.FindObjectOfType<LeaveBattleBehaviour>().LeaveGame();
+        Engine.Run(0.2f);
+        Assert.Equal("Loduot", Engine.ActiveScene);
+        Assert.Same(Item("R73"), BB_LodoutData.instance.secondaryWeapon);
+        Restart();
+        Hangar();
+        Assert.Same(Item("R73"), BB_LodoutData.instance.secondaryWeapon);
+    }
+
+    [Fact]
     public void ACamouflageEntryPaintsThePreviewAndOnlyAnOwnedOneFlies()
     {
         Hangar();
+        var body = BB_Customizer.instance.Vehicle.GetComponentInChildren<MeshRenderer>();
+        Assert.Equal("CamoGrey", body.material.GetTexture("_CamoTex").name);
         var entry = GameObject.Find("CamoDesertEntry").GetComponent<MainMenuUiCamouflageItem>();
         entry.OnClick();
-        var body = BB_Customizer.instance.Vehicle.GetComponentInChildren<MeshRenderer>();
         Assert.Same(entry.Camouflage.Texture, body.material.GetTexture("_CamoTex"));
         Assert.Same(Item("CamoDesert"), BB_LodoutData.instance.shipMaterial);
         Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();

@@ -26,6 +26,8 @@ public class LegacyTests : World
         Restart();
         System.Environment.SetEnvironmentVariable("DEVICE_ID", "other-device");
         Hangar();
+        var marks = Screen<UIRegistration>();
+        Assert.DoesNotContain(new[] { marks.FailIdenty, marks.FailNoName, marks.FailLen, marks.FailWords }, m => m.activeSelf);
         Register("");
         Assert.False(Screen<UIRegistration>().FailIdenty.activeSelf);
         Register("Maverick");
@@ -141,6 +143,7 @@ public class LegacyTests : World
     {
         Hangar();
         var item = Screen<UIStoreItem>();
+        Assert.False(item.SelectorRect.activeSelf);
         Assert.Equal("F16", item.Item_NamwLabel.text);
         Assert.True(item.GetBuyedStatus());
         var other = Object.Instantiate(item.gameObject).GetComponent<UIStoreItem>();
@@ -200,6 +203,7 @@ public class LegacyTests : World
         Hangar();
         var room = Screen<UIServerRoom>();
         Assert.Equal("Arctic", room._serverName.text);
+        Assert.DoesNotContain(new Component[] { room._full, room._noobs, room._pro }, m => m.gameObject.activeSelf);
         room.SetServerProperty("Room 1", Scenes.Battle, 10, 10, "0", "2");
         Assert.Equal("TDM", room._serverProps.text);
         Assert.True(room._full.gameObject.activeSelf);
@@ -216,7 +220,7 @@ public class LegacyTests : World
         Hangar();
         var settings = Screen<UIGameSettings>();
         Assert.True(settings.FxCheckBox.GetComponent<Toggle>().isOn);
-        settings.FxCheckBox.GetComponent<Toggle>().isOn = false;
+        settings.FxCheckBox.GetComponent<Toggle>().OnPointerClick(null);
         settings.ActivateSaveButton(true);
         settings.Save.GetComponent<ButtonDriver>().OnClick();
         Assert.False(BB_Settings.instance.GetFxState());

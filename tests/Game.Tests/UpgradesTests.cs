@@ -23,6 +23,7 @@ public class UpgradesTests : World
         Upgrades.OnUpgradePressed("F16");
         Assert.True(Dialog.isDialogOpen);
         Assert.Contains(Object.FindObjectsOfType<BonusSlider>(), b => b.name.text == "Armor" && b.bonusValue == 50f);
+        Assert.DoesNotContain(Object.FindObjectsOfType<BonusSlider>(), b => b.name.text == "");
         Dialog.OnBuyPressed();
     }
 
@@ -64,12 +65,16 @@ public class UpgradesTests : World
     }
 
     [Fact]
-    public void AMaxLevelItemOpensNothing()
+    public void AMaxLevelItemOpensNothingEvenWhileAnotherUpgrades()
     {
-        Hangar();
-        BB_LodoutData.instance.inventory.GetPlayerItem("F16").SetLevel(3);
-        Upgrades.OnUpgradePressed("F16");
+        Hangar(soft: 600);
+        BB_LodoutData.instance.inventory.GetPlayerItem("M61").SetLevel(2);
+        Upgrades.OnUpgradePressed("M61");
         Assert.False(Dialog.isDialogOpen);
+        BuyF16();
+        Dialog.OnHidePressed();
+        Upgrades.OnUpgradePressed("M61");
+        Assert.False(Upgrades.GetComponent<UpgradesCompareDialogController>().isDialogOpen);
     }
 
     [Fact]
@@ -136,6 +141,8 @@ public class UpgradesTests : World
         Dialog.OnSpeedupByAdsPressed();
         var box = Object.FindObjectOfType<MainMenuUiMessageBox>();
         Assert.StartsWith("The next ad is available in 23h 59m", box._message.text);
+        box.Close();
+        Assert.False(box._box.activeSelf);
 
         Engine.Run(86410f, 600f);
         Dialog.OnSpeedupByAdsPressed();

@@ -334,10 +334,11 @@ namespace ModernWarplanes.Upgrades
             ResetState();
             
             // While a different item is already upgrading, the compare dialog is shown instead of
-            // a second upgrade dialog. Only one upgrade can run at a time.
+            // a second upgrade dialog, for an item with a next level. Only one upgrade can run at a time.
             if (_currentUpgrade != null && _selectedUpgrade != null && _currentUpgrade.itemId != _selectedUpgrade.itemId)
             {
-                _compareDialogController.ShowDialog(_currentUpgrade, _selectedUpgrade);
+                if (_selectedUpgrade.infoNext != null)
+                    _compareDialogController.ShowDialog(_currentUpgrade, _selectedUpgrade);
                 return;
             }
 
