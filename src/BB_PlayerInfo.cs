@@ -108,16 +108,12 @@ public class BB_PlayerInfo : MonoBehaviour
     /// </summary>
     public int GetMoney(int currencyIndex)
     {
-        var currency = Currency;
-        if (currency == null)
-            return 0;
-        return currency.GetCurency(currencyIndex == 0 ? CurrencyType.SOFT : CurrencyType.HARD).Value;
+        return Currency.GetCurency(currencyIndex == 0 ? CurrencyType.SOFT : CurrencyType.HARD).Value;
     }
 
     public int GetLevel()
     {
-        var currency = Currency;
-        return RecalculateLevel(currency != null ? (int)currency.GetCurency(CurrencyType.EXPIRIENCE).Value : 0);
+        return RecalculateLevel(Currency.GetCurency(CurrencyType.EXPIRIENCE).Value);
     }
 
     public int GetKills()

@@ -8,9 +8,6 @@ public class BB_Settings : MonoBehaviour
     public static BB_Settings instance;
 
     private const string FX_KEY = "Settings.Fx";
-    private const string QUALITY_KEY = "Settings.Quality";
-
-    public int Quality { get; private set; }
 
     void Awake()
     {
@@ -27,18 +24,13 @@ public class BB_Settings : MonoBehaviour
     /// </summary>
     public void SaveSettings()
     {
-        var fx = UIGameSettings.instance != null && UIGameSettings.instance.FxCheckBox != null
-            ? UIGameSettings.instance.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>() : null;
-        if (fx != null)
-            PlayerPrefs.SetInt(FX_KEY, fx.isOn ? 1 : 0);
+        PlayerPrefs.SetInt(FX_KEY, UIGameSettings.instance.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>().isOn ? 1 : 0);
         PlayerPrefs.Save();
-        if (UIGameSettings.instance != null)
-            UIGameSettings.instance.ActivateSaveButton(false);
+        UIGameSettings.instance.ActivateSaveButton(false);
     }
 
     public void UseGraphicSettings()
     {
-        Quality = PlayerPrefs.GetInt(QUALITY_KEY, 2);
     }
 
     /// <summary>
@@ -46,8 +38,6 @@ public class BB_Settings : MonoBehaviour
     /// </summary>
     public void OffTriggers()
     {
-        var settings = UIGameSettings.instance;
-        if (settings != null && settings.FxCheckBox != null && settings.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>() != null)
-            settings.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>().isOn = GetFxState();
+        UIGameSettings.instance.FxCheckBox.GetComponent<UnityEngine.UI.Toggle>().isOn = GetFxState();
     }
 }

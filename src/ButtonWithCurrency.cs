@@ -9,9 +9,6 @@ public class ButtonWithCurrency : MonoBehaviour
     public Sprite _softIcon;
     public Sprite _hardIcon;
 
-    public CurrencyType Currency { get; private set; }
-    public int Cost { get; private set; }
-
     public void Initialize(string label, CurrencyType currency, int cost)
     {
         if (_label != null)
@@ -21,8 +18,6 @@ public class ButtonWithCurrency : MonoBehaviour
 
     public void Initialize(CurrencyType currency, int cost)
     {
-        Currency = currency;
-        Cost = cost;
         if (_cost != null)
             _cost.text = cost.ToString();
         if (_currencyIcon != null)

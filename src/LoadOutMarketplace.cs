@@ -7,8 +7,6 @@ public class LoadOutMarketplace : MonoBehaviour
 {
     public static LoadOutMarketplace instance;
 
-    private GameObject _selected;
-
     void Awake()
     {
         instance = this;
@@ -19,13 +17,11 @@ public class LoadOutMarketplace : MonoBehaviour
     /// </summary>
     public void DeselectAll()
     {
-        _selected = null;
         foreach (var item in FindObjectsOfType<UIStoreItem>())
             item.SelectorRect.SetActive(false);
     }
 
     public void SetSelected(GameObject item)
     {
-        _selected = item;
     }
 }

@@ -67,13 +67,7 @@ public class MainMenuUiState : MonoBehaviour
 
     private void PlayGame()
     {
-        var levels = FindObjectOfType<LevelSystem>();
-        if (levels == null)
-        {
-            Debug.LogError("No LevelSystem to pick a battle level");
-            return;
-        }
-        var level = levels.GetRandomLevelByCategoy(_gameMode);
+        var level = FindObjectOfType<LevelSystem>().GetRandomLevelByCategoy(_gameMode);
         GameMode.SelectedMode = _gameMode;
         UnityEngine.SceneManagement.SceneManager.LoadScene(level._levelName);
     }

@@ -45,10 +45,9 @@ public class Player : MonoBehaviour
             vehicle.Pilot = this;
         }
         // The team is given at battle start and carried by the owner's "team" property.
-        PhotonView view = GetComponent<PhotonView>();
-        if (GameMode.instance != null && view != null && view.owner != null)
+        if (GameMode.instance != null)
         {
-            view.owner.customProperties["team"] = TeamInitial();
+            GetComponent<PhotonView>().owner.customProperties["team"] = TeamInitial();
         }
         if (IsGlobalPlayer)
         {

@@ -161,7 +161,7 @@ public class UISingleMessage : MonoBehaviour
 	/// </summary>
 	public void SetVisible(bool state)
 	{
-		if (Hud != null && Hud._killEffect != null)
+		if (Hud != null)
 			Hud._killEffect.gameObject.SetActive(state);
 	}
 

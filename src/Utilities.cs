@@ -19,8 +19,6 @@ public static class Utilities
     public static int GetPlayerLevel()
     {
         var currency = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
-        if (BB_PlayerInfo.instance == null || currency == null)
-            return 1;
         return BB_PlayerInfo.instance.RecalculateLevel(currency.GetCurency(CurrencyType.EXPIRIENCE).Value);
     }
 

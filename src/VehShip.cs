@@ -58,9 +58,6 @@ public class VehShip : MonoBehaviour
     private bool _specialActive;
     private bool _chatBlocked;
 
-    public float LastHitDamage { get; private set; }
-    public GameObject LastHitTarget { get; private set; }
-
     void Awake()
     {
         if (_ship == null) _ship = GetComponentInChildren<Ship>();
@@ -98,14 +95,13 @@ public class VehShip : MonoBehaviour
         float dt = Time.deltaTime;
         _orient.x = Mathf.Clamp(_orient.x + _controlOrientY * _turnRate * dt, -80f, 80f);
         _orient.y += _controlOrientX * _turnRate * dt;
-        float rollMax = _ship != null ? _ship.prop_angleZMax : 20f;
-        _orient.z = Mathf.MoveTowards(_orient.z, -_controlOrientX * rollMax, (_ship != null ? _ship.prop_angleZSmooth : 30f) * dt);
+        _orient.z = Mathf.MoveTowards(_orient.z, -_controlOrientX * _ship.prop_angleZMax, _ship.prop_angleZSmooth * dt);
         transform.rotation = Quaternion.Euler(_orient.x, _orient.y, _orient.z);
 
         _forwardSpeed = Mathf.MoveTowards(_forwardSpeed, _controlMoveForward > 0 ? 0.5f : 1f, _acceleration * dt);
         _forsageSpeed = Mathf.MoveTowards(_forsageSpeed, _forsageStage > 0 ? 1f : 0f, _acceleration * dt);
 
-        float strafe = _controlMoveRLStraif * (_ship != null ? _ship.prop_rlStrailMax : 5f);
+        float strafe = _controlMoveRLStraif * _ship.prop_rlStrailMax;
         transform.position = transform.position + GetRealVelocity() * dt + transform.right * strafe * dt;
 
         foreach (var weapon in PrimaryWeapons) if (weapon != null) weapon.Trigger = _controlFirePrimary;
@@ -130,9 +126,7 @@ public class VehShip : MonoBehaviour
     public float GetRealSpeed()
     {
         if (_isDead) return 0f;
-        float forward = _ship != null ? _ship.prop_forwardMax : 20f;
-        float forsage = _ship != null ? _ship.prop_forsageMax : 40f;
-        return forward * _forwardSpeed + (forsage - forward) * _forsageSpeed;
+        return _ship.prop_forwardMax * _forwardSpeed + (_ship.prop_forsageMax - _ship.prop_forwardMax) * _forsageSpeed;
     }
 
     public Vector3 GetRealVelocity()
@@ -194,23 +188,18 @@ public class VehShip : MonoBehaviour
 
     public void SetChatBlock(bool state) { _chatBlocked = state; }
 
-    public void HitHighlight(GameObject target, float damage)
-    {
-        LastHitTarget = target;
-        LastHitDamage = damage;
-    }
+    public void HitHighlight(GameObject target, float damage) { }
 
     /// <summary>
     /// Damage from this craft to the target, through the target's network view when it has one.
     /// </summary>
     public void NetworkDamageHim(GameObject target, float damage, string weaponName)
     {
-        if (target == null) return;
         var view = target.GetPhotonView();
         if (view != null)
             view.RPC("NetworkDamage", PhotonTargets.All, damage, weaponName, gameObject.name);
         else
-            target.GetComponent<VehShip>()?.ApplyDamage(damage, weaponName, this);
+            target.GetComponent<VehShip>().ApplyDamage(damage, weaponName, this);
     }
 
     /// <summary>

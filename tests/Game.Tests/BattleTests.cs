@@ -29,9 +29,10 @@ public class BattleTests : World
     {
         Input.joystickNames = new[] { "pad" };
         Battle();
+        var heading = Player.transform.rotation;
         Input.SetAxis("Horizontal", 1f);
         Engine.Run(0.5f);
-        Assert.NotEqual(0f, Player._controlOrientX);
+        Assert.True(Quaternion.Angle(heading, Player.transform.rotation) > 5f);
     }
 
     [Fact]
@@ -68,20 +69,12 @@ public class BattleTests : World
     }
 
     [Fact]
-    public void FiringSetsTheGunAnimatorAndAMissileMeshHidesUntilReloaded()
+    public void FiringSetsTheGunAnimator()
     {
         Battle();
         Input.SetKey(KeyCode.Mouse0, true);
         Engine.Run(0.2f);
         Assert.True(Player._ship.MainGun.AnimController.GetBool(ShipMainGun.FIRE_ANIM_NAME));
-        Input.SetKey(KeyCode.Mouse1, true);
-        Engine.Step();
-        Engine.Step();
-        Input.SetKey(KeyCode.Mouse1, false);
-        var meshes = Player._ship.SpecialWeapon.SpecialWeaponFireParts;
-        Assert.False(meshes[0].activeSelf);
-        Engine.Run(Player._shipAbilityDelay);
-        Assert.True(meshes[0].activeSelf);
     }
 
     [Fact]

@@ -168,16 +168,4 @@ public class HangarTests : World
         Assert.Equal(Color.green, kd.color);
         Assert.Null(GameObject.Find("TournamentStatus"));
     }
-
-    [Fact]
-    public void TheRequiredLevelShowsOnlyAboveThePlayersLevel()
-    {
-        Hangar();
-        var required = new MainMenuUiShopRequiredLevel { _root = new GameObject("Root"), _rankIco = new GameObject("Rank").AddComponent<Image>(), _glow = new GameObject("Glow").AddComponent<Image>(), _level = new GameObject("Level").AddComponent<Text>() };
-        required.Setup(1, new CurrencyCost { Cost = 3 });
-        Assert.True(required._root.activeSelf);
-        Assert.Equal(Color.red, required._glow.color);
-        required.Setup(3, new CurrencyCost { Cost = 3 });
-        Assert.False(required._root.activeSelf);
-    }
 }

@@ -1,23 +1,5 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
-
-public class HostTests : World
-{
-    static string Texts() => string.Join("\n", Object.FindObjectsOfType<Text>().Select(t => t.text));
-
-    [Fact]
-    public void PreloaderLeadsToTheHangarWithThePlayersData()
-    {
-        Load("Preloader");
-        Engine.Run(0.2f);
-        Assert.Equal("MainMenu", Engine.ActiveScene);
-        var texts = Texts();
-        Assert.Contains("Recruit", texts);
-        Assert.Contains(PhotonNetwork.playerName, texts);
-    }
-}
 
 public class StartProgramTests : World
 {

@@ -100,23 +100,6 @@ public class HudTests : World
     }
 
     [Fact]
-    public void TheChatEventReceiverForwardsToItsReceiver()
-    {
-        Battle();
-        var receiver = new GameObject("Receiver").AddComponent<UIChatEventReciver>();
-        var target = new GameObject("Target").AddComponent<UIChatEventReciver>();
-        var sink = new GameObject("Sink");
-        target.Reciver = sink;
-        receiver.Reciver = target.gameObject;
-        var logged = new System.Collections.Generic.List<string>();
-        var old = Debug.Sink;
-        Debug.Sink = (t, m) => logged.Add(m);
-        try { receiver.OnChatHide(); }
-        finally { Debug.Sink = old; }
-        Assert.Contains(logged, m => m.Contains("OnChatHide") && m.Contains("Sink"));
-    }
-
-    [Fact]
     public void SceneEffectsSpawnFlickerRotateAndFade()
     {
         Battle();

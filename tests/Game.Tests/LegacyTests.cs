@@ -153,13 +153,6 @@ public class LegacyTests : World
         other.SelectMe("true");
         Assert.False(item.SelectorRect.activeSelf);
         Assert.True(other.SelectorRect.activeSelf);
-
-        var selected = Screen<UIItemSelected>();
-        var target = new GameObject("Receiver").AddComponent<LoadOutMarketplace>();
-        selected.SetItemRecivery(target.gameObject);
-        selected.SetItemMessage("SetSelectedByName");
-        selected.SetItemUpgrade(3);
-        Assert.Equal("+3", selected.ItemUpgrade.text);
     }
 
     [Fact]

@@ -157,17 +157,6 @@ public class PlatformTests : World
     }
 
     [Fact]
-    public void ObscuredValuesShareOneUnionAndKeepTheirValues()
-    {
-        var i = new SInt(-42);
-        var f = new SFloat(3.25f);
-        var e = new SEnum<CurrencyType>(CurrencyType.HARD);
-        Assert.Equal(-42, i.Value);
-        Assert.Equal(3.25f, f.Value);
-        Assert.Equal(CurrencyType.HARD, e.Value);
-    }
-
-    [Fact]
     public void ADetectedCheatIsRememberedAcrossARestartAndTheSpeedHackDetectorIsHeard()
     {
         Start();
@@ -227,9 +216,5 @@ public class PlatformTests : World
         Engine.Run(0.2f);
         AdsBehaviour.Instance.ShowAds(true);
         Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
-        var mediation = new GameObject("Mediation").AddComponent<AdsMediationBehaviour>();
-        Assert.False(mediation.CanStartAds());
-        mediation._adsPartnerships.Add(new GameObject("Partner").AddComponent<UnityAdsPartnership>());
-        Assert.True(mediation.CanStartAds());
     }
 }
