@@ -288,10 +288,7 @@ public static class Scenes
         inventory._alwaysHaveItems = new List<CodeStage.AntiCheat.ObscuredTypes.ObscuredString>
             { data.planesData[0].id, data.cannonsData[0].id, data.misslesData[0].id, data.camouflageData[0].id };
         loadout.inventory = inventory;
-        loadout.ship = loadout.GetItemById(data.planesData[0].id);
-        loadout.primaryWeapon = loadout.GetItemById(data.cannonsData[0].id);
-        loadout.secondaryWeapon = loadout.GetItemById(data.misslesData[0].id);
-        loadout.shipMaterial = loadout.GetItemById(data.camouflageData[0].id);
+        loadout.ship = loadout.Items[0];
         return loadout;
     }
 

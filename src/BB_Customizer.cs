@@ -62,6 +62,12 @@ public class BB_Customizer : MonoBehaviour
     /// </summary>
     public void Equip(string itemId)
     {
+        Put(itemId);
+        SaveLastEquip();
+    }
+
+    private void Put(string itemId)
+    {
         var item = Loadout.GetItemById(itemId);
         var bbItem = item != null ? item.GetComponent<BB_Item>() : null;
         if (bbItem == null)
@@ -90,7 +96,6 @@ public class BB_Customizer : MonoBehaviour
                 if (onMaterialChanged != null) onMaterialChanged(itemId);
                 break;
         }
-        SaveLastEquip();
     }
 
     /// <summary>
@@ -139,26 +144,21 @@ public class BB_Customizer : MonoBehaviour
 
     /// <summary>
     /// Each slot takes the saved last equipment while the player owns it, else keeps its item while
-    /// owned, else takes the owned item of its class with the highest level. Every slot is chosen
-    /// before any is equipped, as equipping saves them all.
+    /// owned, else takes the owned item of its class with the highest level; then all are saved.
     /// </summary>
     public void ChangeToBestEquipment()
     {
         if (Loadout == null)
             return;
         var lastEquip = FindObjectOfType<BB_LastEquipBehaviour>();
-        var ids = new[]
-        {
-            BestId(Loadout.ship, ItemClass.PLANE, lastEquip, ItemType.SHIP),
-            BestId(Loadout.primaryWeapon, ItemClass.PRIMARYWEAPON, lastEquip, ItemType.PRIMARYGUN),
-            BestId(Loadout.secondaryWeapon, ItemClass.SECONDARYWEAPON, lastEquip, ItemType.SECONDARYGUN),
-            BestId(Loadout.shipMaterial, ItemClass.COLOR, lastEquip, ItemType.COLOR)
-        };
-        foreach (var id in ids.Where(x => x != null))
-            Equip(id);
+        EquipBest(Loadout.ship, ItemClass.PLANE, lastEquip, ItemType.SHIP);
+        EquipBest(Loadout.primaryWeapon, ItemClass.PRIMARYWEAPON, lastEquip, ItemType.PRIMARYGUN);
+        EquipBest(Loadout.secondaryWeapon, ItemClass.SECONDARYWEAPON, lastEquip, ItemType.SECONDARYGUN);
+        EquipBest(Loadout.shipMaterial, ItemClass.COLOR, lastEquip, ItemType.COLOR);
+        SaveLastEquip();
     }
 
-    private string BestId(GameObject current, ItemClass itemClass, BB_LastEquipBehaviour lastEquip, ItemType slot)
+    private void EquipBest(GameObject current, ItemClass itemClass, BB_LastEquipBehaviour lastEquip, ItemType slot)
     {
         string id = null;
         if (lastEquip != null)
@@ -176,10 +176,11 @@ public class BB_Customizer : MonoBehaviour
                 .Where(x => x != null && x._itemClass == itemClass && Loadout.inventory.HaveItem(x.itemId))
                 .OrderByDescending(x => (int)Loadout.inventory.GetPlayerItem(x.itemId).level)
                 .FirstOrDefault();
-            if (best != null)
-                id = best.itemId;
+            if (best == null)
+                return;
+            id = best.itemId;
         }
-        return id;
+        Put(id);
     }
 
     /// <summary>

@@ -18,8 +18,7 @@ public static class Utilities
 
     public static int GetPlayerLevel()
     {
-        var currency = UnityEngine.Object.FindObjectOfType<CurrencyBehaviour>();
-        return BB_PlayerInfo.instance.RecalculateLevel(currency.GetCurency(CurrencyType.EXPIRIENCE).Value);
+        return BB_PlayerInfo.instance.GetLevel();
     }
 
     /// <summary>
