@@ -145,7 +145,10 @@ public static class Scenes
         Hangar(ui, loadout, preview);
         Legacy();
         Add<MainMenuUiTransfer>(ui);
-        Add<MainMenuUiMessageBox>(Child(ui, "MessageBox"))._box.SetActive(false);
+        var messageBox = Add<MainMenuUiMessageBox>(Child(ui, "MessageBox"));
+        messageBox._caption.transform.SetParent(messageBox._box.transform, false);
+        messageBox._message.transform.SetParent(messageBox._box.transform, false);
+        messageBox._box.SetActive(false);
         Add<MainMenuUIGetGoldFromAdsPanel>(ui);
         var levels = Add<LevelSystem>("LevelSystem");
         var level = Add<Level>(Child(levels.gameObject, Battle));

@@ -142,7 +142,7 @@ public class UpgradesTests : World
         var box = Object.FindObjectOfType<MainMenuUiMessageBox>();
         Assert.StartsWith("The next ad is available in 23h 59m", box._message.text);
         box.Close();
-        Assert.False(box._box.activeSelf);
+        Assert.False(box._message.gameObject.activeInHierarchy);
 
         Engine.Run(86410f, 600f);
         Dialog.OnSpeedupByAdsPressed();
