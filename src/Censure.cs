@@ -177,9 +177,6 @@ public class Censure
 
     private static bool IsMatches(List<string> words)
     {
-        // Lists over 50 words return false unchecked, including the collected join tokens.
-        if (words.Count > 50) return false;
-
         foreach (string word in words)
         {
             if (Instance._words.ContainsKey(word)) return true;

@@ -111,7 +111,7 @@ public class MainMenuUIChatWindow : MonoBehaviour
 
         _chatBehaviour.SendChatMessage("<color=orange>" + _playerName.Name + "</color> <color=grey>" + "[{0}] " + 
             ScriptLocalization.Get("say", false, 0)
-            + "</color>: " + message, null);
+            + "</color>: " + message.Replace("{", "{{").Replace("}", "}}"), null);
         ClerInputField();
     }
 

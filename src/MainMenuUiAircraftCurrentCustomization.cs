@@ -67,8 +67,8 @@ public class MainMenuUiAircraftCurrentCustomization : MonoBehaviour
         _shipNameText.text = _selectedShip._shipDisplayName;
 
         VehWeapon currentPrimary = null;
-        // Only the first weapon of each group is shown; with no weapons the previous text and icon
-        // stay in place.
+        // Only the first weapon of each group is shown; with no primary weapon the previous text
+        // and icon stay in place, with no secondary they are cleared.
         if (Vehicle.PrimaryWeapons.Length > 0)
         {
             VehWeapon primary = Vehicle.GetPrimaryWeapons().First();
@@ -97,6 +97,11 @@ public class MainMenuUiAircraftCurrentCustomization : MonoBehaviour
         {
             _shipCurrentPrimarySecondaryNameText.text = currentSecondary.DispnayName;
             _shipCurrentSecondaryWeaponIcon.sprite = currentSecondary.Icon;
+        }
+        else
+        {
+            _shipCurrentPrimarySecondaryNameText.text = string.Empty;
+            _shipCurrentSecondaryWeaponIcon.sprite = null;
         }
 
         BB_Item bBitem = Vehicle._ship.GetBbItem();

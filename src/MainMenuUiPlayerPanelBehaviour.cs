@@ -61,20 +61,16 @@ public class MainMenuUiPlayerPanelBehaviour : MainMenuUiPanelBase
     #endregion 
     #region  private\protected
     /// <summary>
-    /// Cached after the first read, so the badge keeps the rank of the level at that moment even if
-    /// the level changes later.
+    /// Looked up again on every read, so the badge follows the current level.
     /// </summary>
     private Sprite _rankSprite;
     private Sprite RankSprite
     {
         get
         {
-            if (_rankSprite == null)
-            {
-                var info = BB_PlayerInfo.instance;
-                // Level is clamped to at least 1 before the rank icon is looked up.
-                _rankSprite = info.GetRankIconSprite(Mathf.Clamp(GetLevel(), 1, int.MaxValue));
-            }
+            var info = BB_PlayerInfo.instance;
+            // Level is clamped to at least 1 before the rank icon is looked up.
+            _rankSprite = info.GetRankIconSprite(Mathf.Clamp(GetLevel(), 1, int.MaxValue));
             return _rankSprite;
         }
     }

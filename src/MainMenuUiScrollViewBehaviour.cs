@@ -33,8 +33,7 @@ public class MainMenuUiScrollViewBehaviour : MonoBehaviour
         set
         {
             // With SkipDublicatedSelections on, picking the current item again does not call
-            // OnScrollViewChangeItem. Its IsSelected flag stays false after SelectScrollViewitem
-            // has already deselected everything.
+            // OnScrollViewChangeItem.
             if (SkipDublicatedSelections && _selectedWeaponShopScrollItem == value)
             {
                 return;
@@ -106,6 +105,11 @@ public class MainMenuUiScrollViewBehaviour : MonoBehaviour
     /// <param name="item"></param>
     public void SelectScrollViewitem(MainMenuUiScrollViewItem item)
     {
+        // Picking the current item again keeps its selected look when duplicates are skipped.
+        if (SkipDublicatedSelections && _selectedWeaponShopScrollItem == item)
+        {
+            return;
+        }
         // Deselection runs first so at most one item carries the selected look.
         DeselectScrollViewItems();
         SelectedWeaponShopScrollItem = item;

@@ -56,15 +56,15 @@ public class UIChatbox : Photon.MonoBehaviour
         
         if (Convert.ToBoolean(sender.customProperties["mod"]))
         {
-            fullmsg = "[ff0000] [" + sender + "] [ADMIN] [ffffff]" + msg;
+            fullmsg = "<color=#ff0000>[" + sender + "] [ADMIN]</color> " + msg;
         }
         else if (Convert.ToBoolean(sender.customProperties["vip"]))
         {
-            fullmsg = "[ffff00] [" + sender + "] [VIP] [ffffff]" + msg;
+            fullmsg = "<color=#ffff00>[" + sender + "] [VIP]</color> " + msg;
         }
         else
         {
-            fullmsg = "[0098ff] [" + sender + "] [ffffff]" + msg;
+            fullmsg = "<color=#0098ff>[" + sender + "]</color> " + msg;
         }
 
         chatm.ChatMessage.text = fullmsg;

@@ -29,6 +29,8 @@ public class UILeaderboard : MonoBehaviour
 
 	private void Start()
 	{
+		// The rows number themselves from the shared counter, so a new board starts it again.
+		UILeaderboardPlayer.cnt = 0;
 		for (int i = 0; i < Kostyl.leads_from_json.Length; i++)
 		{
 			LeadsFromServer leadsFromServer = Kostyl.leads_from_json[i];

@@ -26,8 +26,7 @@ public class UILeaderboardPlayer : MonoBehaviour
 
 	private void Start()
 	{
-		// Places depend on Start order across rows and the counter is never reset here, so a
-		// rebuilt board keeps counting upward.
+		// Places depend on Start order across rows; the board resets the counter when it is built.
 		cnt++;
 		Place.text = cnt.ToString();
 		base.gameObject.name = cnt.ToString();

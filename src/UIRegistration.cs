@@ -43,6 +43,23 @@ public class UIRegistration : MonoBehaviour
 		FailIdenty.SetActive(false);
 		FailNoName.SetActive(false);
 		FailLen.SetActive(false);
+		// An empty or untouched name, one shorter than nMax and one with a system symbol are
+		// refused before the lookup, each with its own panel.
+		if (Name == string.Empty || Name == startText)
+		{
+			FailNoName.SetActive(true);
+			return;
+		}
+		if (Name.Length < nMax)
+		{
+			FailLen.SetActive(true);
+			return;
+		}
+		if (!CheckName(Name))
+		{
+			FailWords.SetActive(true);
+			return;
+		}
 		Debug.Log("registraction");
 		PhpVersionTest.I.FindPlayer(Name);
 		StartCoroutine("CheckInBase");

@@ -24,6 +24,10 @@ public class ChatTests : World
             var line = Lines().Single(l => l.Contains("CENSURE"));
             Assert.Contains("(You)", line);
             Assert.DoesNotContain("{0}", line);
+            window._InputField.text = "hello {pilots}";
+            window.OnSendChat();
+            for (int i = 0; i < 100 && !Lines().Any(l => l.Contains("hello {pilots}")); i++) { System.Threading.Thread.Sleep(10); Engine.Step(); }
+            Assert.Contains(Lines(), l => l.Contains("hello {pilots}"));
         }
     }
 

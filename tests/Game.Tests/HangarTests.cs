@@ -57,7 +57,10 @@ public class HangarTests : World
         Hangar();
         var scroll = Object.FindObjectOfType<MainMenuUiItemScrollView>();
         var selector = scroll.GetComponent<MainMenuUiItemSelector>();
-        scroll.SelectScrollViewitem(scroll._scrollViewItems.Find(x => x.name == "SU27"));
+        var entry = scroll._scrollViewItems.Find(x => x.name == "SU27");
+        scroll.SelectScrollViewitem(entry);
+        scroll.SelectScrollViewitem(entry);
+        Assert.True(entry.IsSelected);
         Assert.False(selector.HaveSelectedItem);
         Assert.Same(Item("SU27").GetComponent<CurrencyOffer>(), selector.Offer);
         Assert.Equal("100", selector._unlockButton._costText.text);

@@ -30,6 +30,12 @@ public class LegacyTests : World
         Assert.DoesNotContain(new[] { marks.FailIdenty, marks.FailNoName, marks.FailLen, marks.FailWords }, m => m.activeSelf);
         Register("");
         Assert.False(Screen<UIRegistration>().FailIdenty.activeSelf);
+        Assert.True(marks.FailNoName.activeSelf);
+        Register("X");
+        Assert.True(marks.FailLen.activeSelf);
+        Register("Top Gun");
+        Assert.True(marks.FailWords.activeSelf);
+        Assert.False(PhpVersionTest.I.profile_isRegistred);
         Register("Maverick");
         Restart();
         System.Environment.SetEnvironmentVariable("DEVICE_ID", "this-device");

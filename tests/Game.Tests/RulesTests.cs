@@ -12,6 +12,7 @@ public class RulesTests : World
     [InlineData("morons", true)]
     [InlineData("id1iot", true)]
     [InlineData("noooooob", true)]
+    [InlineData("you are such a big i d i o t", true)]
     [InlineData("hello pilots", false)]
     public void CensureCatchesListedWords(string text, bool listed)
     {
