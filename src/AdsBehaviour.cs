@@ -97,11 +97,11 @@ public class AdsBehaviour : MonoBehaviour {
         switch (_adsCampingShowBehaviour)
         {
             case AdsCampingShowBehaviour.Randomize:
-                // Range with int bounds excludes the max, giving 0 to Count-1; with no campings
-                // this yields 0 and the indexer throws. The pick ignores readiness, so a random
-                // unready camping shows nothing.
-                int randomIndex = Random.Range(0, Campings.Count);
-                ShowAds(randomIndex, nonSkipable);
+                // The pick is among the ready campings only; with none ready nothing is shown.
+                var readyCampings = Campings.Where(CampingIsReady).ToList();
+                if (readyCampings.Count > 0) {
+                    readyCampings[Random.Range(0, readyCampings.Count)].ShowAds(nonSkipable);
+                }
                 break;
             default:
                 // Takes the first ready camping in list order, so list order sets priority.

@@ -415,7 +415,7 @@ public class AnalyticsHelpers : MonoBehaviour
         var receiptData = GetReceiptData(product.receipt);
         // Price is converted to minor units for the business event. For example, 4.99 becomes 499.
         var priceDecimal = Convert.ToDouble(product.metadata.localizedPrice);
-        var price = (int)(priceDecimal * 100);
+        var price = (int)Math.Round(priceDecimal * 100);
 
         // A missing receipt makes GetReceiptData return null, and the indexer then throws. The
         // exception is swallowed so the rest of the purchase reporting still runs.

@@ -59,7 +59,7 @@ namespace UnityEngine
     public interface ISocialPlatform { SocialPlatforms.ILocalUser localUser { get; } }
 
     /// <summary>The Android bridge: static calls go to a class registered under the Java class name.</summary>
-    public class AndroidJavaObject
+    public class AndroidJavaObject : IDisposable
     {
         public static readonly Dictionary<string, Func<string, object[], object>> Classes = new Dictionary<string, Func<string, object[], object>>();
         readonly string className;
@@ -69,6 +69,8 @@ namespace UnityEngine
             if (!Classes.TryGetValue(className, out var cls)) throw new Exception("java.lang.ClassNotFoundException: " + className);
             return (ReturnType)cls(methodName, args);
         }
+        /// <summary>No Java reference is held here, so there is nothing to release.</summary>
+        public void Dispose() { }
     }
     public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 }

@@ -212,9 +212,14 @@ public class PlatformTests : World
         int shown = UnityEngine.Advertisements.Advertisement.Shown;
         AdsBehaviour.Instance.ShowAds(true);
         Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
+        var ads = AdsBehaviour.Instance;
+        ads._adsCampingShowBehaviour = AdsBehaviour.AdsCampingShowBehaviour.Randomize;
+        ads.Campings.Insert(0, ads.gameObject.AddComponent<AdsCamping>());
+        for (int i = 0; i < 10; i++) ads.ShowAds(true);
+        Assert.Equal(shown + 11, UnityEngine.Advertisements.Advertisement.Shown);
         Object.FindObjectOfType<MainMenuUiPlayerPanelBehaviour>().PlayGame();
         Engine.Run(0.2f);
         AdsBehaviour.Instance.ShowAds(true);
-        Assert.Equal(shown + 1, UnityEngine.Advertisements.Advertisement.Shown);
+        Assert.Equal(shown + 11, UnityEngine.Advertisements.Advertisement.Shown);
     }
 }

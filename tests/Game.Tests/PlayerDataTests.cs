@@ -39,6 +39,15 @@ public class PlayerDataTests : World
     }
 
     [Fact]
+    public void AnOldSavesExperienceKeepsItsShareOfTheOldRankUnderTheNewRanks()
+    {
+        ObscuredPrefs.SetInt("Currency.EXPIRIENCE", 20);
+        Load("MainMenu");
+        Engine.Step();
+        Assert.Equal(100, (int)Object.FindObjectOfType<CurrencyBehaviour>().GetCurency(CurrencyType.EXPIRIENCE).Value);
+    }
+
+    [Fact]
     public void InventoryCountAndLevelSurviveARestart()
     {
         Load("MainMenu");

@@ -40,7 +40,7 @@ namespace DraviBex.PlayerPrefsUtils
         public static PlayerPrefsData PrefsToData()
         {
             // Reads key names through an Android plugin, so this works only on Android.
-            AndroidJavaClass javaClass = new AndroidJavaClass("ru.torvatia.listplayerprefskeys.ListPlayerPrefsKeys");
+            using AndroidJavaClass javaClass = new AndroidJavaClass("ru.torvatia.listplayerprefskeys.ListPlayerPrefsKeys");
             PlayerPrefsData prefsData = new PlayerPrefsData();
             string[] intKeys = javaClass.CallStatic<string[]>("GetKeys", "Integer");
             foreach (var key in intKeys)

@@ -199,7 +199,6 @@ namespace ModernWarplanes.Upgrades
             _compareDialogController.onBuyNewPressed += BuyAndForceUpgrade;
             
             LoadSettings();
-            CheckAdsCounter();
             StartCoroutine(LoadCurrentState());
         }
 
@@ -239,12 +238,14 @@ namespace ModernWarplanes.Upgrades
 
         private IEnumerator LoadCurrentState()
         {
-            // The saved start time and the completion test depend on server time, so loading waits
-            // until ServerTiming has been set up.
+            // The saved start time, the completion test and the daily ad window depend on server
+            // time, so loading waits until ServerTiming has been set up.
             while (ServerTiming.instance == null || !ServerTiming.instance.isinitilized)
             {
                 yield return new WaitForSeconds(0.25f);
             }
+
+            CheckAdsCounter();
 
             var _currentUpgradeJson = PlayerPrefsExtended.GetString(_currentUpgradeKey);
             if (string.IsNullOrEmpty(_currentUpgradeJson))
@@ -328,7 +329,10 @@ namespace ModernWarplanes.Upgrades
 
         private void ShowUpgrade(string id)
         {
-            UpdateSelectedInfo(id);
+            // An item without a product, player item or definitions opens nothing, so the last
+            // viewed item's info is never shown or bought in its place.
+            if (!UpdateSelectedInfo(id))
+                return;
             // Opening any item first clears a finished upgrade, so the checks below see only one
             // still in progress.
             ResetState();
@@ -470,7 +474,7 @@ namespace ModernWarplanes.Upgrades
         private void ForceByAds()
         {
             // The counter is checked again on each press because a day may have passed since
-            // Awake.
+            // loading.
             CheckAdsCounter();
             
             if (_seenAdsToday < _maxAdsInDay)
