@@ -862,7 +862,7 @@ public class WeapBullet : MonoBehaviour
 			if (_BulletScorch != null && Vehicle != null && !Vehicle._Optimize && gState && inWater == true)
 			{
 				var tempScorch = (GameObject)Instantiate(_BulletScorch,
-					hit.point - (hit.point * 0.001f),
+					hit.point + (hit.normal * 0.001f),
 					Quaternion.FromToRotation(Vector3.up, hit.normal));
 				// Destruction is scheduled before parenting. Reparenting afterwards does not
 				// cancel the timer.

@@ -37,12 +37,12 @@ public class ObjectsRotator : MonoBehaviour
         for (int i = 0; i < Objects.Length; i ++)
         {
             target[i] = Objects[i]._target;
-            // Wiggle reverses direction every π seconds; the steady branch adds the same angle
-            // each frame, scaled by the fixed timestep.
+            // Wiggle reverses direction every π seconds; the steady branch turns by _rotation
+            // degrees a second, scaled by the frame's time.
             if (Objects[i]._wiggle)
                 target[i].transform.Rotate(Objects[i]._rotation * Mathf.Cos(Time.time));
             else
-                target[i].transform.Rotate(Objects[i]._rotation * Time.fixedDeltaTime);
+                target[i].transform.Rotate(Objects[i]._rotation * Time.deltaTime);
         }
     }
 }

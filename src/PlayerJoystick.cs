@@ -8,6 +8,7 @@ public class PlayerJoystick : MonoBehaviour
 {
 
 	VehShip _player;
+	bool _specialHeld;
 
 	void Awake()
 	{
@@ -41,12 +42,13 @@ public class PlayerJoystick : MonoBehaviour
 		_player._controlMoveForward = (int)(1 - (int)speed);
 		_player.Vehicle_Control_Forsage ((int)Mathf.Clamp (speed<0?0:speed, 0f, 1f));
 
-		// Fires on every frame the axis is held, so holding it flips the special state again each
-		// frame.
-		if (Input.GetAxis("Fire3") > 0)
+		// Flips the special state once when the axis is pressed; holding it flips nothing more.
+		bool special = Input.GetAxis("Fire3") > 0;
+		if (special && !_specialHeld)
 		{
 			_player.Vehicle_ToogleSpecial_MP(!_player.GetSpecialStatus());
 		}
+		_specialHeld = special;
 
 	}
 
@@ -59,7 +61,7 @@ public class PlayerJoystick : MonoBehaviour
 
 		for(int i = 0; i < 60; i++)
 		{
-			if(Input.GetKeyDown((initKey + i).ToString()))
+			if(Input.GetKeyDown((KeyCode)(initKey + i)))
 			{
 				Debug.Log("Pressed! Joystick " + joystick + " Button " 
 					+ button + " @ " + Time.time);

@@ -109,6 +109,8 @@ public class ShipChassing : MonoBehaviour
     /// </summary>
     public void SetStateFast(bool state)
     {
+        // A pending hide from an earlier close would otherwise turn the gear off afterwards.
+        StopAllCoroutines();
         _chassing = state;
 
         if (AnimController != null)

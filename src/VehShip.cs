@@ -93,7 +93,8 @@ public class VehShip : MonoBehaviour
         if (_isDead || Utilities.IsMainMenu())
             return;
         float dt = Time.deltaTime;
-        _orient.x = Mathf.Clamp(_orient.x + _controlOrientY * _turnRate * dt, -80f, 80f);
+        // Pitch is read as a signed angle, as Euler angles come in from 0 to 360.
+        _orient.x = Mathf.Clamp(Mathf.DeltaAngle(0f, _orient.x) + _controlOrientY * _turnRate * dt, -80f, 80f);
         _orient.y += _controlOrientX * _turnRate * dt;
         _orient.z = Mathf.MoveTowards(_orient.z, -_controlOrientX * _ship.prop_angleZMax, _ship.prop_angleZSmooth * dt);
         transform.rotation = Quaternion.Euler(_orient.x, _orient.y, _orient.z);

@@ -32,9 +32,9 @@ public class VehShipCollision : MonoBehaviour {
 		// Without a surface straight ahead nothing happens, even though the trigger fired.
 		if (!Physics.Raycast(ray, out hit)) return;
 		
-		VehShip._orient.x = Quaternion.FromToRotation(Vector3.up, hit.normal).x-90;
-		VehShip._orient.y = Quaternion.FromToRotation(Vector3.up, hit.normal).y;
-		VehShip._orient.z = Quaternion.FromToRotation(Vector3.up, hit.normal).z;
+		VehShip._orient.x = Quaternion.FromToRotation(Vector3.up, hit.normal).eulerAngles.x-90;
+		VehShip._orient.y = Quaternion.FromToRotation(Vector3.up, hit.normal).eulerAngles.y;
+		VehShip._orient.z = Quaternion.FromToRotation(Vector3.up, hit.normal).eulerAngles.z;
 		
 		float multiplier = 1.0f;
 

@@ -62,10 +62,14 @@ public class glareFxClassic : MonoBehaviour
     }
 
     /// <summary>
-    /// Destroys the blur and composite materials; their getters create them again on next access.
+    /// Destroys the glare, blur and composite materials; their getters create them again on next access.
     /// </summary>
     protected void OnDisable()
     {
+        if (rbMaterial)
+        {
+            DestroyImmediate(rbMaterial);
+        }
         if (m_CompositeMaterial)
         {
             DestroyImmediate(m_CompositeMaterial);
@@ -140,10 +144,14 @@ public class glareFxClassic : MonoBehaviour
         RenderTexture halo = RenderTexture.GetTemporary(source.width / 4, source.height / 4, 0);
         DownSample4x(source, halo); 
 
-        // Each pass blurs the halo buffer again; zero or negative blurIteration skips blurring.
+        // Each pass blurs the halo buffer into a new one, as a texture can't be read and written
+        // at once; zero or negative blurIteration skips blurring.
         for (int i = 0; i < blurIteration; i++)
         {
-            FourTapCone(halo, halo);
+            RenderTexture blurred = RenderTexture.GetTemporary(halo.width, halo.height, 0);
+            FourTapCone(halo, blurred);
+            RenderTexture.ReleaseTemporary(halo);
+            halo = blurred;
         }
 
         // The glare shader reads the original frame through _OrgTex, set above; the temporary

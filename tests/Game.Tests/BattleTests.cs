@@ -33,6 +33,10 @@ public class BattleTests : World
         Input.SetAxis("Horizontal", 1f);
         Engine.Run(0.5f);
         Assert.True(Quaternion.Angle(heading, Player.transform.rotation) > 5f);
+        Input.SetAxis("Fire3", 1f);
+        Engine.Step();
+        Engine.Step();
+        Assert.True(Player.GetSpecialStatus());
     }
 
     [Fact]
@@ -120,15 +124,16 @@ public class BattleTests : World
     }
 
     [Fact]
-    public void RammingWhatIsAheadHurtsThePlayersCraft()
+    public void RammingWhatIsAheadHurtsThePlayersCraftAndTurnsItAway()
     {
         Battle();
-        var wall = new GameObject("Wall");
-        wall.transform.position = new Vector3(0, 0, 40);
-        wall.AddComponent<BoxCollider>().size = new Vector3(50, 50, 2);
+        var rock = new GameObject("Rock");
+        rock.transform.position = new Vector3(15, 10, 60);
+        rock.AddComponent<SphereCollider>().radius = 30f;
         Input.SetAxis("Vertical", 1f);
         Engine.Run(2f);
         Assert.True(Player._fireable.GetHealth() < Player._fireable.GetHealthMax());
+        Assert.True(Player.transform.forward.x < -0.1f);
     }
 
     [Fact]
