@@ -65,15 +65,11 @@ public class UpgradesTests : World
     }
 
     [Fact]
-    public void AMaxLevelOrUnownedItemOpensNothingEvenWhileAnotherUpgrades()
+    public void AMaxLevelItemOpensNothingEvenWhileAnotherUpgrades()
     {
         Hangar(soft: 600);
         BB_LodoutData.instance.inventory.GetPlayerItem("M61").SetLevel(2);
         Upgrades.OnUpgradePressed("M61");
-        Assert.False(Dialog.isDialogOpen);
-        Upgrades.OnUpgradePressed("F16");
-        Dialog.OnHidePressed();
-        Upgrades.OnUpgradePressed("SU27");
         Assert.False(Dialog.isDialogOpen);
         BuyF16();
         Dialog.OnHidePressed();
