@@ -63,15 +63,13 @@ public class MainMenuUiPlayerPanelBehaviour : MainMenuUiPanelBase
     /// <summary>
     /// Looked up again on every read, so the badge follows the current level.
     /// </summary>
-    private Sprite _rankSprite;
     private Sprite RankSprite
     {
         get
         {
             var info = BB_PlayerInfo.instance;
             // Level is clamped to at least 1 before the rank icon is looked up.
-            _rankSprite = info.GetRankIconSprite(Mathf.Clamp(GetLevel(), 1, int.MaxValue));
-            return _rankSprite;
+            return info.GetRankIconSprite(Mathf.Clamp(GetLevel(), 1, int.MaxValue));
         }
     }
 

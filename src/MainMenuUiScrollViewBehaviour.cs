@@ -32,12 +32,14 @@ public class MainMenuUiScrollViewBehaviour : MonoBehaviour
         get { return _selectedWeaponShopScrollItem; }
         set
         {
-            // With SkipDublicatedSelections on, picking the current item again does not call
-            // OnScrollViewChangeItem.
+            // With SkipDublicatedSelections on, picking the current item again changes nothing,
+            // so it keeps its selected look.
             if (SkipDublicatedSelections && _selectedWeaponShopScrollItem == value)
             {
                 return;
             }
+            // Deselection runs first so at most one item carries the selected look.
+            DeselectScrollViewItems();
             _selectedWeaponShopScrollItem = value;
             OnScrollViewChangeItem(_selectedWeaponShopScrollItem);
         }
@@ -105,13 +107,6 @@ public class MainMenuUiScrollViewBehaviour : MonoBehaviour
     /// <param name="item"></param>
     public void SelectScrollViewitem(MainMenuUiScrollViewItem item)
     {
-        // Picking the current item again keeps its selected look when duplicates are skipped.
-        if (SkipDublicatedSelections && _selectedWeaponShopScrollItem == item)
-        {
-            return;
-        }
-        // Deselection runs first so at most one item carries the selected look.
-        DeselectScrollViewItems();
         SelectedWeaponShopScrollItem = item;
     }
     /// <summary>
