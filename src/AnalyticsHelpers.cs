@@ -39,8 +39,8 @@ public static class Analytic
 
         public static class PurchaseType
         {
-            public const string PURACHASE_PACKAGE = "Package";
-            public const string PURACHASE_OFFER = "Special_offer";
+            public const string PURCHASE_PACKAGE = "Package";
+            public const string PURCHASE_OFFER = "Special_offer";
         }
     }
 
@@ -76,7 +76,7 @@ public static class Analytic
         public const string PLAYER_LVL = "Player_lvl";
         public const string PLAYERS_IN_MATCH = "Players_in_match";
         public const string MATCH_TIME = "Match_time";
-        public const string ABADON_TYPE = "abandon_type";
+        public const string ABANDON_TYPE = "abandon_type";
         public const string KILLS = "Kills";
         public const string DEATHS = "Deaths";
         public const string SESSION_LENGTH = "Session_length";
@@ -92,7 +92,7 @@ public static class Analytic
         public const string PRODUCT_ID = "Product_id";
         public const string PRODUCT_FAMILY = "Product_family";
         public const string PURCHASE_CART = "Purchase_cart";
-        public const string PURCAHSE_VALUE = "Purchase_value";
+        public const string PURCHASE_VALUE = "Purchase_value";
         public const string SCREEN_ID = "Screen_id";
         public const string SPENT_TIME = "SpentTime";
         public const string SOURCE = "Source";
@@ -147,7 +147,7 @@ public static class Analytic
         var parameters = new Dictionary<string, string>
         {
             {Params.MATCH_TIME, matchTime},
-            {Params.ABADON_TYPE, abandonType},
+            {Params.ABANDON_TYPE, abandonType},
             {Params.KILLS, kills},
             {Params.DEATHS, deaths},
             {Params.GAME_MODE, gameMode},
@@ -227,7 +227,7 @@ public static class Analytic
         var parameters = new Dictionary<string, string>
         {
             {Params.PRODUCT_ID, productId},
-            {Params.PURCAHSE_VALUE, purchaseValue},
+            {Params.PURCHASE_VALUE, purchaseValue},
             {Params.PRODUCT_FAMILY, productFamily},
             {Params.PURCHASE_CART, purchaseCart},
             {Params.SESSION_NUMBER, sessionNumber},

@@ -21,12 +21,12 @@ public class AntiSpeedHack : MonoBehaviour
 	{
 		System.TimeSpan timeSpan = System.DateTime.Now - _olddt;
 		_olddt = System.DateTime.Now;
-		long num = System.Environment.TickCount - _oldTick;
+		long ticks = System.Environment.TickCount - _oldTick;
 		_oldTick = System.Environment.TickCount;
 		// Counts a strike when the tick counter advances more than 1.3 times the wall-clock
 		// interval, for example over 6500 ticks across 5000 ms. Strikes are never reset, so they
 		// need not be consecutive.
-		if (timeSpan.TotalMilliseconds * 1.3f < (double)num)
+		if (timeSpan.TotalMilliseconds * 1.3f < ticks)
 		{
 			_errorCount++;
 		}

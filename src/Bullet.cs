@@ -226,23 +226,23 @@ public class WeapBullet : MonoBehaviour
 		//Find missle engine led and trail managers.
 		if (Trail != null)
 		{
-			bool bl = false;
+			bool showTrail = false;
 			if (Vehicle != null)
 			{
 				if (!Vehicle._Optimize)
 				{
-					bl = true;
+					showTrail = true;
 				}
 			}
 			if (!_optimized)
 			{
-				bl = true;
+				showTrail = true;
 			}
-			if (bl || _bulletGuidance)
+			if (showTrail || _bulletGuidance)
 			{
 				// The trail is only instantiated for guided bullets or for unoptimized shooters.
 				// Otherwise it is dropped to save cost.
-				Trail = (GameObject)Instantiate(Trail, transform.position, transform.rotation);
+				Trail = Instantiate(Trail, transform.position, transform.rotation);
 				Trail.transform.parent = transform;
 			}
 			else
@@ -324,7 +324,7 @@ public class WeapBullet : MonoBehaviour
 	void PrepareActivated()
 	{
 		IsActivated = false;
-		StartCoroutine(Acivate());
+		StartCoroutine(Activate());
 	}
 	/// <summary>
 	/// Raises the activate updated event.
@@ -350,7 +350,7 @@ public class WeapBullet : MonoBehaviour
 	/// <summary>
 	/// Activate engine after delay.
 	/// </summary>
-	IEnumerator Acivate()
+	IEnumerator Activate()
 	{
 		yield return new WaitForSeconds(_activateTime);
 		IsActivated = true;
@@ -586,9 +586,9 @@ public class WeapBullet : MonoBehaviour
 					{
 						//Take new cascades then make a copy of weapon under WEAPON OWNER of parent weapon.
 						//Take spawner position and spawn micro weapons on same vector from them.
-						GameObject n = (GameObject)Instantiate(SpewerBullet, transform.position, transform.rotation);
-						WeapBullet b = n.GetComponent<WeapBullet>();
-						if (b != null)
+						GameObject spewer = Instantiate(SpewerBullet, transform.position, transform.rotation);
+						WeapBullet spewerBullet = spewer.GetComponent<WeapBullet>();
+						if (spewerBullet != null)
 						{
 							if (Weapon != null)
 							{
@@ -596,17 +596,17 @@ public class WeapBullet : MonoBehaviour
 								// With auto damage on, the parent's damage bounds are split evenly
 								// among the sub-munitions. Example: bounds 20 and 20 with 4
 								// spewers give 5 and 5 each.
-								float dmg1 = AutoCalculateSpewerDamage ? (_bulletDamage[0] / SpewerCount) : b._bulletDamage[0];
-								float dmg2 = AutoCalculateSpewerDamage ? (_bulletDamage[1] / SpewerCount) : b._bulletDamage[1];
+								float dmg1 = AutoCalculateSpewerDamage ? (_bulletDamage[0] / SpewerCount) : spewerBullet._bulletDamage[0];
+								float dmg2 = AutoCalculateSpewerDamage ? (_bulletDamage[1] / SpewerCount) : spewerBullet._bulletDamage[1];
 								if (Vehicle != null)
 								{
 									// Sub-munitions pass guidanceOnInit as false, so they do not
 									// re-aim at launch.
-									b.SetProjectileInfo(Vehicle, Weapon, Targetibles, dmg1, dmg2, item.GetItemName(), false);
+									spewerBullet.SetProjectileInfo(Vehicle, Weapon, Targetibles, dmg1, dmg2, item.GetItemName(), false);
 								}
 								else
 								{
-									b.SetProjectileInfo(VehicleTransform, Weapon, Targetibles, dmg1, dmg2, item.GetItemName(), false);
+									spewerBullet.SetProjectileInfo(VehicleTransform, Weapon, Targetibles, dmg1, dmg2, item.GetItemName(), false);
 								}
 							}
 						}
@@ -639,8 +639,8 @@ public class WeapBullet : MonoBehaviour
 								// radius between two fixed steps.
 								if (LineToPointDistance(_lastPosition, transform.position, Targetibles.Target.transform.position) < _bulletDistanceDetonateRadius)
 								{
-									FireableObjects component = Targetibles.Target.GetComponent<FireableObjects>();
-									Hit(component, Targetibles.Target.gameObject, default (RaycastHit));
+									FireableObjects fireable = Targetibles.Target.GetComponent<FireableObjects>();
+									Hit(fireable, Targetibles.Target.gameObject, default (RaycastHit));
 								}
 							}
 						}
@@ -861,7 +861,7 @@ public class WeapBullet : MonoBehaviour
 			//cascade ground Scorch hole creation.
 			if (_BulletScorch != null && Vehicle != null && !Vehicle._Optimize && gState && inWater == true)
 			{
-				var tempScorch = (GameObject)Instantiate(_BulletScorch,
+				var tempScorch = Instantiate(_BulletScorch,
 					hit.point + (hit.normal * 0.001f),
 					Quaternion.FromToRotation(Vector3.up, hit.normal));
 				// Destruction is scheduled before parenting. Reparenting afterwards does not

@@ -2,7 +2,7 @@ using UnityEngine;
 
 [System.Serializable]
 public class LastEquipItem {
-	private const string LAST_QUIP_ITEM_TYPE = "LASTEQUIP_TYPE";
+	private const string LAST_EQUIP_ITEM_TYPE = "LASTEQUIP_TYPE";
 	[Header("idx")]
 	public string _value;
 	
@@ -12,13 +12,13 @@ public class LastEquipItem {
 	public void Load() {
 		// Keys are the prefix plus the type name, so each item type has its own slot; a missing
 		// key leaves the inspector value.
-		if (PlayerPrefsExtended.HasKey(LAST_QUIP_ITEM_TYPE + Type)) {
-			_value = PlayerPrefsExtended.GetString(LAST_QUIP_ITEM_TYPE + Type);
+		if (PlayerPrefsExtended.HasKey(LAST_EQUIP_ITEM_TYPE + Type)) {
+			_value = PlayerPrefsExtended.GetString(LAST_EQUIP_ITEM_TYPE + Type);
 		}
 	}
 
 	public void Save() {
-		PlayerPrefsExtended.SetString(LAST_QUIP_ITEM_TYPE + Type, _value);
+		PlayerPrefsExtended.SetString(LAST_EQUIP_ITEM_TYPE + Type, _value);
 	}
 
 	public void SetValue(string idx) {

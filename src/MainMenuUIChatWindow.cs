@@ -112,7 +112,7 @@ public class MainMenuUIChatWindow : MonoBehaviour
         _chatBehaviour.SendChatMessage("<color=orange>" + _playerName.Name + "</color> <color=grey>" + "[{0}] " + 
             ScriptLocalization.Get("say", false, 0)
             + "</color>: " + message.Replace("{", "{{").Replace("}", "}}"), null);
-        ClerInputField();
+        ClearInputField();
     }
 
     private void OnReciveMessage(string msg, bool highlight = true)
@@ -153,10 +153,10 @@ public class MainMenuUIChatWindow : MonoBehaviour
 
     private void OnMessage(string msg, bool highlight = true)
     {
-        GameObject obj = Instantiate(_messageReference.gameObject, _scrollView.transform.position, _scrollView.transform.rotation);
-        obj.transform.SetParent(_scrollView, false);
-        obj.gameObject.SetActive(true);
-        var messageBehaviour = obj.GetComponent<MainMenuUiChatMessage>();
+        GameObject message = Instantiate(_messageReference.gameObject, _scrollView.transform.position, _scrollView.transform.rotation);
+        message.transform.SetParent(_scrollView, false);
+        message.SetActive(true);
+        var messageBehaviour = message.GetComponent<MainMenuUiChatMessage>();
         if (messageBehaviour != null)
         {
             messageBehaviour.SetMessage(msg);
@@ -169,7 +169,7 @@ public class MainMenuUIChatWindow : MonoBehaviour
     }
 
     #region Button Events
-    private void ClerInputField()
+    private void ClearInputField()
     {
         _InputField.text = string.Empty;
 

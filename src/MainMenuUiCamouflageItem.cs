@@ -36,7 +36,7 @@ public class MainMenuUiCamouflageItem : MainMenuUiScrollViewItem
         {
             var texture = (Texture2D) Camouflage.Texture;
             var rect = new Rect(0, 0, texture.width, texture.height);
-            sprite = Sprite.Create(texture, rect, new Vector2(0f, 0f), 0.01f);
+            sprite = Sprite.Create(texture, rect, Vector2.zero, 0.01f);
             itemId = texture.name;
         }
 

@@ -34,7 +34,7 @@ public class MainMenuUiScrollViewItem : MonoBehaviour
     /// <summary>
     /// Цвет выбранного итема, если он **не** является используемым.
     /// </summary>
-    public Color _selectedColor = new Color(1,1,1);
+    public Color _selectedColor = Color.white;
     /// <summary>
     /// Цвет обычного итема
     /// </summary>

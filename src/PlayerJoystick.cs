@@ -39,7 +39,7 @@ public class PlayerJoystick : MonoBehaviour
 		_player._controlFireSecodary = Input.GetAxis ("Fire2") >= 1;
 
 		// (int) truncates speed. 1 gives 0, values in (-1,1) give 1, and -1 gives 2.
-		_player._controlMoveForward = (int)(1 - (int)speed);
+		_player._controlMoveForward = 1 - (int)speed;
 		_player.Vehicle_Control_Forsage ((int)Mathf.Clamp (speed<0?0:speed, 0f, 1f));
 
 		// Flips the special state once when the axis is pressed; holding it flips nothing more.
@@ -56,8 +56,8 @@ public class PlayerJoystick : MonoBehaviour
 	{
 		int joystick = 1;
 		int button = 0;
-		// KeyCode.Joystick1Button0 is 350. Sixty codes cover three joysticks of 20 buttons each.
-		int initKey = 350;
+		// Sixty codes cover three joysticks of 20 buttons each.
+		int initKey = (int)KeyCode.Joystick1Button0;
 
 		for(int i = 0; i < 60; i++)
 		{

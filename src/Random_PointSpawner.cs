@@ -24,11 +24,11 @@ public class Random_PointSpawner : MonoBehaviour
 			spawnTimeCur += Time.deltaTime;
 			if (spawnTimeCur >= spawnTime)
 			{
-				Vector3 position = base.transform.position;
-				position.x += Random.Range(0f - randomizepos, randomizepos);
-				position.y += Random.Range(0f - randomizepos, randomizepos);
-				position.z += Random.Range(0f - randomizepos, randomizepos);
-				UnityEngine.Object.Instantiate(spawnObjectPref, position, base.transform.rotation);
+				Vector3 position = transform.position;
+				position.x += Random.Range(-randomizepos, randomizepos);
+				position.y += Random.Range(-randomizepos, randomizepos);
+				position.z += Random.Range(-randomizepos, randomizepos);
+				Instantiate(spawnObjectPref, position, transform.rotation);
 				// Leftover time is dropped, so intervals are never shorter than spawnTime.
 				spawnTimeCur = 0f;
 			}

@@ -53,7 +53,7 @@ public class SFloat : IComparable<SFloat>
 	/// </summary>
 	public string ToDebugString()
 	{
-		return "value = " + Value + ", stored value = " + _value + ", key = " + _key; ;
+		return "value = " + Value + ", stored value = " + _value + ", key = " + _key;
 	}
 	#endregion
 

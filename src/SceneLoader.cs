@@ -12,12 +12,12 @@ public class SceneLoader : MonoBehaviour
 
     private void Awake()
     {
-        this._textStyle.normal.textColor = Color.green;
-        this._textStyle.fontSize = 30;
-        this._textStyle.alignment = TextAnchor.MiddleCenter;
+        _textStyle.normal.textColor = Color.green;
+        _textStyle.fontSize = 30;
+        _textStyle.alignment = TextAnchor.MiddleCenter;
         // Photon message dispatch is paused while the additive load is requested, then resumed.
         PhotonNetwork.isMessageQueueRunning = false;
-        SceneManager.LoadScene(this._sceneName, LoadSceneMode.Additive);
+        SceneManager.LoadScene(_sceneName, LoadSceneMode.Additive);
         PhotonNetwork.isMessageQueueRunning = true;
     }
 
@@ -27,21 +27,21 @@ public class SceneLoader : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        this._updateCounter++;
-        if (this._updateCounter > 3)
+        _updateCounter++;
+        if (_updateCounter > 3)
         {
-            base.enabled = false;
+            enabled = false;
         }
     }
 
     private void OnDestroy()
     {
         // Unloads the additive scene together with this loader.
-        SceneManager.UnloadSceneAsync(this._sceneName);
+        SceneManager.UnloadSceneAsync(_sceneName);
     }
 
     private void OnGUI()
     {
-        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), I2.Loc.ScriptLocalization.Get("LOADING", false, 0), this._textStyle);
+        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), I2.Loc.ScriptLocalization.Get("LOADING", false, 0), _textStyle);
     }
 }

@@ -25,17 +25,17 @@ public class SceneSfxBase : MonoBehaviour
 		timeOutDestroy = GetComponent<TimeOutDestroy>();
 		lights = GetComponent<Light>();
 
-		if (_distance > 0f && Camera.main != null && Vector3.Distance(base.transform.position, Camera.main.transform.position) > _distance)
+		if (_distance > 0f && Camera.main != null && Vector3.Distance(transform.position, Camera.main.transform.position) > _distance)
 		{
 			return;
 		}
 
 		if (_emissionSound.Length > 0)
 		{
-			int num = Random.Range(0, _emissionSound.Length);
+			int index = Random.Range(0, _emissionSound.Length);
 			if (Camera.main != null)
 			{
-				BB_AudioSys.instance.Play(_emissionSound[num], Camera.main.transform, 0.3f, 1f, true, false);
+				BB_AudioSys.instance.Play(_emissionSound[index], Camera.main.transform, 0.3f, 1f, true, false);
 			}
 		}
 	}
@@ -58,7 +58,7 @@ public class SceneSfxBase : MonoBehaviour
 
 		// The light keeps flickering out of range, but the camera effects are applied only within
 		// range.
-		if (_distance > 0f && Camera.main != null && Vector3.Distance(base.transform.position, Camera.main.transform.position) > _distance)
+		if (_distance > 0f && Camera.main != null && Vector3.Distance(transform.position, Camera.main.transform.position) > _distance)
 		{
 			return;
 		}

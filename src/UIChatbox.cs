@@ -69,8 +69,8 @@ public class UIChatbox : Photon.MonoBehaviour
 
         chatm.ChatMessage.text = fullmsg;
         chatm.transform.parent = ChatGrid.gameObject.transform;
-        chatm.transform.localPosition = new Vector3(0, 0, 0);
-        chatm.transform.localScale = new Vector3(1, 1, 1);
+        chatm.transform.localPosition = Vector3.zero;
+        chatm.transform.localScale = Vector3.one;
 
         CheckCommand(msg, Convert.ToBoolean(info.sender.customProperties["mod"])); // выполняем команду если она есть
     }

@@ -18,10 +18,10 @@ public class UIConvertorLabel : MonoBehaviour
     void Start ()
     {
         Debug.Log(ConvertFuncPhp);
-        PaymentsItemInfo g = SocialNetwork.GetPaymentsItemInfo(ConvertFuncPhp);
+        PaymentsItemInfo info = SocialNetwork.GetPaymentsItemInfo(ConvertFuncPhp);
         Debug.Log("WORX");
         _converFromLabel.text = _convertFrom1.ToString();
-        _converToLabel.text = GoldConvertor? g.price.ToString() : _convertTo1.ToString();
+        _converToLabel.text = GoldConvertor? info.price.ToString() : _convertTo1.ToString();
     }
 
     void Update () 

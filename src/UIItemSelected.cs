@@ -48,12 +48,12 @@ public class UIItemSelected : MonoBehaviour
 
     public void SetItemUpgrade(int upg)
     {
-        string u;
+        string label;
         if (upg > 1)
-            u = "+" + upg;
+            label = "+" + upg;
         else
-            u = string.Empty;
-        ItemUpgrade.text = u;
+            label = string.Empty;
+        ItemUpgrade.text = label;
     }
 
     public void SetItemDisplayName(string name)

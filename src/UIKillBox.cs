@@ -25,8 +25,8 @@ public class UIKillBox : MonoBehaviour
         {
             GameObject killerGO = Instantiate(UIKillerPrefab, Vector3.zero, Quaternion.identity);
             killerGO.transform.parent = UIKillerGrid.gameObject.transform;
-            killerGO.transform.localPosition = new Vector3(0,0,0);
-            killerGO.transform.localScale = new Vector3(1, 1, 1);
+            killerGO.transform.localPosition = Vector3.zero;
+            killerGO.transform.localScale = Vector3.one;
 
             UIKillMessage labelk = killerGO.GetComponent<UIKillMessage>();
             labelk.SetKillMessage(name, target, weapon);

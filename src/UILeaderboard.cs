@@ -50,13 +50,12 @@ public class UILeaderboard : MonoBehaviour
 	{
 		// Dividing by entry count plus one keeps wheel steps smaller on long boards, and the plus
 		// one avoids dividing by zero on an empty list.
-		float num = (float)LeadersList.Count + 1f;
-		float axis = Input.GetAxis("Mouse ScrollWheel");
-		float num2 = axis = axis * scrollSpeed / num;
-		if (num2 != 0f)
+		float divisor = LeadersList.Count + 1f;
+		float step = Input.GetAxis("Mouse ScrollWheel") * scrollSpeed / divisor;
+		if (step != 0f)
 		{
 			// The scroll impulse stays within 0..1; scrolling up lowers it.
-			scrollImp = Mathf.Clamp(scrollImp - num2, 0f, 1f);
+			scrollImp = Mathf.Clamp(scrollImp - step, 0f, 1f);
 		}
 	}
 
@@ -76,36 +75,36 @@ public class UILeaderboard : MonoBehaviour
 		}
 		foreach (GameObject leaders in LeadersList)
 		{
-			Object.Destroy(leaders);
+			Destroy(leaders);
 		}
 		LeadersList.Clear();
 	}
 
 	public bool AddPlayerToBoard(string uid, string name, string fleet, int frags, int vip)
 	{
-		GameObject gameObject = Object.Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
-		gameObject.transform.parent = UILeadersGrid.gameObject.transform;
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		UILeaderboardPlayer component = gameObject.GetComponent<UILeaderboardPlayer>();
-		component.uid = uid;
-		component.Name.text = ReplaceString(name);
-		component.Fleet.text = ReplaceString(fleet);
+		GameObject row = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
+		row.transform.parent = UILeadersGrid.transform;
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		UILeaderboardPlayer player = row.GetComponent<UILeaderboardPlayer>();
+		player.uid = uid;
+		player.Name.text = ReplaceString(name);
+		player.Fleet.text = ReplaceString(fleet);
 		// The level is not sent with the row; it is recomputed from frags.
-		int num = BB_PlayerInfo.instance.RecalculateLevel(frags);
-		component.Level.text = num.ToString();
-		component.Frags.text = ReplaceString(frags.ToString());
+		int level = BB_PlayerInfo.instance.RecalculateLevel(frags);
+		player.Level.text = level.ToString();
+		player.Frags.text = ReplaceString(frags.ToString());
 		if (vip > 0)
 		{
-			component.HighlightTOP();
+			player.HighlightTOP();
 		}
 		Debug.Log(vip);
-		LeadersList.Add(gameObject);
+		LeadersList.Add(row);
 		// The local-player marker is only matched in PHP database mode, against the loaded profile
 		// uid.
 		if (GlobalSettings.DatabaseMode == DatabaseMode.PHP && uid == Kostyl.profile_from_json.uid.ToString())
 		{
-			component.Me.SetActive(true);
+			player.Me.SetActive(true);
 			return true;
 		}
 		return false;

@@ -29,7 +29,7 @@ public class UILeaderboardPlayer : MonoBehaviour
 		// Places depend on Start order across rows; the board resets the counter when it is built.
 		cnt++;
 		Place.text = cnt.ToString();
-		base.gameObject.name = cnt.ToString();
+		gameObject.name = cnt.ToString();
 	}
 
 	private void Update()
@@ -38,14 +38,14 @@ public class UILeaderboardPlayer : MonoBehaviour
 
 	public void OpenVK()
 	{
-		string text = "http://vk.com/id" + uid;
+		string url = "http://vk.com/id" + uid;
 		if (Application.isEditor || Application.platform == RuntimePlatform.WindowsPlayer)
 		{
-			Application.OpenURL(text);
+			Application.OpenURL(url);
 		}
 		else
 		{
-			Application.ExternalCall("window.open", text);
+			Application.ExternalCall("window.open", url);
 		}
 	}
 

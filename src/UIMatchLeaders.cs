@@ -28,7 +28,7 @@ public class UIMatchLeaders : MonoBehaviour
 		}
 		foreach (GameObject leaders in LeadersList)
 		{
-			Object.Destroy(leaders);
+			Destroy(leaders);
 		}
 		LeadersList.Clear();
 	}
@@ -39,55 +39,55 @@ public class UIMatchLeaders : MonoBehaviour
 	/// </summary>
 	public void AddPlayerToBoard(string name, int frags, int deaths, int lvl, int ping, bool moderator, bool vip, bool isMe, int count, int team)
 	{
-		GameObject gameObject = null;
+		GameObject row = null;
 		switch (GameMode.instance.GetCurrentMode())
 		{
-		case 1:
-			gameObject = Object.Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
-			gameObject.transform.parent = UILeadersGrid.gameObject.transform;
+		case (int)GameTypeMode.FREE_FOR_ALL:
+			row = Instantiate(UILeadersPrefab, Vector3.zero, Quaternion.identity);
+			row.transform.parent = UILeadersGrid.transform;
 			break;
-		case 2:
-			gameObject = Object.Instantiate(UITDMLeadersPrefab, Vector3.zero, Quaternion.identity);
+		case (int)GameTypeMode.TEAM_DM:
+			row = Instantiate(UITDMLeadersPrefab, Vector3.zero, Quaternion.identity);
 			// Team must be a valid index into UITDMLeadersGrid.
-			gameObject.transform.parent = UITDMLeadersGrid[team].gameObject.transform;
+			row.transform.parent = UITDMLeadersGrid[team].transform;
 			break;
 		}
-		if (!(gameObject != null))
+		if (row == null)
 		{
 			return;
 		}
-		gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		UIMatchPlayerLead component = gameObject.GetComponent<UIMatchPlayerLead>();
-		component.SetName(name);
-		component.SetFrags(frags);
+		row.transform.localPosition = Vector3.zero;
+		row.transform.localScale = Vector3.one;
+		UIMatchPlayerLead lead = row.GetComponent<UIMatchPlayerLead>();
+		lead.SetName(name);
+		lead.SetFrags(frags);
 		// Ping is shown as 0..99, e.g. 250 shows as 99.
-		component.SetPing(Mathf.Clamp(ping, 0, 99));
+		lead.SetPing(Mathf.Clamp(ping, 0, 99));
 		// Without both kills and deaths, K/D shows 1.0, e.g. 5 frags and 0 deaths shows 1.0, not
 		// infinity.
 		if (deaths > 0 && frags > 0)
 		{
-			component.SetKD((float)frags / (float)deaths);
+			lead.SetKD((float)frags / deaths);
 		}
 		else
 		{
-			component.SetKD(1f);
+			lead.SetKD(1f);
 		}
-		component.SetLevel(lvl);
-		component.SetDeaths(deaths);
+		lead.SetLevel(lvl);
+		lead.SetDeaths(deaths);
 		// Moderator tag wins over VIP; a row never gets both.
 		if (moderator)
 		{
-			component.SetModerator(moderator);
+			lead.SetModerator(moderator);
 		}
 		else if (vip)
 		{
-			component.SetVIP(vip);
+			lead.SetVIP(vip);
 		}
-		component.SetMe(isMe);
+		lead.SetMe(isMe);
 		// The sort key is count minus frags, so more frags gives a smaller key.
-		component.SetSortName(count - frags);
-		LeadersList.Add(gameObject);
+		lead.SetSortName(count - frags);
+		LeadersList.Add(row);
 	}
 
 	public void SetPlayerCount(int cnt)
@@ -99,9 +99,9 @@ public class UIMatchLeaders : MonoBehaviour
 	{
 		switch (GameMode.instance.GetCurrentMode())
 		{
-		case 1:
+		case (int)GameTypeMode.FREE_FOR_ALL:
 			break;
-		case 2:
+		case (int)GameTypeMode.TEAM_DM:
 		{
 			for (int i = 0; i < UITDMLeadersGrid.Length; i++)
 			{
@@ -115,11 +115,11 @@ public class UIMatchLeaders : MonoBehaviour
 	{
 		switch (GameMode.instance.GetCurrentMode())
 		{
-		case 1:
-			DMLeads.gameObject.SetActive(state);
+		case (int)GameTypeMode.FREE_FOR_ALL:
+			DMLeads.SetActive(state);
 			break;
-		case 2:
-			TDMLeads.gameObject.SetActive(state);
+		case (int)GameTypeMode.TEAM_DM:
+			TDMLeads.SetActive(state);
 			break;
 		}
 	}

@@ -87,19 +87,19 @@ public class UIMatchPlayerLead : MonoBehaviour
 	/// <summary>
 	/// Does nothing when passed false; the flag is never cleared.
 	/// </summary>
-	public void SetModerator(bool isMe)
+	public void SetModerator(bool moderator)
 	{
-		if (isMe)
+		if (moderator)
 		{
 			_isModerator = true;
 			_name.text += " [ADMIN]";
-			_name.color = new Color(1f, 0f, 0f);
+			_name.color = Color.red;
 		}
 	}
 
-	public void SetVIP(bool isMe)
+	public void SetVIP(bool vip)
 	{
-		if (isMe)
+		if (vip)
 		{
 			_isVIP = true;
 			_name.text += " [VIP]";
@@ -111,7 +111,7 @@ public class UIMatchPlayerLead : MonoBehaviour
 	{
 		// With cnt left at 0, this appends the negated sort key to the object name, e.g. key 7
 		// gives "-7".
-		base.gameObject.name += (cnt - sort).ToString();
+		gameObject.name += (cnt - sort).ToString();
 	}
 
 	private void OnDestroy()

@@ -46,14 +46,13 @@ public class UIProfile : MonoBehaviour
 		// Remaining kills are next-level threshold minus current kills, e.g. 150 minus 120 gives
 		// 30.
 		needKills.text = (BB_PlayerInfo.instance.GetRankExpirincesNeed(BB_PlayerInfo.instance.GetLevel() + 1) - BB_PlayerInfo.instance.GetKills()).ToString();
-		string empty = string.Empty;
-		empty = "Newbie";
+		string status = "Newbie";
 		// Level 5 and up shows "Wolf", below it "Newbie".
 		if (BB_PlayerInfo.instance.GetLevel() >= 5)
 		{
-			empty = "Wolf";
+			status = "Wolf";
 		}
-		Status.text = empty;
+		Status.text = status;
 	}
 
 	/// <summary>
@@ -69,9 +68,9 @@ public class UIProfile : MonoBehaviour
 		PhpVersionTest.I.profile_isRegistred = false;
 		// Set before the destroy below, while the instance is still reachable.
 		BB_PlayerInfo.instance._needToresetProfile = true;
-		Object.Destroy(PhpVersionTest.I);
-		Object.Destroy(BB_PlayerInfo.instance);
-		Object.Destroy(BB_Customizer.instance);
+		Destroy(PhpVersionTest.I);
+		Destroy(BB_PlayerInfo.instance);
+		Destroy(BB_Customizer.instance);
 		Application.LoadLevel("MainMenu");
 	}
 }

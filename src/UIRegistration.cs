@@ -95,10 +95,10 @@ public class UIRegistration : MonoBehaviour
 	/// </summary>
 	private bool CheckName(string name)
 	{
-		string text = name.Trim();
-		for (int i = 0; i < text.Length; i++)
+		string trimmed = name.Trim();
+		for (int i = 0; i < trimmed.Length; i++)
 		{
-			if (!CheckSymbol(text[i].ToString()))
+			if (!CheckSymbol(trimmed[i].ToString()))
 			{
 				return false;
 			}
@@ -118,9 +118,9 @@ public class UIRegistration : MonoBehaviour
 		return true;
 	}
 
-	private void StateWindow(bool RegWins, bool loading)
+	private void StateWindow(bool registration, bool loading)
 	{
 		LoadingWin.SetActive(loading);
-		RegWin.SetActive(RegWins);
+		RegWin.SetActive(registration);
 	}
 }

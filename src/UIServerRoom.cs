@@ -48,7 +48,7 @@ public class UIServerRoom : MonoBehaviour
 		}
 		if (players >= playersMax)
 		{
-			_serverPlayer.color = new Color(1f, 0f, 0f);
+			_serverPlayer.color = Color.red;
 			_joinBut.gameObject.SetActive(false);
 			_full.gameObject.SetActive(true);
 		}

@@ -20,7 +20,7 @@ public class VehCruiser : MonoBehaviour
 	{
 		if (_effectDeath != null)
 		{
-			Object.Instantiate(_effectDeath, base.transform.position, base.transform.rotation);
+			Instantiate(_effectDeath, transform.position, transform.rotation);
 		}
 	}
 }

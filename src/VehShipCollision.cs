@@ -26,7 +26,7 @@ public class VehShipCollision : MonoBehaviour {
 
 	void ShipCollide()
 	{
-		Ray ray = new Ray(this.transform.position, this.transform.forward);
+		Ray ray = new Ray(transform.position, transform.forward);
 		RaycastHit hit;
 		hit = new RaycastHit();
 		// Without a surface straight ahead nothing happens, even though the trigger fired.
@@ -45,7 +45,7 @@ public class VehShipCollision : MonoBehaviour {
 
 		if(VehShip.EffectImpact != null)
 		{
-			GameObject temp = (GameObject)GameObject.Instantiate(VehShip.EffectImpact, this.transform.position, this.transform.rotation);
+			GameObject temp = Instantiate(VehShip.EffectImpact, transform.position, transform.rotation);
 			// Parenting to the ship makes the effect follow it and be destroyed with it.
 			if(temp != null) temp.transform.parent = VehShip.gameObject.transform;
 		}

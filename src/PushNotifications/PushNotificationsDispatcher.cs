@@ -17,7 +17,7 @@ namespace PushNotifications
 			{
 				if (_notificationsTracker == null)
 				{
-					_notificationsTracker = UnityEngine.Object.FindObjectOfType<PushNotificationsTracker>();
+					_notificationsTracker = FindObjectOfType<PushNotificationsTracker>();
 				}
 				return _notificationsTracker;
 			}
@@ -28,15 +28,15 @@ namespace PushNotifications
 		/// </summary>
 		private void Create24hNotification()
 		{
-			string text = "push_24_hours";
+			string id = "push_24_hours";
 			if (notificationsTracker != null)
 			{
 				Log("[PushNotificationsDispatcher] create 24h notification");
-				notificationsTracker.ScheduleNotification(PushNotificationsDef.instance.GetNotification(text));
+				notificationsTracker.ScheduleNotification(PushNotificationsDef.instance.GetNotification(id));
 			}
 			else
 			{
-				Log("[PushNotificationsDispatcher] Cant schedule " + text + " notification, because notificationsTracker is null");
+				Log("[PushNotificationsDispatcher] Cant schedule " + id + " notification, because notificationsTracker is null");
 			}
 		}
 
@@ -48,13 +48,13 @@ namespace PushNotifications
 		{
 			if (_instance != null)
 			{
-				base.enabled = false;
-				UnityEngine.Object.Destroy(base.gameObject);
+				enabled = false;
+				Destroy(gameObject);
 			}
 			else
 			{
 				_instance = this;
-				UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
+				DontDestroyOnLoad(gameObject);
 			}
 		}
 

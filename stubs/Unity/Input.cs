@@ -11,7 +11,7 @@ namespace UnityEngine
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
         A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
         UpArrow = 273, DownArrow, RightArrow, LeftArrow, RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        Mouse0 = 323, Mouse1, Mouse2 }
+        Mouse0 = 323, Mouse1, Mouse2, Joystick1Button0 = 350 }
 
     public struct Touch
     {
