@@ -640,7 +640,7 @@ public class WeapBullet : MonoBehaviour
 								if (LineToPointDistance(_lastPosition, transform.position, Targetibles.Target.transform.position) < _bulletDistanceDetonateRadius)
 								{
 									FireableObjects fireable = Targetibles.Target.GetComponent<FireableObjects>();
-									Hit(fireable, Targetibles.Target.gameObject, default (RaycastHit));
+									Hit(fireable, Targetibles.Target.gameObject, default(RaycastHit));
 								}
 							}
 						}

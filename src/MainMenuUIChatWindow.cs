@@ -87,12 +87,12 @@ public class MainMenuUIChatWindow : MonoBehaviour
 
         _chatBehaviour.Connect("Modern Warplanes: " + Application.systemLanguage, Guid.NewGuid());
 
-        OnReciveMessage(ScriptLocalization.Get("Try joining to chat channel...", false, 0), false);
+        OnReciveMessage(ScriptLocalization.Get("Try joining to chat channel..."), false);
     }
 
     public void OnJoined(string channel)
     {
-        OnReciveMessage(ScriptLocalization.Get("You joined to", false, 0) + " <color=green>" + channel + "</color> " + ScriptLocalization.Get("channel", false, 0), false);
+        OnReciveMessage(ScriptLocalization.Get("You joined to") + " <color=green>" + channel + "</color> " + ScriptLocalization.Get("channel"), false);
     }
 
     public void OnSendChat()
@@ -110,7 +110,7 @@ public class MainMenuUIChatWindow : MonoBehaviour
 	    }
 
         _chatBehaviour.SendChatMessage("<color=orange>" + _playerName.Name + "</color> <color=grey>" + "[{0}] " + 
-            ScriptLocalization.Get("say", false, 0)
+            ScriptLocalization.Get("say")
             + "</color>: " + message.Replace("{", "{{").Replace("}", "}}"), null);
         ClearInputField();
     }
@@ -121,10 +121,10 @@ public class MainMenuUIChatWindow : MonoBehaviour
         string nameTag = msg.Substring(0, Math.Min(msg.Length, "<color=orange>".Length + myNameLength)); //<color=orange> it white space to protect of false frase "message from {myname}"
         bool isMessageFromMe = nameTag.ToLower().Contains(_playerName.Name.ToLower());
         bool isMessageToMe = !isMessageFromMe && msg.ToLower().Contains(_playerName.Name.ToLower());
-        string nameHeader = isMessageFromMe ? "<color=grey>(" + ScriptLocalization.Get("You", false, 0) + ")</color> " : string.Empty;
+        string nameHeader = isMessageFromMe ? "<color=grey>(" + ScriptLocalization.Get("You") + ")</color> " : string.Empty;
         if (isMessageToMe)
         {
-            nameHeader = "<color=red>[" + ScriptLocalization.Get("message for you", false, 0) + "]</color> ";
+            nameHeader = "<color=red>[" + ScriptLocalization.Get("message for you") + "]</color> ";
         }
         string time = DateTime.UtcNow.ToLocalTime().ToShortTimeString();
         try

@@ -42,6 +42,6 @@ public class SceneLoader : MonoBehaviour
 
     private void OnGUI()
     {
-        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), I2.Loc.ScriptLocalization.Get("LOADING", false, 0), _textStyle);
+        GUI.Label(new Rect(0, 0, Screen.width, Screen.height), I2.Loc.ScriptLocalization.Get("LOADING"), _textStyle);
     }
 }

@@ -10,7 +10,7 @@ public class UISingleMessageLabel
 
 	private bool active;
 
-	private string[] label = new string[2] { string.Empty, string.Empty };
+	private string[] label = new string[] { string.Empty, string.Empty };
 
 	/// <summary>
 	/// Counts the timer down by frame time; true once it reaches zero.

@@ -53,8 +53,8 @@ namespace PushNotifications
 				{
 					DefId = notificationInfo.id,
 					Timestamp = DateTimeUtils.TotalSeconds(DateTime.Now.AddSeconds(notificationInfo.delay)),
-					Caption = ScriptLocalization.Get(notificationInfo.captionKey, false, 0),
-					Description = ScriptLocalization.Get(notificationInfo.descriptionKey, false, 0),
+					Caption = ScriptLocalization.Get(notificationInfo.captionKey),
+					Description = ScriptLocalization.Get(notificationInfo.descriptionKey),
 					Priority = notificationInfo.priority
 				};
 			}

@@ -1,5 +1,5 @@
 using UnityEngine;
-using UnityEngine.Notifications;
+using Notifications;
 
 namespace PushNotifications
 {

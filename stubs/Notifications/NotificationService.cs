@@ -1,8 +1,9 @@
 // Stand-in for the device's notification service: keeps what is scheduled, one per id (scheduling
 // the same id again replaces it); nothing is shown.
 using System.Collections.Generic;
+using UnityEngine;
 
-namespace UnityEngine.Notifications
+namespace Notifications
 {
     public static class NotificationService
     {

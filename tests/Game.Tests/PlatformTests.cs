@@ -8,7 +8,7 @@ using GameAnalyticsSDK;
 using GooglePlayGames.BasicApi.SavedGame;
 using MessagePack;
 using UnityEngine;
-using UnityEngine.Notifications;
+using Notifications;
 using Xunit;
 
 public class PlatformTests : World

@@ -228,7 +228,7 @@ namespace ModernWarplanes.Upgrades
                     _forceBtn.gameObject.SetActive(true);
                     _forceByAdsBtn.gameObject.SetActive(true);
                     _forceBtn.Initialize(ScriptLocalization.Get("upgrade_speedup"), CurrencyType.HARD, UpgradesController.instance.forceCost);
-                    var minutesForceByAds = (float)UpgradesController.instance.adsForceSeconds / 60.0f;
+                    var minutesForceByAds = UpgradesController.instance.adsForceSeconds / 60.0f;
                     _forceByAdsBtnText.text = ScriptLocalization.Get("upgrade_speedup") + " <size=\"20\">(" + minutesForceByAds + "m</size>)";
                     break;
                 case UpgradesController.State.Completed:
